@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TriggerBoxTeleport : MonoBehaviour
+{
+	public Scene scene;
+
+	void OnTriggerEnter(Collider other)
+	{
+		Application.LoadLevel(scene.ToString());
+	}
+}

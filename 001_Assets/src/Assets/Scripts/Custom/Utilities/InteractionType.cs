@@ -1,0 +1,5 @@
+public enum InteractionType
+{
+    LookOnly = 0,
+    LookAndPickup = 1,
+}

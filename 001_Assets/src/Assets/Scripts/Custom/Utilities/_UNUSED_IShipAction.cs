@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public interface IShipAction
+{
+    void Integrate();
+    bool isComplete { get; }
+    float rotationY { get; }
+    Vector3 position { get; }
+}

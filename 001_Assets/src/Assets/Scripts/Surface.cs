@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Surface : MonoBehaviour {
+
+	public SurfaceType surfaceType;
+
+}

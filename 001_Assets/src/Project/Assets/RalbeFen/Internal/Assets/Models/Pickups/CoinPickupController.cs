@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class CoinPickupController : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+    }
+    
+    // Update is called once per frame
+	void Update () {
+        Vector3 worldPosToCam = Camera.main.transform.position - transform.position;
+        transform.position = worldPosToCam.normalized + transform.position;
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+//AgentAction storage classes:
+
+public class AgentAction_Storage {}

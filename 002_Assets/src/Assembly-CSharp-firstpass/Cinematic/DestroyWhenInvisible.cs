@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DestroyWhenInvisible : MonoBehaviour
+{
+	void OnBecameInvisible ()
+	{
+		Destroy (gameObject);
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+using JsonFx.Json;
+
+public class WaitForSignalAction_Storage {
+}

@@ -1,0 +1,81 @@
+using System.Collections;
+using UnityEngine;
+
+public class FogAction : AgentAction
+{
+	public bool       fog;
+	public Color      fogColor       = Color.white;
+	public FogMode    fogMode        = FogMode.Linear;
+	public float      fogDensity     = 0.01f;
+	public Color      ambientLight   = Color.grey;
+	public float      haloStrength   = 0.5f;
+	public float      flareStrength  = 0.5f;
+	public Material   skybox;
+	
+	public FogAction(bool fog) : this(fog, Color.white, FogMode.Linear, 0.01f, Color.grey, 0.5f, 0.5f, null)
+	{
+	}
+	
+	public FogAction(bool fog, Color fogColor, FogMode fogMode, float fogDensity, Color ambientLight, float haloStrength, float flareStrength, Material skybox)
+	{
+		this.fog = fog;
+		this.fogColor = fogColor;
+		this.fogMode = fogMode;
+		this.fogDensity = fogDensity;
+		this.ambientLight = ambientLight;
+		this.haloStrength = haloStrength;
+		this.flareStrength = flareStrength;
+		this.skybox = skybox;
+	}
+	
+	public override void Init (Agent agent)
+	{
+		base.Init(agent);
+		
+		RenderSettings.fog				= fog;
+		RenderSettings.fogColor			= fogColor;
+		RenderSettings.fogMode			= fogMode;
+		RenderSettings.fogDensity		= fogDensity;
+		RenderSettings.ambientLight		= ambientLight;
+		RenderSettings.haloStrength		= haloStrength;
+		RenderSettings.flareStrength	= flareStrength;
+		RenderSettings.skybox			= skybox;
+		
+		isDone = true;
+	}
+	
+	public override void Done (Agent agent)
+	{
+		base.Done(agent);
+	}
+
+    public override string ToString()
+    {
+        return string.Format("FogAction: Density: {0}",fogDensity);
+    }
+
+    public override string storageID
+    {
+        get { return this.GetType().ToString(); }
+    }
+
+    public override Hashtable storageData
+    {
+        get {
+            Hashtable table = base.storageData;
+            return table;
+        }
+        set {
+            base.storageData = value;
+        }
+    }
+
+    public override Hashtable storageDataDefaults
+    {
+        get {
+            Hashtable table = base.storageDataDefaults;
+            return table;
+        }
+    }
+
+}

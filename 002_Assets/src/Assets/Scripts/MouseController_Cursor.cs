@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MouseController_Cursor {
+
+
+
+}

@@ -1,0 +1,2 @@
+public class FogAction_Storage {
+}

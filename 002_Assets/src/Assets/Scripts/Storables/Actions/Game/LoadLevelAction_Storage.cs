@@ -1,0 +1,2 @@
+public class LoadLevelAction_Storage {
+}

@@ -1,0 +1,2 @@
+public class ManipulateObjectAction_Storage {
+}

@@ -1,0 +1,2 @@
+public class ObjectMoveAction_Storage {
+}

@@ -1,0 +1,2 @@
+public class WaitAction_Storage {
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CameraBehaviour_Storage {
+
+	public CameraBehaviour_Storage () {}
+	}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FreeTracking_Storage {
+
+	public FreeTracking_Storage () {}
+	}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class InterpolatePosition_Storage {
+
+	public InterpolatePosition_Storage () {}
+	}

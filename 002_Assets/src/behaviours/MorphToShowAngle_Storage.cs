@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MorphToShowAngle_Storage {
+
+	public MorphToShowAngle_Storage () {}
+	}
