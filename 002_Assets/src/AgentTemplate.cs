@@ -8,9 +8,9 @@ public class AgentTemplate : MonoBehaviour
 	//In your scene, create a prefab called "TemplateController", add the script TemplateController to the prefab and put this on the root of the prefab
 	//You can then create as many templates as you want to, they will be automatically read the next time you select the TemplateController prefab!
 	
-	public TemplateID						templateID		= TemplateID.NONE;
+	public TemplateID						templateID		= TemplateID.None;
 	public Transform						model			= null;
-	public RigID							rigID 			= RigID.NONE;
+	public RigID							rigID 			= RigID.None;
 	public bool								useFacialAnimations = false;
 	public Vector3							scale			= Vector3.one;
 	public Vector3							obstacleSize	= new Vector3(1, 1.8f, 1);
@@ -25,7 +25,7 @@ public class AgentTemplate : MonoBehaviour
 	}
 	
 	[System.Serializable]
-	public class PropInformation : IProbabilityObject
+	public class PropInformation : IRandomPickerItem
 	{
 		public Transform					model			= null;
 		public float						probability		= 1.0f;
@@ -33,7 +33,7 @@ public class AgentTemplate : MonoBehaviour
 	}
 	
 	[System.Serializable]
-	public class MaterialSet : IProbabilityObject
+	public class MaterialSet : IRandomPickerItem
 	{
 		public MaterialInformation[]		renderers		= new MaterialInformation[0];
 		public float						probability		= 1.0f;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ModalPanel_Ext;
 
 public class NotificationAction : AgentAction {
 

@@ -18,7 +18,7 @@ public class BjornV2 : AbsCharacter
             {
                 this.gui = FindObjectOfType(typeof(FightingGameGUIController)) as FightingGameGUIController;
             }
-            this.gui.SetHealth(Mathf.RoundToInt(value), FightingSide.EnemyCharacter);
+            this.gui.SetHealth(Mathf.RoundToInt(value), FightingSide.Right);
             this._life = value;
         }
     }

@@ -19,7 +19,7 @@ public class FightingPlayer : AbsCharacter
             {
                 this.gui = FindObjectOfType(typeof(FightingGameGUIController)) as FightingGameGUIController;
             }
-            this.gui.SetHealth(Mathf.RoundToInt(value), FightingSide.Player);
+            this.gui.SetHealth(Mathf.RoundToInt(value), FightingSide.Left);
             this._life = value;
         }
     }

@@ -50,6 +50,19 @@ public class CameraBehaviour:IStorable {
 	 */
 	public virtual void Done(CameraController camera) {
 	    }
+	
+	/**
+	 *	Eases from where the camera was when this behaviour started to the given
+	 *	position, rotation and field of view over lerpTime
+	 */
+	protected void EaseIntoPosition(ref Vector3 position, ref Quaternion rotation, ref float fov) {
+		if(lerpTime<=0)
+			return;
+		float t=Mathf.SmoothStep(0,1,(Time.time-startTime)/lerpTime);
+		position=Vector3.Lerp(startPosition,position,t);
+		rotation=Quaternion.Slerp(startRotation,rotation,t);
+		fov=Mathf.Lerp(startFov,fov,t);
+		}
 	#region IStorable implementation
 	public string storageID {
 		get {

@@ -34,7 +34,7 @@ public class MorphToShowAngle:CameraBehaviour,IStorable {
 		float position=elapsed/time;
 		//Clamp it to one
 		if(position>=1)position=1;
-		position=ResponseCurves.get[CurveID.EASE_IN_OUT][position];
+		position=ResponseCurves.get[ResponseCurve.ID.EASE_IN_OUT][position];
 		//Position
 		Vector3 pos=new Vector3(
 			Mathf.Lerp(startPosition.x,this.position.x,position),

@@ -88,7 +88,7 @@ public class CharacterSheetModalController : MonoBehaviour, IUIModal
                 bool gp1IsSet = InfoController.get.IsVariableSet("HasGodPower_0");
                 if (gp1IsSet)
                 {
-                    string godName = ((GodName)(Mathf.RoundToInt(InfoController.get.GetVariable<float>("GodPower_0")))).ToString();
+                    string godName = ((God)(Mathf.RoundToInt(InfoController.get.GetVariable<float>("GodPower_0")))).ToString();
 
                     string header = Local.STR[godName + "_Choice_Header"];
                     string description = Local.STR[godName + "_Info_ShortDescription"];
@@ -113,7 +113,7 @@ public class CharacterSheetModalController : MonoBehaviour, IUIModal
                 bool gp2IsSet = InfoController.get.IsVariableSet("HasGodPower_1");
                 if (gp2IsSet)
                 {
-                    string godName = ((GodName)(Mathf.RoundToInt(InfoController.get.GetVariable<float>("GodPower_1")))).ToString();
+                    string godName = ((God)(Mathf.RoundToInt(InfoController.get.GetVariable<float>("GodPower_1")))).ToString();
 
                     string header = Local.STR[godName + "_Choice_Header"];
                     string description = Local.STR[godName + "_Info_ShortDescription"];
@@ -136,7 +136,7 @@ public class CharacterSheetModalController : MonoBehaviour, IUIModal
             bool gp3IsSet = InfoController.get.IsVariableSet("HasGodPower_2");
             if (gp3IsSet && !isPlayingAsSigrid)
             {
-                string godName = ((GodName)(Mathf.RoundToInt(InfoController.get.GetVariable<float>("GodPower_2")))).ToString();
+                string godName = ((God)(Mathf.RoundToInt(InfoController.get.GetVariable<float>("GodPower_2")))).ToString();
 
                 string header = Local.STR[godName + "_Choice_Header"];
                 string description = Local.STR[godName + "_Info_ShortDescription"];
@@ -161,7 +161,7 @@ public class CharacterSheetModalController : MonoBehaviour, IUIModal
                 bool fs1IsSet = InfoController.get.IsVariableSet("HasFightingSkill_0");
                 if (fs1IsSet)
                 {
-                    string fsName = ((FightSkillName)(Mathf.RoundToInt(InfoController.get.GetVariable<float>("FightSkill_0")))).ToString();
+                    string fsName = ((FightSkill)(Mathf.RoundToInt(InfoController.get.GetVariable<float>("FightSkill_0")))).ToString();
 
                     string header = Local.STR[fsName + "_Skill_Choice_Header"];
                     string description = Local.STR[fsName + "_Skill_Info_ShortDescription"];
@@ -186,7 +186,7 @@ public class CharacterSheetModalController : MonoBehaviour, IUIModal
                 bool fs2IsSet = InfoController.get.IsVariableSet("HasFightingSkill_1");
                 if (fs2IsSet)
                 {
-                    string fsName = ((FightSkillName)(Mathf.RoundToInt(InfoController.get.GetVariable<float>("FightSkill_1")))).ToString();
+                    string fsName = ((FightSkill)(Mathf.RoundToInt(InfoController.get.GetVariable<float>("FightSkill_1")))).ToString();
 
                     string header = Local.STR[fsName + "_Skill_Choice_Header"];
                     string description = Local.STR[fsName + "_Skill_Info_ShortDescription"];
@@ -209,7 +209,7 @@ public class CharacterSheetModalController : MonoBehaviour, IUIModal
             bool fs3IsSet = InfoController.get.IsVariableSet("HasFightingSkill_2");
             if (fs3IsSet && !isPlayingAsSigrid)
             {
-                string fsName = ((FightSkillName)(Mathf.RoundToInt(InfoController.get.GetVariable<float>("FightSkill_2")))).ToString();
+                string fsName = ((FightSkill)(Mathf.RoundToInt(InfoController.get.GetVariable<float>("FightSkill_2")))).ToString();
 
                 string header = Local.STR[fsName + "_Skill_Choice_Header"];
                 string description = Local.STR[fsName + "_Skill_Info_ShortDescription"];

@@ -180,7 +180,7 @@ public class GamePlayer : Player
 	public void SneakTo(Vector3 point, string customAnimation, float customSpeed)
 	{
 		ClearQueue();
-		AddAction(new SneakingMoveAction(point, MovementType.MovementWalking, false, customSpeed, customAnimation));
+		AddAction(new SneakingMoveAction(point, MovementType.NORMAL, false, customSpeed, customAnimation));
 	}
 	
 	public void StartChronoAttempt(Vector3 position)
@@ -190,7 +190,7 @@ public class GamePlayer : Player
 	
 	IEnumerator DoChronoAttempt(Vector3 position)
 	{
-		if (Player.get.templateID == TemplateID.erik)
+		if (Player.get.templateID == TemplateID.Player)
 		{
 			MainController.get.SendSignal("s_Chrono_Active");
 		}
@@ -226,7 +226,7 @@ public class GamePlayer : Player
 	
 	public void ChronoSuccess()
 	{
-		if (Player.get.templateID == TemplateID.erik)
+		if (Player.get.templateID == TemplateID.Player)
 		{
 			MainController.get.SendSignal("s_Chrono_Success");
 		}
@@ -241,7 +241,7 @@ public class GamePlayer : Player
 	
 	public void ChronoFail()
 	{
-		if (Player.get.templateID == TemplateID.erik)
+		if (Player.get.templateID == TemplateID.Player)
 		{
 			MainController.get.SendSignal("s_Chrono_Fail");
 		}

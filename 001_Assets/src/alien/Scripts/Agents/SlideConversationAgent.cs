@@ -308,7 +308,7 @@ public class SlideConversationAgent : Agent
 		string title = Local.STR[this.name];
 		if(isPlayerCard)
 		{
-			if(Player.get.templateID == TemplateID.sigrid)
+			if(Player.get.templateID == TemplateID.Sigrid)
 			{
 				title = Local.STR["Sigrid_Village"];
 			}

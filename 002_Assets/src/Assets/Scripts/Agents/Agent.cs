@@ -941,7 +941,7 @@ public class Agent : Timeline, IStorable
 		// Give option to define movement speed at runtime
 		if(movementType == MovementType.CUSTOM)
 			navAgent.speed = customSpeed;
-		else if(movementType == MovementType.WALK)
+		else if(movementType == MovementType.NORMAL)
 			navAgent.speed = normalMoveSpeed;
 		else if(movementType == MovementType.FAST)
 			navAgent.speed = fastMoveSpeed;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ObjectClasses;
 
 public class ModalController
 {

@@ -16,6 +16,9 @@ public class Settings
         High
     }
 
+    public delegate void AudioSettingsChanged(Audio audio);
+    public delegate void QualitySettingsChanged(Quality quality);
+
     public static AudioSettingsChanged onAudioChanged = delegate(Audio a)
     {
         Debug.LogError("Handle audio change from here");

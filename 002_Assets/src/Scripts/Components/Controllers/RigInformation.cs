@@ -104,7 +104,7 @@ public class RigInformation : MonoBehaviour
     [ContextMenu("Copy Rig")]
     private void CopyRigComponent() {
         RigInformation newRig = gameObject.AddComponent(typeof(RigInformation)) as RigInformation;
-        newRig.rigID = RigID.NONE;
+        newRig.rigID = RigID.None;
         newRig.bodyAnimations = this.bodyAnimations.Clone();
 
         newRig.facialAnimations.headAnimations = this.facialAnimations.headAnimations.Clone();

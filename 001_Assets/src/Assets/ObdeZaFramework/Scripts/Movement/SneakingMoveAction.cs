@@ -6,7 +6,7 @@ public class SneakingMoveAction : MoveAction {
     public SneakingMoveAction() : this(Vector3.zero) {
     }
     
-    public SneakingMoveAction(Vector3 target) : this(target, MovementType.Walk) {
+    public SneakingMoveAction(Vector3 target) : this(target, MovementType.NORMAL) {
     }
     
     public SneakingMoveAction(Vector3 target, MovementType movementType) : this(target, movementType, false, 0f, string.Empty) {

@@ -185,15 +185,15 @@ public class SailingGameController : MonoBehaviour
 		// Show congrats message - Different messages are shown depending on which game this sailing game is.
 		if (!InfoController.get.IsVariableSet("FirstSailingGameDone"))
 		{
-			HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Outro_1"], SailingGameModalController.ButtonConfig.Close);
+			HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Outro_1"], SailingGameModalController.ButtonConfig.RetryProceed);
 		}
 		else if (!InfoController.get.IsVariableSet("SecondSailingGameDone"))
 		{
-			HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Outro_2"], SailingGameModalController.ButtonConfig.Close);
+			HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Outro_2"], SailingGameModalController.ButtonConfig.RetryProceed);
 		}
 		else
 		{
-			HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Outro_3"], SailingGameModalController.ButtonConfig.Close);
+			HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Outro_3"], SailingGameModalController.ButtonConfig.RetryProceed);
 		}
 		
 		//Last stat var added  is used to display score in Score screen
@@ -212,15 +212,15 @@ public class SailingGameController : MonoBehaviour
 	{
 		if (!InfoController.get.IsVariableSet("FirstSailingGameDone"))
 		{
-			HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Failure_1"], SailingGameModalController.ButtonConfig.Repeat);
+			HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Failure_1"], SailingGameModalController.ButtonConfig.Failure);
 		}
 		else if (!InfoController.get.IsVariableSet("SecondSailingGameDone"))
 		{
-			HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Failure_2"], SailingGameModalController.ButtonConfig.Repeat);
+			HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Failure_2"], SailingGameModalController.ButtonConfig.Failure);
 		}
 		else
 		{
-			HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Failure_3"], SailingGameModalController.ButtonConfig.Repeat);
+			HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Failure_3"], SailingGameModalController.ButtonConfig.Failure);
 		}
 		
 		GameRunning = false;

@@ -89,17 +89,17 @@ public class SailingGameGUIControllerFacade : MonoBehaviour {
 
     void ShowIntroModal() {
         if (!InfoController.get.IsVariableSet("FirstSailingGameDone")) {
-            HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Intro_1"], SailingGameModalController.ButtonConfig.NO_BUTTONS);
+            HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Intro_1"], SailingGameModalController.ButtonConfig.Start);
 
             // Next state cutscene!
             InfoController.get.SetVariable("QuestState", 70);
 
         } else if (!InfoController.get.IsVariableSet("SecondSailingGameDone")) {
-            HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Intro_2"], SailingGameModalController.ButtonConfig.NO_BUTTONS);
+            HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Intro_2"], SailingGameModalController.ButtonConfig.Start);
 
             InfoController.get.SetVariable("QuestState", 74);
         } else {
-            HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Intro_3"], SailingGameModalController.ButtonConfig.NO_BUTTONS);
+            HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Intro_3"], SailingGameModalController.ButtonConfig.Start);
 
             InfoController.get.SetVariable("QuestState", 78);
         }
@@ -112,11 +112,11 @@ public class SailingGameGUIControllerFacade : MonoBehaviour {
 
         GameEvents.gameEnded += delegate(GameState state) {
             if (!InfoController.get.IsVariableSet("FirstSailingGameDone")) {
-                HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Outro_1"], SailingGameModalController.ButtonConfig.ALL_BUTTONS);
+                HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Outro_1"], SailingGameModalController.ButtonConfig.RetryProceed);
             } else if (!InfoController.get.IsVariableSet("SecondSailingGameDone")) {
-                HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Outro_2"], SailingGameModalController.ButtonConfig.ALL_BUTTONS);
+                HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Outro_2"], SailingGameModalController.ButtonConfig.RetryProceed);
             } else {
-                HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Outro_3"], SailingGameModalController.ButtonConfig.ALL_BUTTONS);
+                HUDController.singleton.sailingGUI.modal.ShowMessage(Local.STR["GUI_SailingGame_Outro_3"], SailingGameModalController.ButtonConfig.RetryProceed);
             }
         };
     }

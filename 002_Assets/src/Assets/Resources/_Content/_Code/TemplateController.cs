@@ -33,7 +33,7 @@ public class TemplateController : MonoBehaviour {
 		templates = new Dictionary<TemplateID, AgentTemplate>();
 		AgentTemplate[] agentTemplates = GetComponentsInChildren<AgentTemplate>(true);
 		foreach(AgentTemplate v in agentTemplates) {
-			if(v.templateID != TemplateID.Unset) {
+			if(v.templateID != TemplateID.None) {
 				if(templates.ContainsKey(v.templateID)) {
 					Debug.LogWarning(v.templateID + " exists more than once in TemplateController!", this);
 					continue;
@@ -45,7 +45,7 @@ public class TemplateController : MonoBehaviour {
 		rigs = new Dictionary<RigID, RigInformation>();
 		RigInformation[] rigInformation = GetComponents<RigInformation>();
 		foreach(RigInformation v in rigInformation) {
-			if(v.rigID != RigID.Unset) {
+			if(v.rigID != RigID.None) {
 				rigs.Add(v.rigID, v);
 			}
 		}
@@ -61,7 +61,7 @@ public class TemplateController : MonoBehaviour {
 	/// A <see cref="AgentTemplate"/>
 	/// </returns>
 	public AgentTemplate GetTemplate(TemplateID id) {
-		if(id == TemplateID.Unset) {
+		if(id == TemplateID.None) {
 			return defaultTemplate;
 		}
 		if(templates.ContainsKey(id) && templates[id] != null) {
@@ -81,7 +81,7 @@ public class TemplateController : MonoBehaviour {
 	/// RigID
 	/// </param>
 	public RigInformation GetRigInformation(RigID id) {
-		if(id == RigID.Unset) {
+		if(id == RigID.None) {
 			return defaultRigInformation;
 		}
 		if(rigs.ContainsKey(id)) {

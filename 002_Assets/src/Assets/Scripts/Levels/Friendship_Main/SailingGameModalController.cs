@@ -97,25 +97,25 @@ public class SailingGameModalController : MonoBehaviour
 			Hide ();
 		} else {
 			if (!InfoController.get.IsVariableSet("FirstSailingGameDone")) {
-				ShowMap (SailingGameMap.SeelandToJutland);
+				ShowMap (Config.Map.SeelandToJutland);
 			} else if (!InfoController.get.IsVariableSet("SecondSailingGameDone")) {
-				ShowMap (SailingGameMap.JutlandToEngland);
+				ShowMap (Config.Map.JutlandToEngland);
 			} else {
-				ShowMap (SailingGameMap.EnglandToSeeland);
+				ShowMap (Config.Map.EnglandToSeeland);
 			}
 		}
 	}
 
-	public void ShowMap (SailingGameMap map)
+	public void ShowMap (Config.Map map)
 	{
 		maps.SetActive (true);
 		messageModal.SetActive (false);
 
-		if (map == SailingGameMap.SeelandToJutland) {
+		if (map == Config.Map.SeelandToJutland) {
 			seelandToJutland.SetActive (true);
-		} else if (map == SailingGameMap.JutlandToEngland) {
+		} else if (map == Config.Map.JutlandToEngland) {
 			jutlandToEngland.SetActive (true);
-		} else if (map == SailingGameMap.EnglandToSeeland) {
+		} else if (map == Config.Map.EnglandToSeeland) {
 			englandToSeeland.SetActive (true);
 		}
 

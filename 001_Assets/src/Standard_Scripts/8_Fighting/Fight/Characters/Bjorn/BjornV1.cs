@@ -12,7 +12,7 @@ public class BjornV1 : AbsCharacter
             if(gui==null){
                 gui = FindObjectOfType(typeof(FightingGameGUIController)) as FightingGameGUIController;
             }
-            gui.SetHealth((int) Mathf.Round (value), FightingSide.Player2);
+            gui.SetHealth((int) Mathf.Round (value), FightingSide.Right);
             _life = value;
         }
     }

@@ -38,20 +38,4 @@ public class ResponseCurves : MonoBehaviour {
 			return null;
 		}
 	}
-	
-	
-	public ResponseCurve this[CurveID id] {
-		get {
-			switch(id) {
-			case CurveID.NONE: return null;
-			case CurveID.EASE_IN: return easeIn;
-			case CurveID.EASE_OUT: return easeOut;
-			case CurveID.EASE_IN_OUT: return easeInOut;
-			case CurveID.OSCILLATE_OUT: return oscillateOut;
-			case CurveID.GRITTY: return gritty;
-			}
-			Debug.LogWarning(String.Format("No curve found for ID {0}", id));
-			return null;
-		}
-	}
 }

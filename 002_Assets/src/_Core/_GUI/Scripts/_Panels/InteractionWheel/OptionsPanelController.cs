@@ -184,7 +184,7 @@ public class OptionsPanelController : MonoBehaviour
 				this,
 				duration:0.4f,
 				type:Tweening.Type.ExpoEaseOut,
-				tweenFunction:delegate(TweenState t){
+				onUpdate:delegate(TweenState t){
 			center.transform.localPosition = t.FromTo(centerFrom, centerTo);
 			center.alpha = t.FromTo(0,1);
 			
@@ -207,7 +207,7 @@ public class OptionsPanelController : MonoBehaviour
 		var rightTarget = Vector3.zero;
 
 		bool wantToRotateLeft = ((int)target - (int)currentPosition) < 0;
-		optionsWheelController.RotateWheel(wantToRotateLeft ? OptionsWheelController.Direction.Left : OptionsWheelController.Direction.Right, 0.3f);
+		optionsWheelController.RotateWheel(wantToRotateLeft ? OptionsWheelController.Direction.CounterClockwise : OptionsWheelController.Direction.ClockWise, 0.3f);
 
 		currentPosition = target;
 
@@ -244,7 +244,7 @@ public class OptionsPanelController : MonoBehaviour
 				this,
 				duration:duration,
 				type:Tweening.Type.CubicEaseInOut,
-				tweenFunction: delegate(TweenState t){
+				onUpdate: delegate(TweenState t){
 					left.transform.localPosition = t.FromTo(leftStart, leftTarget);
 					center.transform.localPosition= t.FromTo(centerStart, centerTarget);
 					right.transform.localPosition = t.FromTo(rightStart, rightTarget);

@@ -60,7 +60,7 @@ public class CoinPickupEffect : MonoBehaviour {
         Quaternion glowStartRotB = glowB.transform.rotation;
         Vector3 glowStartRotationB = glowStartRotB.eulerAngles;
         Vector3 glowTargetRotationB = glowStartRotationB + new Vector3(0f, 360f, 0f);
-        rotTween = Tweening.Tween(this, 2f * _speed, Tweening.Type.EaseInOut, t => {
+        rotTween = Tweening.Tween(this, 2f * _speed, Tweening.Type.CubicEaseInOut, t => {
             coin.transform.localRotation = t.FromToRotation(start, target);
 
             glowA.transform.localRotation = t.FromToRotation(glowStartRotationA, glowTargetRotationA);
@@ -77,7 +77,7 @@ public class CoinPickupEffect : MonoBehaviour {
         Vector3 startGlowScaleB = glowB.transform.localScale * glowBScaleSpan.y;
 
         // Glow tweens
-        glowTween = Tweening.Tween(this, 0.5f * _speed, Tweening.Type.EaseInOut, t => {
+        glowTween = Tweening.Tween(this, 0.5f * _speed, Tweening.Type.CubicEaseInOut, t => {
             glowA.transform.localScale = t.FromTo(startGlowScale, targetGlowScale);
             glowB.transform.localScale = t.FromTo(startGlowScaleB, targetGlowScaleB);
             float strength = Mathf.Pow(t.FromTo(glowStrengthMinMax.y, glowStrengthMinMax.x), 3);

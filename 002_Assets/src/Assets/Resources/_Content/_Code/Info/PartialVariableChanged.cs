@@ -1,0 +1,1 @@
+public delegate void PartialVariableChanged(string variable, float before, float after);

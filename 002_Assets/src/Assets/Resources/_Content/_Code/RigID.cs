@@ -1,0 +1,8 @@
+/// <summary>
+/// The character rigs TemplateController holds.
+/// </summary>
+public enum RigID
+{
+	None,
+	Human
+}

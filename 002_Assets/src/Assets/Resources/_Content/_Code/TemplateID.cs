@@ -1,0 +1,15 @@
+/// <summary>
+/// The character templates TemplateController holds.
+/// </summary>
+public enum TemplateID
+{
+	None,
+	Player,
+	ErikAdult,
+	Sigrid,
+	Dagmar,
+	Tjorvi,
+	Harald,
+	Sven,
+	CHRISTIAN_VIKING
+}

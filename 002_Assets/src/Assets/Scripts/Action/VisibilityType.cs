@@ -1,0 +1,7 @@
+public enum VisibilityType
+{
+	SHOW,
+	HIDE,
+	SHOW_PROP,
+	HIDE_PROP
+}

@@ -1,0 +1,7 @@
+public enum ProcessState
+{
+	IDLE,
+	BUSY,
+	SUCCESS,
+	ERROR
+}

@@ -1,0 +1,1 @@
+public delegate void OnSoundStarted(string ID, float startTime);

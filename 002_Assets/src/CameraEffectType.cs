@@ -1,0 +1,10 @@
+public enum CameraEffectType
+{
+	NONE,
+	FOLLOW_MOUSE,
+	SHAKE,
+	TWIST,
+	BLUR,
+	GLOW,
+	SMOOTH
+}

@@ -1,0 +1,5 @@
+public enum CameraMoveActionType
+{
+	CUT_TO,
+	MORPH_TO
+}

@@ -1,0 +1,5 @@
+public enum FadeType
+{
+	FADE_OUT,
+	FADE_IN
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The digits a number is written with: ZeroToZ is 0-9 then A-Z.
+/// </summary>
+public enum NumberingSchemes
+{
+	ZeroToZ
+}

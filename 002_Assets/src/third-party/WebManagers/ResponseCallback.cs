@@ -1,0 +1,1 @@
+public delegate void ResponseCallback<TData>(ExternalController.Response<TData> response);
