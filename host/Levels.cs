@@ -37,7 +37,13 @@ public static class Levels
 		cam.transform.parent = rig.transform;
 		Camera camera = cam.AddComponent<Camera>();
 		cam.AddComponent<AudioListener>();
-		rig.AddComponent<CameraController>()._perspectiveCameras = new[] { camera };
+		GameObject black = new GameObject("BlackCamera");
+		black.transform.parent = rig.transform;
+		Camera blackCamera = black.AddComponent<Camera>();
+		blackCamera.depth = -10;
+		CameraController controller = rig.AddComponent<CameraController>();
+		controller._perspectiveCameras = new[] { camera };
+		controller.blackCamera = blackCamera;
 	}
 
 	static void Logo()

@@ -239,9 +239,11 @@ namespace UnityEngine
 			LogError(message);
 		}
 
+		// The exception with the first frames of its stack.
 		public static void LogException(Exception exception)
 		{
-			Engine.AddLog("Exception: " + exception);
+			string[] frames = (exception.StackTrace ?? string.Empty).Split('\n');
+			Engine.AddLog("Exception: " + exception.GetType().Name + ": " + exception.Message + "\n" + string.Join("\n", frames.Take(4)).TrimEnd());
 		}
 
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f)

@@ -221,8 +221,23 @@ namespace UnityEngine
 		{
 		}
 
+		// Unloads every asset: what the game still holds of them compares equal to null, as a
+		// destroyed object does, so that it loads them anew.
 		internal static void Reset()
 		{
+			foreach (Object asset in loaded.Values)
+			{
+				GameObject go = asset as GameObject ?? (asset as Component)?.gameObject;
+				if (go != null)
+					foreach (GameObject g in go.SelfAndDescendants(true))
+					{
+						foreach (Component c in g.components)
+							c.destroyed = true;
+						g.destroyed = true;
+					}
+				else if (asset != null)
+					asset.destroyed = true;
+			}
 			loaded.Clear();
 		}
 	}

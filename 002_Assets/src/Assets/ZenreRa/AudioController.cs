@@ -535,7 +535,7 @@ public class AudioController : MonoBehaviour, IStorable				// Class declaration,
 	/// </param>
 	public void StopSound(string ID)
 	{
-		autonomousSources.ForEach( delegate(SourceInfo info)
+		new List<SourceInfo>(autonomousSources).ForEach( delegate(SourceInfo info)
 		                          {
 			if(info.ID == ID)
 			{

@@ -1,0 +1,40 @@
+// Each test starts from a reset engine, the host's levels and an empty data folder; xunit runs
+// the tests one at a time (the engine is static).
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+	readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	protected GameTest()
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+		Engine.Reset();
+		Engine.echoLog = false;
+		Levels.Register();
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		if (Directory.Exists(dataDir))
+			Directory.Delete(dataDir, true);
+	}
+
+	// The screen's text: IMGUI and the NGUI labels shown.
+	protected static string Screen()
+	{
+		return string.Join("\n", Engine.ScreenText.Concat(Engine.WidgetText));
+	}
+
+	protected static string[] Errors()
+	{
+		return Engine.Log.Where(l => l.StartsWith("Exception") || l.StartsWith("Error")).ToArray();
+	}
+}
