@@ -66,7 +66,11 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in scene.ToArray())
+			{
+				foreach (Component c in go.components)
+					c.destroyed = true;
 				go.destroyed = true;
+			}
 			scene.Clear();
 			destroyQueue.Clear();
 			startQueue.Clear();
