@@ -17,6 +17,8 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		Engine.Reset();
 		Engine.echoLog = false;
+		// A new run of the game: the quit of an earlier test is over.
+		typeof(MainController).GetProperty("isApplicationQuitting").SetValue(null, false);
 		Levels.Register();
 	}
 

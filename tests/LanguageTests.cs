@@ -17,4 +17,37 @@ public class LanguageTests : GameTest
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Assert.Empty(Errors());
 	}
+
+	[Fact]
+	public void TheSteamLanguageSelectorTakesSteamsLanguageThenLoadsTheNextLevel()
+	{
+		System.Environment.SetEnvironmentVariable("STEAM_LANGUAGE", "danish");
+		try
+		{
+			Engine.RegisterLevel("SteamLanguage", () =>
+			{
+				new GameObject("SteamManager").AddComponent<SteamManager>();
+				new GameObject("SteamLanguageSelector").AddComponent<SteamLanguageSelector>();
+			});
+			Engine.RegisterLevel("Next", () => { });
+			Engine.LoadLevel("SteamLanguage");
+			Engine.Run(3f);
+			Assert.Equal("Danish", LocalizationController.currentLanguage);
+			Assert.Equal("Afslut", Local.STR["Exit"]);
+			Assert.Equal("Next", Application.loadedLevelName);
+		}
+		finally
+		{
+			System.Environment.SetEnvironmentVariable("STEAM_LANGUAGE", null);
+		}
+	}
+
+	[Fact]
+	public void TheSavedLanguageIsKeptAcrossStarts()
+	{
+		PlayerPrefs.SetString("CurrentTextLanguage", "Danish");
+		PlayerPrefs.SetString("CurrentVoiceLanguage", "Danish");
+		Assert.Equal("Danish", LocalizationController.currentLanguage);
+		Assert.Equal("Afslut", Local.STR["Exit"]);
+	}
 }

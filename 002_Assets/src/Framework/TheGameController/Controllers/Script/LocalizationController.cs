@@ -64,12 +64,14 @@ public class LocalizationController : MonoBehaviour
 				}
 				
 				instance.BuildPathDictionary();
+				string savedTextLanguage = PlayerPrefs.GetString("CurrentTextLanguage", currentLanguage);
+				string savedVoiceLanguage = PlayerPrefs.GetString("CurrentVoiceLanguage", currentLanguage);
 				
 				// Reload the default language
 				instance.ChangeLanguage(defaultLanguage, defaultLanguage);
 				
 				// Change back to the previous language
-				instance.ChangeLanguage(PlayerPrefs.GetString("CurrentTextLanguage", currentLanguage), PlayerPrefs.GetString("CurrentVoiceLanguage", currentLanguage));
+				instance.ChangeLanguage(savedTextLanguage, savedVoiceLanguage);
 			}
 			
 			return instance;
