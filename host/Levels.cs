@@ -1,34 +1,43 @@
 // The host's build settings: the levels in build order, each with the builder that makes what
 // its scene would hold for its jobs to start (the GameObjects, their components and inspector
 // values). Art is blank: a texture or movie of a size or length only.
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 
-public static class Levels
+public static partial class Levels
 {
-	// The levels the code loads by name, after the start levels, in build order.
-	static readonly string[] storyLevels =
-	{
-		"Lindisfarne", "Lindisfarne_Church", "Village", "Village_ChiefsHut", "VillageNight", "VillageWinter",
-		"English_Beach", "Prison_Break", "Dannevirke", "Sailing_Mini_Game", "Trading_Mini_Game",
-		"Fighting_Mini_Game_Training_Tjorvi", "Fighting_Mini_Game_Training_Olaf", "Fighting_Mini_Game_Village",
-		"Fighting_Mini_Game_Dannevirke", "Fighting_Mini_Game_Finale", "Ending_Chapter_1", "Ending_Chapter_2",
-		"Ending_Chapter_3", "Ending_Chapter_4", "Ending_Aesir", "Ending_Christianity", "Credits",
-	};
-
 	public static void Register()
 	{
 		Engine.RegisterLevel("Logo", Logo);
 		Engine.RegisterLevel("License", License);
 		Engine.RegisterLevel("Language", Language);
 		Engine.RegisterLevel("Menu", Menu);
-		foreach (string level in storyLevels)
-			Engine.RegisterLevel(level, Common);
+		Engine.RegisterLevel("Lindisfarne", Lindisfarne);
+		Engine.RegisterLevel("Lindisfarne_Church", Common);
+		Engine.RegisterLevel("Village", Village);
+		Engine.RegisterLevel("Village_ChiefsHut", Common);
+		Engine.RegisterLevel("VillageNight", Common);
+		Engine.RegisterLevel("VillageWinter", Common);
+		Engine.RegisterLevel("English_Beach", Common);
+		Engine.RegisterLevel("Prison_Break", Common);
+		Engine.RegisterLevel("Dannevirke", Common);
+		Engine.RegisterLevel("Sailing_Mini_Game", SailingMiniGame);
+		Engine.RegisterLevel("Trading_Mini_Game", TradingMiniGame);
+		Engine.RegisterLevel("Fighting_Mini_Game_Training_Tjorvi", FightingMiniGame);
+		Engine.RegisterLevel("Fighting_Mini_Game_Training_Olaf", FightingMiniGame);
+		Engine.RegisterLevel("Fighting_Mini_Game_Village", FightingMiniGame);
+		Engine.RegisterLevel("Fighting_Mini_Game_Dannevirke", FightingMiniGame);
+		Engine.RegisterLevel("Fighting_Mini_Game_Finale", FightingMiniGame);
+		Engine.RegisterLevel("Ending_Chapter_1", Ending);
+		Engine.RegisterLevel("Ending_Chapter_2", Ending);
+		Engine.RegisterLevel("Ending_Chapter_3", Ending);
+		Engine.RegisterLevel("Ending_Chapter_4", Ending);
+		Engine.RegisterLevel("Ending_Aesir", Ending);
+		Engine.RegisterLevel("Ending_Christianity", Ending);
+		Engine.RegisterLevel("Credits", Credits);
 	}
 
 	// What every scene holds: the main controller and the camera rig.
-	static void Common()
+	public static void Common()
 	{
 		new GameObject("MainController").AddComponent<MainController>();
 		GameObject rig = new GameObject("CameraController");
@@ -66,8 +75,4 @@ public static class Levels
 		select.continueButtonStyle.normal.background = new Texture2D(64, 32) { name = "Continue" };
 	}
 
-	static void Menu()
-	{
-		Common();
-	}
 }
