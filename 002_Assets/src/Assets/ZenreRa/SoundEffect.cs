@@ -1,10 +1,6 @@
 /// <summary>
-/// The interface sounds AudioController plays by kind (its guiClips).
+/// The kinds of interface sound AudioController plays from its guiClips; the game names none yet.
 /// </summary>
 public enum SoundEffect
 {
-	Click,
-	Hover,
-	Open,
-	Close
 }
