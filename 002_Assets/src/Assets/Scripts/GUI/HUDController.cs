@@ -148,13 +148,14 @@ public class HUDController : MonoBehaviour
 	
 	public void Show()
 	{
-		ingame = GameObject.Find("IngameGUI");
+		if(ingame == null)
+			ingame = GameObject.Find("IngameGUI");
 		ingame.SetActive(true);
 	}
 	
 	public void Hide()
 	{
-		
+		ingame.SetActive(false);
 	}
 	
 	public bool shouldDisableInteractionAndMoving
