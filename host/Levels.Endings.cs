@@ -2,6 +2,7 @@
 // the modals, the stats and inventory panels, the options wheel and its panels, the help panel, the
 // achievement toast and the intro title, with the child names and inspector values their
 // controllers look up.
+using System.Linq;
 using UnityEngine;
 
 public static partial class Levels
@@ -11,6 +12,7 @@ public static partial class Levels
 	static void Ending()
 	{
 		Common();
+		new GameObject("IngameGUI").AddComponent<GameGUI>();
 		GameObject root = new GameObject("EndingGUI");
 		root.layer = 8;
 		root.AddComponent<UIRoot>();
@@ -372,8 +374,8 @@ public static partial class Levels
 		c.gpButtons = SlotButtons(go, "GodPower", 3, false);
 		c.fsButtons = SlotButtons(go, "FightSkill", 3, false);
 		c.inventoryButtons = SlotButtons(go, "Inventory", 4, true);
-		c.godPowerImages = Textures("God_Njord", "God_Freya", "God_Tyr", "God_Thor", "God_Odin", "God_Loki", "God_Christian");
-		c.fightSkillImages = Textures("Skill_Light", "Skill_Heavy", "Skill_Throw", "Skill_Block", "Skill_Charge");
+		c.godPowerImages = Textures("God_", System.Enum.GetNames(typeof(God)));
+		c.fightSkillImages = Textures("Skill_", System.Enum.GetNames(typeof(FightSkill)).Skip(2).ToArray());
 		c.sigridTyrGodIcon = new Texture2D(64, 64) { name = "Sigrid_God_Tyr" };
 		c.sigridFreyaGodIcon = new Texture2D(64, 64) { name = "Sigrid_God_Freya" };
 		c.sigridAxeSkillIcon = new Texture2D(64, 64) { name = "Sigrid_Skill_Axe" };
@@ -403,11 +405,12 @@ public static partial class Levels
 		return buttons;
 	}
 
-	static Texture2D[] Textures(params string[] names)
+	// The images in the order of their enum, from its first value shown.
+	static Texture2D[] Textures(string prefix, string[] names)
 	{
 		Texture2D[] textures = new Texture2D[names.Length];
 		for (int i = 0; i < names.Length; i++)
-			textures[i] = new Texture2D(64, 64) { name = names[i] };
+			textures[i] = new Texture2D(64, 64) { name = prefix + names[i] };
 		return textures;
 	}
 

@@ -105,6 +105,8 @@ namespace UnityEngine
 				return KeyCode.A + (char.ToLowerInvariant(name[0]) - 'a');
 			if (name.Length == 1 && char.IsDigit(name[0]))
 				return KeyCode.Alpha0 + (name[0] - '0');
+			if (name.Length == 3 && name[0] == '[' && char.IsDigit(name[1]) && name[2] == ']')
+				return KeyCode.Keypad0 + (name[1] - '0');
 			KeyCode k;
 			if (Enum.TryParse(name, true, out k))
 				return k;

@@ -73,7 +73,7 @@ public class StatsPanelController : MonoBehaviour
 	public void HammerCountChanged( float previous, float updated )
 	{
 		float total = 9;
-		float value	= 	(float)InfoController.get.GetVariable( "TotalGatheredHammerCount" );
+		float value	= 	updated;
 		SetItem( ( int ) value , (int)total );
 	}
 	
