@@ -94,7 +94,7 @@ public static partial class Levels
 		wheel.AddComponent<UISprite>().spriteName = "OptionsWheel";
 		wheel.AddComponent<OptionsWheelController>();
 
-		GameObject options = OptionsPanel(hud, wheel);
+		OptionsPanel(hud, wheel);
 		HelpPanel(hud);
 
 		// The achievement toast.
@@ -126,37 +126,14 @@ public static partial class Levels
 		slide.to = Vector3.zero;
 		slide.duration = 0.2f;
 		slide.enabled = false;
-		GameObject notification = NotificationModal(modalParent);
+		NotificationModal(modalParent);
 		NotificationModalTwo(modalParent);
-		GameObject lookAt = LookAtModal(modalParent);
-		GameObject religion = ReligionModals(modalParent);
-		GameObject fightSkills = FightSkillsModals(modalParent);
+		LookAtModal(modalParent);
+		ReligionModals(modalParent);
+		FightSkillsModals(modalParent);
 		CharacterSheetInfoPopup info = InfoPopup(hud);
-		GameObject sheet = CharacterSheet(modalParent, info);
+		CharacterSheet(modalParent, info);
 
-		hud.AddComponent<HUDInspector>().Set(sheet, options, notification, religion, fightSkills, lookAt);
-	}
-
-	// The HUDController's inspector values, which the scene sets on it once it is on the HUD.
-	class HUDInspector : MonoBehaviour
-	{
-		GameObject[] objects;
-
-		public void Set(params GameObject[] objects)
-		{
-			this.objects = objects;
-		}
-
-		void Start()
-		{
-			HUDController controller = GetComponent<HUDController>();
-			controller.characterSheetObject = objects[0];
-			controller.optionsPanelObject = objects[1];
-			controller.notificationObject = objects[2];
-			controller.religionObject = objects[3];
-			controller.fightSkillObject = objects[4];
-			controller.lookAtObject = objects[5];
-		}
 	}
 
 	static void StatsPanel(GameObject parent)

@@ -23,8 +23,21 @@ public static partial class Levels
 		SailingHUD(hud);
 		TradingHUD(hud);
 		FightingHUD(hud);
-		hud.AddComponent<HUDController>();
+		HUDController controller = hud.AddComponent<HUDController>();
+		controller.characterSheetObject = Part<CharacterSheetModalController>(hud);
+		controller.optionsPanelObject = Part<OptionsPanelController>(hud);
+		controller.notificationObject = Part<NotificationModalController>(hud);
+		controller.religionObject = Part<ReligionModalController>(hud);
+		controller.fightSkillObject = Part<FightSkillsModalController>(hud);
+		controller.lookAtObject = Part<LookAtModalController>(hud);
 		return hud;
+	}
+
+	// The panel of the HUD that holds that controller.
+	static GameObject Part<T>(GameObject hud) where T : Component
+	{
+		T[] parts = hud.GetComponentsInChildren<T>(true);
+		return parts.Length > 0 ? parts[0].gameObject : null;
 	}
 
 	static partial void MenuHUD(GameObject hud);
