@@ -261,7 +261,7 @@ public class InfoController: MonoBehaviour, IStorable
 			object variable = variables[@var];
 			if(variable is float) {
 				float newValue = Mathf.Clamp((float)variable + value, min, max);
-				NotifySubscribers(var, value, newValue);
+				NotifySubscribers(var, (float)variable, newValue);
 				variables[@var] = Mathf.Clamp((float)variable + value, min, max);
 			}
 			else if(variable is int) {
