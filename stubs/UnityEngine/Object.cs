@@ -138,7 +138,10 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c) && !c.destroyed)
 						found.Add(c);
 			}
-			return found.ToArray();
+			// As Unity's: the array is of the type asked for, so (Agent[])FindObjectsOfType(typeof(Agent)) holds.
+			Object[] array = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(array);
+			return array;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
