@@ -8,6 +8,9 @@ public class NotificationAction : AgentAction {
     public bool freezeTime = false;
     public string signal = string.Empty;
 
+	public NotificationAction() : this(string.Empty, string.Empty, false, string.Empty) {
+	}
+	
 	public NotificationAction(string headerID, string notificationID, bool freezeTime, string signal){
 		this.headerID = headerID;
 		this.notificationID = notificationID;

@@ -55,6 +55,7 @@ public class WaitForSignalAction: AgentAction {
 				base.storageData = value;
 					
 				signal = (string)value["signal"];
+				if (started) { MainController.get.signalEvent += OnSignalRecieved; }
 			}
 		}
 

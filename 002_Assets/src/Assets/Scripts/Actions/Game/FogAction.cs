@@ -12,6 +12,10 @@ public class FogAction : AgentAction
 	public float      flareStrength  = 0.5f;
 	public Material   skybox;
 	
+	public FogAction() : this(false)
+	{
+	}
+	
 	public FogAction(bool fog) : this(fog, Color.white, FogMode.Linear, 0.01f, Color.grey, 0.5f, 0.5f, null)
 	{
 	}
