@@ -299,6 +299,11 @@ public class StoryEngineTests : GameTest
 			face.objectTag = "Pole";
 			Add<WaitActionComponent>(ulf, "s_Walk").time = 0.5f;
 			Add<VisibilityActionComponent>(ulf, "s_Walk").type = VisibilityType.HIDE;
+			State(ulf, "s_Show", Vector3.zero).forcePosition = false;
+			Add<VisibilityActionComponent>(ulf, "s_Show").type = VisibilityType.SHOW;
+			VisibilityActionComponent axe = Add<VisibilityActionComponent>(ulf, "s_Show");
+			axe.type = VisibilityType.SHOW_PROP;
+			axe.propName = "Axe";
 		});
 		Agent agent = Find("Ulf");
 		MainController.get.SendSignal("s_Walk");
@@ -320,6 +325,10 @@ public class StoryEngineTests : GameTest
 		Assert.True(agent.visible);
 		Engine.Run(0.5f);
 		Assert.False(agent.visible);
+		MainController.get.SendSignal("s_Show");
+		Engine.Step(1);
+		Assert.True(agent.visible);
+		Assert.Contains("Warning: Ulf didn't have a prop named Axe", Engine.Log);
 	}
 
 	[Fact]
