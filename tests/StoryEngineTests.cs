@@ -434,6 +434,15 @@ public class StoryEngineTests : GameTest
 		Engine.Step(2);
 		Assert.Equal("(1.0, 2.0, 3.0) False False False", barrel());
 		Assert.False(GameObject.Find("Barrel").GetComponent<Animation>().isPlaying);
+
+		// A saved game: its effects are applied when the info controller's data is restored.
+		Hashtable saved = InfoController.get.storageData;
+		InfoController.get.Clear();
+		Engine.LoadLevel("ConversationTest");
+		Engine.Step(2);
+		Assert.Equal("(0.0, 0.0, 0.0) True True True", barrel());
+		InfoController.get.storageData = saved;
+		Assert.Equal("(1.0, 2.0, 3.0) False False False", barrel());
 	}
 
 	[Fact]
