@@ -257,7 +257,7 @@ public class StoryEngineTests : GameTest
 			State(ulf, "s_Hold", Vector3.zero);
 			Add<WaitActionComponent>(ulf, "s_Hold").time = 5f;
 			Add<FogActionComponent>(ulf, "s_Hold");
-			Add<NotificationActionComponent>(ulf, "s_Hold").notificationID = "Storyteller";
+			Add<NotificationActionComponent>(ulf, "s_Hold").notificationID = "StoryNotice";
 		});
 		MainController.get.SendSignal("s_Hold");
 		Engine.Step(1);
@@ -268,7 +268,7 @@ public class StoryEngineTests : GameTest
 		Hashtable restored = agent.storageData;
 		Assert.Equal(3, restored["actionQueue.Count"]);
 		Assert.Equal("FogAction", restored["actionQueue[1].type"]);
-		Assert.Equal("Storyteller", ((Hashtable)restored["actionQueue[2].data"])["notificationID"]);
+		Assert.Equal("StoryNotice", ((Hashtable)restored["actionQueue[2].data"])["notificationID"]);
 		Assert.DoesNotContain(Engine.Log, l => l.Contains("Could not instantiate"));
 	}
 
