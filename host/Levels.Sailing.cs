@@ -3,8 +3,156 @@ using UnityEngine;
 
 public static partial class Levels
 {
+	// The sailing game: the ship, the three routes (their start, food pickups and end), the
+	// clickable sea (layer 21), the land (layer 22), the game's controller and the HUD's facade.
 	static void SailingMiniGame()
 	{
 		Common();
+		GameObject hud = HUD();
+		// The camera looks down on the ship from behind (SailingCameraBehavior keeps it there).
+		GameObject.Find("CameraController").transform.rotation = Quaternion.Euler(60f, 0f, 0f);
+
+		GameObject ship = new GameObject("ShipController");
+		ship.transform.position = new Vector3(0f, 0f, 0f);
+		CapsuleCollider hull = ship.AddComponent<CapsuleCollider>();
+		hull.radius = 0.5f;
+		hull.height = 2f;
+		hull.direction = 2;
+		Rigidbody body = ship.AddComponent<Rigidbody>();
+		body.useGravity = false;
+		body.freezeRotation = true;
+		new GameObject("ShipModel").transform.parent = ship.transform;
+		new GameObject("ShipModelMirrored").transform.parent = ship.transform;
+		GameObject wake = new GameObject("WakeFoam");
+		wake.transform.parent = ship.transform;
+		wake.AddComponent<ParticleSystem>();
+		SailingGameShipController shipController = ship.AddComponent<SailingGameShipController>();
+		shipController.SailingClip = new[] { new AudioClip { name = "Sailing1", length = 4f }, new AudioClip { name = "Sailing2", length = 4f } };
+		shipController.BackgroundSoundClip = new AudioClip { name = "BoatBackground", length = 30f };
+		shipController.HitLandClip = new AudioClip { name = "HitLand", length = 1f };
+		shipController.PickedUpFoodClip = new AudioClip { name = "PickedUpFood", length = 1f };
+		Transform modal = hud.transform.Find("SailingGUI/SailingModal");
+		shipController.DisableIfObjectIsActiveList = new[] { modal.Find("Message").gameObject, modal.Find("Maps").gameObject };
+
+		// Each route: the ship's start, two food pickups on the way, the destination's "End".
+		GameObject routes = new GameObject("SailingRoutes");
+		GameObject[] sailingRoutes = new[]
+		{
+			SailingRoute(routes, "SeelandJutland", Vector3.zero, Vector3.forward),
+			SailingRoute(routes, "JutlandEngland", new Vector3(100f, 0f, 0f), Vector3.right),
+			SailingRoute(routes, "EnglandSeeland", new Vector3(0f, 0f, 100f), Vector3.back),
+		};
+		SailingLand("Jutland", new Vector3(6f, 0f, 14f), new Vector3(6f, 2f, 10f));
+		SailingLand("England", new Vector3(106f, 0f, 6f), new Vector3(10f, 2f, 6f));
+		SailingLand("Seeland", new Vector3(-6f, 0f, 86f), new Vector3(6f, 2f, 10f));
+
+		GameObject sea = new GameObject("Sea");
+		sea.layer = 21;
+		sea.transform.localScale = new Vector3(400f, 1f, 400f);
+		sea.AddComponent<BoxCollider>().size = new Vector3(1f, 0.01f, 1f);
+		sea.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse")) { name = "Sea" };
+		sea.AddComponent<SailingGameSea>().OffsetSpeed = 0.01f;
+
+		SailingGameController game = new GameObject("SailingGameController").AddComponent<SailingGameController>();
+		game.SailingRoutes = sailingRoutes;
+		game.foodPickupPrefab = (GameObject)Resources.Load("SailingGame/FoodPickup");
+
+		new GameObject("SailingGameGUIControllerFacade").AddComponent<SailingGameGUIControllerFacade>();
+	}
+
+	// A route, inactive until the game starts it: from its start along a heading.
+	static GameObject SailingRoute(GameObject routes, string name, Vector3 start, Vector3 heading)
+	{
+		GameObject route = new GameObject(name);
+		route.transform.parent = routes.transform;
+		Transform startPoint = new GameObject("Start").transform;
+		startPoint.parent = route.transform;
+		startPoint.position = start;
+		startPoint.rotation = Quaternion.LookRotation(heading);
+		foreach (float distance in new[] { 8f, 20f })
+		{
+			GameObject food = new GameObject("FoodPickup");
+			food.transform.parent = route.transform;
+			food.transform.position = start + heading * distance;
+		}
+		GameObject end = new GameObject("End");
+		end.transform.parent = route.transform;
+		end.transform.position = start + heading * 32f;
+		end.AddComponent<BoxCollider>().size = new Vector3(8f, 2f, 2f);
+		end.GetComponent<BoxCollider>().isTrigger = true;
+		end.transform.rotation = Quaternion.LookRotation(heading);
+		route.SetActive(false);
+		return route;
+	}
+
+	static void SailingLand(string name, Vector3 position, Vector3 size)
+	{
+		GameObject land = new GameObject(name);
+		land.layer = 22;
+		land.transform.position = position;
+		land.AddComponent<BoxCollider>().size = size;
+	}
+
+	// The sailing HUD: the time and bread panel with its map button, and the route modal with
+	// its maps and its message (intro: start; outro: retry, proceed and the time; failure: retry).
+	static partial void SailingHUD(GameObject hud)
+	{
+		GameObject gui = SailingChild(hud, "SailingGUI");
+		// NGUI's pixel units at the UI root's scale (2 / screen height).
+		gui.transform.localScale = Vector3.one * (2f / 720f);
+		GameObject panel = SailingChild(SailingChild(gui, "TimerAnchor"), "Panel");
+		panel.AddComponent<UIPanel>();
+		SailingChild(panel, "Label").AddComponent<UILabel>();
+		GameObject mapButton = SailingChild(panel, "BtnMap");
+		mapButton.AddComponent<BoxCollider>();
+		mapButton.AddComponent<UISprite>().spriteName = "MapButton";
+		mapButton.AddComponent<UIImageButton>().normalSprite = "MapButton";
+		UISprite bread = SailingChild(panel, "Bread").AddComponent<UISprite>();
+		bread.spriteName = "Bread";
+
+		GameObject modal = SailingChild(gui, "SailingModal");
+		UIPanel modalPanel = modal.AddComponent<UIPanel>();
+		modalPanel.alpha = 0f;
+		modalPanel.enabled = false;
+		GameObject maps = SailingChild(modal, "Maps");
+		GameObject close = SailingChild(maps, "CloseButton");
+		close.AddComponent<BoxCollider>();
+		close.AddComponent<UISprite>().spriteName = "Close";
+		close.AddComponent<UIImageButton>().normalSprite = "Close";
+		foreach (string map in new[] { "SeelandToJutland", "JutlandToEngland", "EnglandToSeeland" })
+		{
+			GameObject m = SailingChild(maps, map);
+			m.AddComponent<UISprite>().spriteName = map;
+			m.SetActive(false);
+		}
+		GameObject message = SailingChild(modal, "Message");
+		SailingChild(message, "Label").AddComponent<UILabel>();
+		GameObject configA = SailingChild(message, "ButtonConfigA");
+		SailingButton(configA, "BtnRetry");
+		SailingButton(configA, "BtnProceed");
+		SailingChild(configA, "TimeSpent").AddComponent<UILabel>().gameObject.AddComponent<TimeSpentLabel>();
+		SailingButton(SailingChild(message, "ButtonConfigB"), "BtnStart");
+		SailingButton(SailingChild(message, "Failure"), "BtnRetry");
+		modal.AddComponent<SailingGameModalController>();
+
+		gui.AddComponent<SailingGameGUIController>().bread = bread;
+	}
+
+	static GameObject SailingChild(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.layer = parent.layer;
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	// An NGUI text button: its collider, its background and its label.
+	static void SailingButton(GameObject parent, string name)
+	{
+		GameObject button = SailingChild(parent, name);
+		button.AddComponent<BoxCollider>();
+		button.AddComponent<UISprite>().spriteName = "Button";
+		button.AddComponent<UIButton>();
+		SailingChild(button, "Label").AddComponent<UILabel>();
 	}
 }
