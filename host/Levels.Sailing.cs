@@ -109,6 +109,9 @@ public static partial class Levels
 		mapButton.AddComponent<UIImageButton>().normalSprite = "MapButton";
 		UISprite bread = SailingChild(panel, "Bread").AddComponent<UISprite>();
 		bread.spriteName = "Bread";
+		// What the modifiers picked up in the sailing prototype do, and for how long.
+		SailingChild(panel, "Modifiers").AddComponent<UILabel>();
+		SailingChild(panel, "ModifiersExpiration").AddComponent<UILabel>();
 
 		GameObject modal = SailingChild(gui, "SailingModal");
 		UIPanel modalPanel = modal.AddComponent<UIPanel>();

@@ -76,7 +76,7 @@ public class Ship {
         velocityMaximum = Config.singleton.shipMovementSpeed;
 
         Vector3 rotation = Config.singleton.startPosition.transform.rotation.eulerAngles;
-        direction = new Vector3(Mathf.Cos(rotation.y), 0, Mathf.Sin(rotation.y) * TopDownViewToModel);
+        direction = new Vector3(Mathf.Cos((rotation.y - 90) * Mathf.Deg2Rad), 0, Mathf.Sin((rotation.y - 90) * Mathf.Deg2Rad) * TopDownViewToModel);
         directionAcceleration = 0;
         directionTarget = Vector3.zero;
         position = Config.singleton.startPosition.transform.position;

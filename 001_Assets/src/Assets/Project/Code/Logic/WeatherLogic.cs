@@ -57,7 +57,7 @@ public class WeatherLogic
                 GameEvents.StormSpawned(newStorm);
             }
 
-            storms.ForEach(storm => {
+            new List<Storm>(storms).ForEach(storm => {
 
                 if (storm.IsOutOfRange(state.ship.position))
                 {
@@ -77,6 +77,6 @@ public class WeatherLogic
 
     public void Update()
     {
-        
+        UpdateStorms();
     }
 }

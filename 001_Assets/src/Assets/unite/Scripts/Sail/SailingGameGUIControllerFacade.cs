@@ -42,13 +42,22 @@ public class SailingGameGUIControllerFacade : MonoBehaviour {
 
         gui.Show();
 
+        modifiersGUI = new ModifiersGUI(gui.transform.FindChild("TimerAnchor/Panel/Modifiers").GetComponent<UILabel>(), gui.transform.FindChild("TimerAnchor/Panel/ModifiersExpiration").GetComponent<UILabel>());
+        GameEvents.modifierPickedUp += modifiersGUI.RefreshModifiers;
+        GameEvents.modifierExpired += modifiersGUI.RefreshModifiers;
+        GameEvents.modifierExperationChanged += modifiersGUI.SpeedModiferExperationChanged;
+
         ShowIntroModal();
 
         gui.modal.onStart = () => {
             onStartCalledTimes ++;
 
+            // The prototype's intro map closes: its game runs
+            if (GameLogic.singleton != null) {
+                CommandInterpreter.ProceedFromIntroMap();
+            }
             // Workaround for issue #320
-            if (onStartCalledTimes == 1) {
+            else if (onStartCalledTimes == 1) {
                 if (!InfoController.get.IsVariableSet("FirstSailingGameDone")) {
                     SailingGameController.get.StartGame(SailingGameController.SailingRoute.SeelandJutland);
                 } else if (!InfoController.get.IsVariableSet("SecondSailingGameDone")) {
@@ -131,5 +140,6 @@ public class SailingGameGUIControllerFacade : MonoBehaviour {
 
         HUDController.singleton.sailingGUI.SetTime(time);
         HUDController.singleton.sailingGUI.SetBread(SailingGameController.get.FoodTimeRemaining);
+        modifiersGUI.Refresh();
     }
 }
