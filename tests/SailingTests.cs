@@ -1,0 +1,396 @@
+// J34 the sailing game (level Sailing_Mini_Game) and J35 the sailing prototype (its own test level).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class SailingTests : GameTest
+{
+	public SailingTests()
+	{
+		// The prototype's events and its entity singleton are static: a new run starts without them.
+		GameEvents.gameStarted = s => { };
+		GameEvents.gameEnded = s => { };
+		GameEvents.modifierPickedUp = (s, m) => { };
+		GameEvents.modifierExpired = (s, m) => { };
+		GameEvents.modifierExperationChanged = (s, m) => { };
+		GameEvents.StormSpawned = s => { };
+		GameEvents.StormDestroyed = s => { };
+		GameEvents.windDirectionChanged = s => { };
+		typeof(EntityLogic).GetField("_singleton", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
+	// The HUDController's own panels come from the interface's part of the HUD; without it its
+	// errors are its own, not the sailing game's.
+	static string[] SailingErrors()
+	{
+		return Errors().Where(l => !l.Contains("at HUDController.")).ToArray();
+	}
+
+	static float Var(string name)
+	{
+		return Convert.ToSingle(InfoController.get.GetVariable(name));
+	}
+
+	static Transform ShipObject
+	{
+		get { return GameObject.Find("ShipController").transform; }
+	}
+
+	// The intro shows; Start opens the route's map; closing the map starts the route.
+	static void StartRoute(string level, params string[] flags)
+	{
+		Engine.LoadLevel(level);
+		foreach (string flag in flags)
+			InfoController.get.SetVariable(flag);
+		Engine.Run(0.5f);
+		Assert.True(Engine.PressWidget(Local.STR["GUI_SailingGame_Start"]));
+		Engine.Run(0.5f);
+		Assert.True(Engine.PressWidget("CloseButton"));
+		Engine.Run(0.5f);
+	}
+
+	// The mouse held on the sea a distance ahead of the ship, for a while.
+	static void SailToward(Vector3 offset, float seconds)
+	{
+		Vector3 screen = Camera.main.WorldToScreenPoint(ShipObject.position + offset);
+		Engine.MouseMove(screen.x, screen.y);
+		Engine.MouseButton(0, true);
+		Engine.Run(seconds);
+		Engine.MouseButton(0, false);
+		Engine.Step();
+	}
+
+	[Fact]
+	public void TheShipSailsTheFirstRouteEatingTwoPickupsToTheEndAndProceeds()
+	{
+		List<string> signals = new List<string>();
+		Engine.LoadLevel("Sailing_Mini_Game");
+		Engine.Run(0.5f);
+		Assert.Contains(Local.STR["GUI_SailingGame_Intro_1"], Engine.WidgetText);
+		Assert.Equal(70f, Var("QuestState"));
+		Engine.PressWidget("Start");
+		Engine.Run(0.5f);
+		Assert.Equal(71f, Var("QuestState"));
+		Engine.PressWidget("CloseButton");
+		Engine.Run(0.5f);
+		Assert.Equal(72f, Var("QuestState"));
+		Assert.True(SailingGameController.get.GameRunning);
+
+		SailToward(new Vector3(0f, 0f, 5f), 5f);
+		Assert.True(SailingGameController.get.foodRemaining > 10f, "a pickup adds 10 to the food");
+		Assert.Equal(1f, GameObject.Find("Bread").GetComponent<UISprite>().fillAmount);
+		Assert.Contains("00:05", Engine.WidgetText);
+		// The camera follows the ship from behind and above; the sea stays under it.
+		Assert.Equal(ShipObject.position + new Vector3(0f, 18f, -10.4f), CameraController.get.position);
+		Assert.Equal(ShipObject.position.z, GameObject.Find("Sea").transform.position.z, 3);
+
+		SailToward(new Vector3(0f, 0f, 5f), 8f);
+		Assert.False(SailingGameController.get.GameRunning);
+		Assert.Equal(30f + Mathf.Ceil(SailingGameController.get.FoodTimeRemaining), Var("Stat_Score"));
+		Assert.True(SailingGameController.get.FoodTimeRemaining > 10f, "both pickups were eaten");
+		Assert.Contains("You have reached Jutland!", Engine.WidgetText);
+		Assert.Contains("Time: 00:1", Screen());
+		Assert.Equal(73f, Var("QuestState"));
+
+		MainController.get.signalEvent += signals.Add;
+		Engine.PressWidget(Local.STR["GUI_SailingGame_Proceed"]);
+		Assert.Contains("s_Load_DannevirkeFromSailing", signals);
+		Assert.True(InfoController.get.IsVariableSet("FirstSailingGameDone"));
+		Assert.Empty(SailingErrors());
+	}
+
+	[Theory]
+	[InlineData(new string[0], 0f, 0f, 1f, 72f, "s_Load_DannevirkeFromSailing", "FirstSailingGameDone")]
+	[InlineData(new[] { "FirstSailingGameDone" }, 100f, 1f, 0f, 76f, "s_Load_EnglishBeachFromSailing", "SecondSailingGameDone")]
+	[InlineData(new[] { "FirstSailingGameDone", "SecondSailingGameDone" }, 0f, 0f, -1f, 80f, "s_Load_VillageWinterFromSailing", null)]
+	public void TheRouteFollowsTheRoutesDoneAndProceedsToItsLevel(string[] done, float startX, float headingX, float headingZ, float questState, string signal, string flagSet)
+	{
+		List<string> signals = new List<string>();
+		StartRoute("Sailing_Mini_Game", done);
+		Assert.Equal(questState, Var("QuestState"));
+		Assert.Equal(new Vector3(startX, 0f, headingZ < 0f ? 100f : 0f), ShipObject.position);
+		SailToward(new Vector3(headingX, 0f, headingZ) * 5f, 13f);
+		Assert.Contains(Local.STR["GUI_SailingGame_Outro_" + (done.Length + 1)], Engine.WidgetText);
+		MainController.get.signalEvent += signals.Add;
+		Engine.PressWidget(Local.STR["GUI_SailingGame_Proceed"]);
+		Assert.Equal(new[] { signal }, signals);
+		if (flagSet != null)
+			Assert.True(InfoController.get.IsVariableSet(flagSet));
+		Assert.Empty(SailingErrors());
+	}
+
+	[Fact]
+	public void TheFoodRunsOutWithTimeAndRetryPutsTheShipBackAtTheStart()
+	{
+		StartRoute("Sailing_Mini_Game");
+		// While the map is open the time stands still.
+		Engine.PressWidget("BtnMap");
+		Engine.Run(3f);
+		Engine.PressWidget("CloseButton");
+		Engine.Run(0.5f);
+		Assert.InRange(SailingGameController.get.foodRemaining, 8.5f, 9.5f);
+		SailToward(new Vector3(3f, 0f, 1f), 10f);
+		Assert.False(SailingGameController.get.GameRunning);
+		Assert.Contains("Your crew ran out of bread before you reached Jutland.", Engine.WidgetText);
+		Assert.DoesNotContain(Local.STR["GUI_SailingGame_Proceed"], Engine.WidgetText);
+
+		Engine.PressWidget(Local.STR["GUI_SailingGame_FailureRetry"]);
+		Engine.Run(0.5f);
+		Assert.Equal(Vector3.zero, ShipObject.position);
+		Assert.Contains(Local.STR["GUI_SailingGame_Intro_1"], Engine.WidgetText);
+		Engine.PressWidget(Local.STR["GUI_SailingGame_Start"]);
+		Engine.Run(0.5f);
+		Engine.PressWidget("CloseButton");
+		Engine.Run(0.5f);
+		Assert.True(SailingGameController.get.GameRunning);
+		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == "FoodPickup" && t.gameObject.activeInHierarchy));
+		Assert.Empty(SailingErrors());
+	}
+
+	[Fact]
+	public void HittingLandBouncesTheShipBackAndTheMouseIsIgnoredWhileTheIntroShows()
+	{
+		Engine.LoadLevel("Sailing_Mini_Game");
+		Engine.Run(0.5f);
+		SailToward(new Vector3(5f, 0f, 5f), 2f);
+		Assert.Equal(Vector3.zero, ShipObject.position);
+
+		Engine.PressWidget("Start");
+		Engine.Run(0.5f);
+		Engine.PressWidget("CloseButton");
+		Engine.Run(0.5f);
+		Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(6f, 0f, 14f));
+		Engine.MouseMove(screen.x, screen.y);
+		Engine.MouseButton(0, true);
+		Vector3 hit = Vector3.zero;
+		for (int i = 0; i < 300 && hit == Vector3.zero; i++)
+		{
+			Vector3 before = ShipObject.position;
+			Engine.Step();
+			if (AudioController.get.IsPlaying("HitLand"))
+				hit = before;
+		}
+		Assert.NotEqual(Vector3.zero, hit);
+		Vector3 forward = ShipObject.forward;
+		Engine.MouseButton(0, false);
+		Engine.Run(0.6f);
+		// Three units back along its heading, where no land is.
+		Assert.Equal(0f, Vector3.Distance(hit - forward * 3f, ShipObject.position), 0);
+		Assert.Equal(Vector3.zero, ShipObject.Find("ShipModel").localPosition);
+		Assert.Empty(SailingErrors());
+	}
+
+	// The prototype's scene: its config and three maps (start, pickups, land, destination),
+	// the game logic, input, storms, the ocean and the ship; the HUD's facade with its partner.
+	static void Prototype(float stormChance)
+	{
+		Levels.Common();
+		Levels.HUD();
+		GameObject route = new GameObject("Route");
+		new GameObject("Start").transform.parent = route.transform;
+		route.SetActive(false);
+		new GameObject("SailingGameController").AddComponent<SailingGameController>().SailingRoutes = new[] { route, route, route };
+		new GameObject("SailingGameGUIControllerFacade").AddComponent<SailingGameGUIControllerFacade>();
+		Config config = new GameObject("Config").AddComponent<Config>();
+		config.shipMovementSpeed = 0.1f;
+		config.shipMovementAcceleration = 0.1f;
+		config.shipRotationAcceleration = 0.05f;
+		config.cameraDistance = 21;
+		config.cameraZenith = 0.5236f;
+		config.cameraAzimuth = Mathf.PI;
+		config.speedModiferBoost = 0.5f;
+		config.speedModiferExpiration = 3f;
+		config.timeModiferSlowdown = 0.5f;
+		config.timeModiferExpiration = 3f;
+		config.minTimeBeforeChangeInWinDirection = 5f;
+		config.chanceOfNewStormPrSecond = stormChance;
+		config.stormDistanceToShipAtSpawnMin = 2f;
+		config.stormDistanceToShipAtSpawnMax = 6f;
+		config.stormSpeedVarianceMin = 0.5f;
+		config.stormSpeedVarianceMax = 1.5f;
+		config.windSpeedMin = 5f;
+		config.windSpeedMax = 10f;
+		config.seelandToJutland = Map("SeelandToJutland", Vector3.zero);
+		config.jutlandToEngland = Map("JutlandToEngland", new Vector3(100f, 0f, 0f));
+		config.englandToSeeland = Map("EnglandToSeeland", new Vector3(0f, 0f, 100f));
+		new GameObject("GameLogic").AddComponent<GameLogic>();
+		new GameObject("IO").AddComponent<IO>();
+		new GameObject("StormController").AddComponent<StormController>().stormPrototype = (GameObject)Resources.Load("Sail/Thunderstorm");
+		GameObject sea = new GameObject("Sea");
+		sea.layer = 4;
+		sea.transform.localScale = new Vector3(400f, 1f, 400f);
+		sea.AddComponent<BoxCollider>().size = new Vector3(1f, 0.01f, 1f);
+		sea.AddComponent<MeshRenderer>();
+		OceanShaderController ocean = sea.AddComponent<OceanShaderController>();
+		ocean.objectSpaceVertexDistance = 1f;
+		ocean.frequencyB = 1f;
+		ocean.amplitudeB = 0.1f;
+		new GameObject("Dummy");
+		GameObject ship = new GameObject("ShipController");
+		ship.AddComponent<CapsuleCollider>().direction = 2;
+		ship.AddComponent<Rigidbody>().useGravity = false;
+		GameObject model = new GameObject("ShipModel");
+		model.transform.parent = ship.transform;
+		GameObject wake = new GameObject("Wake");
+		wake.transform.parent = ship.transform;
+		wake.AddComponent<ParticleSystem>();
+		wake.AddComponent<ShipWakeController>();
+		ShipController controller = ship.AddComponent<ShipController>();
+		controller.ship = model;
+		controller.ocean = sea;
+		new GameObject("SailingMiniGameController").AddComponent<SailingMiniGameController>();
+	}
+
+	static GameObject Map(string name, Vector3 origin)
+	{
+		GameObject map = new GameObject(name);
+		Prop(map, "Start", PropController.Type.Start, origin, Vector3.zero, false, 0);
+		Prop(map, "SpeedPickup", PropController.Type.SpeedPickup, origin + new Vector3(0f, 0f, 6f), Vector3.one * 2f, true, 0);
+		Prop(map, "TimePickup", PropController.Type.TimePickup, origin + new Vector3(0f, 0f, 12f), Vector3.one * 2f, true, 0);
+		Prop(map, "Land", PropController.Type.Land, origin + new Vector3(8f, 0f, 10f), new Vector3(6f, 2f, 8f), false, 21);
+		Prop(map, "Destination", PropController.Type.Destination, origin + new Vector3(0f, 0f, 30f), new Vector3(8f, 2f, 2f), true, 0);
+		map.SetActive(false);
+		return map;
+	}
+
+	static void Prop(GameObject map, string name, PropController.Type type, Vector3 position, Vector3 size, bool trigger, int layer)
+	{
+		GameObject go = new GameObject(name);
+		go.layer = layer;
+		go.transform.parent = map.transform;
+		go.transform.position = position;
+		if (size != Vector3.zero)
+		{
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.size = size;
+			box.isTrigger = trigger;
+			go.AddComponent<MeshRenderer>();
+		}
+		go.AddComponent<PropController>().type = type;
+	}
+
+	static GameState StartPrototype(float stormChance)
+	{
+		Engine.RegisterLevel("SailingPrototype", () => Prototype(stormChance));
+		Engine.LoadLevel("SailingPrototype");
+		Engine.Run(0.5f);
+		return GameLogic.singleton.state;
+	}
+
+	[Fact]
+	public void ThePrototypeRunsOnceTheIntroMapIsLeftAndEndsAtTheDestination()
+	{
+		List<GameState> ended = new List<GameState>();
+		GameState state = StartPrototype(0f);
+		GameEvents.gameEnded += ended.Add;
+		Engine.Click(700f, 600f);
+		Assert.False(state.gameIsRunning);
+		Assert.Equal(Ship.Momentum.Idle, state.ship.momentum);
+		Engine.PressWidget("Start");
+		Engine.Run(0.5f);
+		Engine.PressWidget("CloseButton");
+		Engine.Run(0.5f);
+		Assert.True(state.gameIsRunning);
+		// It sets off the way its start faces.
+		Assert.Equal(0f, state.ship.direction.x, 4);
+		Assert.Equal(1f, state.ship.direction.z, 4);
+
+		SailToward(new Vector3(0f, 0f, 20f), 3f);
+		Assert.Equal(Ship.Momentum.Braking, state.ship.momentum);
+		Assert.Contains("SpeedModifier active !\n", Engine.WidgetText);
+		SailToward(new Vector3(0f, 0f, 20f), 8.5f);
+		Assert.Single(ended);
+		Assert.False(state.gameIsRunning);
+		Assert.Contains("You have reached Jutland!", Engine.WidgetText);
+		Assert.Empty(SailingErrors());
+	}
+
+	[Fact]
+	public void PickupsStackModifiersThatChangeSpeedAndTimeThenExpire()
+	{
+		List<Modifier> expired = new List<Modifier>();
+		GameState state = StartPrototype(0f);
+		Engine.PressWidget("Start");
+		Engine.Run(0.5f);
+		Engine.PressWidget("CloseButton");
+		Engine.Run(0.5f);
+		GameEvents.modifierExpired += (s, m) => expired.Add(m);
+		CommandInterpreter.GotSpeedPickup();
+		CommandInterpreter.GotSpeedPickup();
+		CommandInterpreter.GotTimePickup();
+		Assert.Equal(0.2f, state.shipSpeedAfterModifiers(), 4);
+		Assert.Equal(0.5f, state.timeIncrementFactor);
+		float elapsed = state.elapsed;
+		Engine.Run(1f);
+		Assert.Equal(0.5f, state.elapsed - elapsed, 1);
+		Assert.Contains("SpeedModifier active !\nTimeModifier active !\n", Engine.WidgetText);
+		Assert.Contains("5 seconds\n3 seconds!\n", Engine.WidgetText);
+		Engine.Run(2.5f);
+		Assert.Equal(3, expired.Count);
+		Assert.Empty(state.modifiers);
+		Assert.Equal(0.1f, state.shipSpeedAfterModifiers(), 4);
+		Assert.DoesNotContain("SpeedModifier active !\n", Engine.WidgetText);
+	}
+
+	[Fact]
+	public void StormsSpawnNearTheShipPullItAndLeaveOutOfRangeAsTheWindTurns()
+	{
+		List<Storm> spawned = new List<Storm>();
+		List<Storm> destroyed = new List<Storm>();
+		int windChanges = 0;
+		GameState state = StartPrototype(1f);
+		GameEvents.StormSpawned += spawned.Add;
+		GameEvents.StormDestroyed += destroyed.Add;
+		GameEvents.windDirectionChanged += s => windChanges++;
+		Engine.PressWidget("Start");
+		Engine.Run(0.5f);
+		Engine.PressWidget("CloseButton");
+		Engine.Run(0.5f);
+		Assert.InRange(Vector3.Distance(spawned[0].position, new Vector3(0f, 1f, 0f)), 2f, 6f);
+		Assert.Equal(spawned[0].position, StormController.singleton.storms[spawned[0]].transform.position);
+
+		SailToward(new Vector3(0f, 0f, 20f), 10.5f);
+		Assert.Equal(2, windChanges);
+		Assert.NotEmpty(destroyed);
+		Assert.All(destroyed, s => Assert.False(StormController.singleton.storms.ContainsKey(s)));
+		Assert.True(new Storm { position = new Vector3(0f, 0f, 21f) }.IsOutOfRange(Vector3.zero));
+		Assert.False(new Storm { position = new Vector3(0f, 0f, 19f) }.IsOutOfRange(Vector3.zero));
+		Assert.Equal(spawned.Count - destroyed.Count, StormController.singleton.storms.Count);
+		// The storms it met pushed it off the line it was steered along.
+		Assert.NotEqual(0f, state.ship.position.x, 1);
+		Assert.Empty(SailingErrors());
+	}
+
+	[Fact]
+	public void LandBouncesThePrototypeShipBackAndAClickOffTheSeaSteersNothing()
+	{
+		GameState state = StartPrototype(0f);
+		Engine.PressWidget("Start");
+		Engine.Run(0.5f);
+		Engine.PressWidget("CloseButton");
+		Engine.Run(0.5f);
+		SailToward(new Vector3(0f, 0f, 12f) - ShipObject.position, 0.5f);
+		Assert.Equal(Vector3.zero, state.ship.position);
+
+		Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(9f, 0f, 6f));
+		Engine.MouseMove(screen.x, screen.y);
+		Engine.MouseButton(0, true);
+		Vector3 hit = Vector3.zero;
+		for (int i = 0; i < 300 && hit == Vector3.zero; i++)
+		{
+			Engine.Step();
+			if (ShipObject.position.y > 0.3f)
+				hit = state.ship.position;
+		}
+		Assert.NotEqual(Vector3.zero, hit);
+		Engine.MouseButton(0, false);
+		Engine.Run(1.5f);
+		Assert.Equal(Ship.Momentum.Idle, state.ship.momentum);
+		Assert.True(Vector3.Distance(hit, state.ship.position) > 2.5f);
+		Assert.True(state.ship.position.x < 5f || state.ship.position.z < 6f, "out of the land");
+		Assert.Empty(SailingErrors());
+	}
+}
