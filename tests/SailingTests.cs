@@ -151,6 +151,24 @@ public class SailingTests : GameTest
 	}
 
 	[Fact]
+	public void NjordSpeedsTheShipUp()
+	{
+		Engine.LoadLevel("Sailing_Mini_Game");
+		GodsController.get.godChoices = new[] { new GodChoice { name = "Njord", god = God.Njord } };
+		InfoController.get.SetVariable("God_Njord_Selected");
+		Engine.Run(0.5f);
+		Engine.PressWidget("Start");
+		Engine.Run(0.5f);
+		Engine.PressWidget("CloseButton");
+		Engine.Run(0.5f);
+		SailToward(new Vector3(0f, 0f, 5f), 2f);
+		Vector3 from = ShipObject.position;
+		SailToward(new Vector3(0f, 0f, 5f), 1f);
+		// 0.1 + 0.06 a frame at full speed, against 0.1 without Njord.
+		Assert.Equal(4.8f, Vector3.Distance(from, ShipObject.position), 1);
+	}
+
+	[Fact]
 	public void HittingLandBouncesTheShipBackAndTheMouseIsIgnoredWhileTheIntroShows()
 	{
 		Engine.LoadLevel("Sailing_Mini_Game");
@@ -305,6 +323,9 @@ public class SailingTests : GameTest
 		Assert.Single(ended);
 		Assert.False(state.gameIsRunning);
 		Assert.Contains("You have reached Jutland!", Engine.WidgetText);
+		Engine.PressWidget(Local.STR["GUI_SailingGame_Proceed"]);
+		Engine.Run(0.5f);
+		Assert.False(state.gameIsRunning);
 		Assert.Empty(SailingErrors());
 	}
 

@@ -52,13 +52,12 @@ public class SailingGameGUIControllerFacade : MonoBehaviour {
         gui.modal.onStart = () => {
             onStartCalledTimes ++;
 
-            // The prototype's intro map closes: its game runs
-            if (GameLogic.singleton != null) {
-                CommandInterpreter.ProceedFromIntroMap();
-            }
             // Workaround for issue #320
-            else if (onStartCalledTimes == 1) {
-                if (!InfoController.get.IsVariableSet("FirstSailingGameDone")) {
+            if (onStartCalledTimes == 1) {
+                if (GameLogic.singleton != null) {
+                    // The prototype's intro map closes: its game runs
+                    CommandInterpreter.ProceedFromIntroMap();
+                } else if (!InfoController.get.IsVariableSet("FirstSailingGameDone")) {
                     SailingGameController.get.StartGame(SailingGameController.SailingRoute.SeelandJutland);
                 } else if (!InfoController.get.IsVariableSet("SecondSailingGameDone")) {
                     SailingGameController.get.StartGame(SailingGameController.SailingRoute.JutlandEngland);
