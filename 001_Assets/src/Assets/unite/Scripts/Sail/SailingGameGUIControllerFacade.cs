@@ -42,6 +42,11 @@ public class SailingGameGUIControllerFacade : MonoBehaviour {
 
         gui.Show();
 
+        modifiersGUI = new ModifiersGUI(gui.transform.FindChild("TimerAnchor/Panel/Modifiers").GetComponent<UILabel>(), gui.transform.FindChild("TimerAnchor/Panel/ModifiersExpiration").GetComponent<UILabel>());
+        GameEvents.modifierPickedUp += modifiersGUI.RefreshModifiers;
+        GameEvents.modifierExpired += modifiersGUI.RefreshModifiers;
+        GameEvents.modifierExperationChanged += modifiersGUI.SpeedModiferExperationChanged;
+
         ShowIntroModal();
 
         gui.modal.onStart = () => {
@@ -49,7 +54,10 @@ public class SailingGameGUIControllerFacade : MonoBehaviour {
 
             // Workaround for issue #320
             if (onStartCalledTimes == 1) {
-                if (!InfoController.get.IsVariableSet("FirstSailingGameDone")) {
+                if (GameLogic.singleton != null) {
+                    // The prototype's intro map closes: its game runs
+                    CommandInterpreter.ProceedFromIntroMap();
+                } else if (!InfoController.get.IsVariableSet("FirstSailingGameDone")) {
                     SailingGameController.get.StartGame(SailingGameController.SailingRoute.SeelandJutland);
                 } else if (!InfoController.get.IsVariableSet("SecondSailingGameDone")) {
                     SailingGameController.get.StartGame(SailingGameController.SailingRoute.JutlandEngland);
@@ -131,5 +139,6 @@ public class SailingGameGUIControllerFacade : MonoBehaviour {
 
         HUDController.singleton.sailingGUI.SetTime(time);
         HUDController.singleton.sailingGUI.SetBread(SailingGameController.get.FoodTimeRemaining);
+        modifiersGUI.Refresh();
     }
 }
