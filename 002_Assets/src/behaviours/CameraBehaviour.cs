@@ -31,7 +31,7 @@ public class CameraBehaviour:IStorable {
 	/**
 	 *	Executes this behaviour
 	 */
-    protected void DoExecute(CameraController camera) {
+    public void DoExecute(CameraController camera) {
 	    //Do initialization
 	    if (!started) {
 	        DoInit(camera);

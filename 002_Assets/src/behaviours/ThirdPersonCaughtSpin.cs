@@ -9,8 +9,6 @@ public class ThirdPersonCaughtSpin:ThirdPerson {
 	public ThirdPersonCaughtSpin(Transform target):base(target){}
 	public override void Execute(CameraController camera) {
 		if(target!=null){
-			if(!started)
-				DoInit(camera);
 			float angle=(Time.time-startTime)*degreesPerSecond;
 			Vector3 focus=target.position+Vector3.up*height*0.5f;
 			Vector3 position=target.position+Quaternion.AngleAxis(angle,Vector3.up)*(-target.forward*distance)+Vector3.up*height;

@@ -264,7 +264,7 @@ public class CameraController : MonoBehaviour, IStorable {
 		if (Application.isPlaying) {
 			if (!cutscene && cameraBehaviours.Count > 0) {
 				CameraBehaviour topBehaviour = cameraBehaviours.Peek();
-				topBehaviour.Execute(this);
+				topBehaviour.DoExecute(this);
 			}
 
 			// first, save the current transform so we can return the camera to it
