@@ -71,7 +71,8 @@ namespace UnityEngine
 		public static string loadedLevelName { get { return loadedLevelNameValue; } }
 		public static int levelCount { get { return Engine.levelCount; } }
 		public static bool isLoadingLevel { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		internal static RuntimePlatform platformValue = RuntimePlatform.LinuxPlayer;
+		public static RuntimePlatform platform { get { return platformValue; } }
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static bool isWebPlayer { get { return false; } }
@@ -132,6 +133,7 @@ namespace UnityEngine
 		{
 			loadedLevelIndex = -1;
 			loadedLevelNameValue = string.Empty;
+			platformValue = RuntimePlatform.LinuxPlayer;
 		}
 	}
 

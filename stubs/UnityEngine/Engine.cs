@@ -63,6 +63,13 @@ namespace UnityEngine
 		}
 
 		// Forgets the scene, the levels, the time, the input and the stand-ins' static state.
+		// The platform the game believes it runs on (Application.platform); a reset makes it the Linux player again.
+		public static RuntimePlatform platform
+		{
+			get { return Application.platformValue; }
+			set { Application.platformValue = value; }
+		}
+
 		public static void Reset()
 		{
 			foreach (GameObject go in scene.ToArray())

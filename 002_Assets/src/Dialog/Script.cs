@@ -3,6 +3,9 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class AutoReport {
+	// The bug tracker's host; the environment variable AUTOREPORT_HOST (or this field) points it elsewhere.
+	public static string host = System.Environment.GetEnvironmentVariable("AUTOREPORT_HOST") ?? "203.0.113.1";
+	
 	public static void SubmitBug(string errorDescription) {
 		SubmitBug(errorDescription, string.Empty);
 	}
@@ -18,7 +21,7 @@ public static class AutoReport {
 			wc.QueryString.Add("ScoutProject", "AutoReports");
 			wc.QueryString.Add("ScoutArea", "Misc");
 			wc.QueryString.Add("ForceNewBug", "0");
-			wc.DownloadData("http://203.0.113.1/fogbugz/scoutSubmit.asp");
+			wc.DownloadData("http://" + host + "/fogbugz/scoutSubmit.asp");
 		}
 	}
 	

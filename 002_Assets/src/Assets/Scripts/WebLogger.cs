@@ -7,7 +7,7 @@ public class WebLogger : MonoBehaviour
 {
 	static Dictionary<string,int> eq;
 	
-    string url = "http://www.gamelogs.example/utils/store.php";
+    public string url = "http://www.gamelogs.example/utils/store.php";
 	
  	static WebLogger instance = null;
 	static public WebLogger get
