@@ -189,7 +189,7 @@ public static class Tweening {
         }
 
 
-        return a * Mathf.Pow(2, -10 * t) * Mathf.Sin((t * d - s) * (2 * Mathf.PI) / p) + c + b;
+        return -(a * Mathf.Pow(2, 10 * (t -= 1)) * Mathf.Sin((t * d - s) * (2 * Mathf.PI) / p)) + b;
     }
 
     private static float ElasticEaseOut(float t, float b, float c, float d) {
