@@ -182,8 +182,8 @@ public class ScreenshotUtility : MonoBehaviour
         Transform[] children = ObjectInFocus.GetComponentsInChildren<Transform>();
         foreach (Transform child in children)
         {
-            ObjectInFocus.layer = 24;
-            child.position = new Vector3(20, 20, 20);
+            child.gameObject.layer = 24;
+            ObjectInFocus.transform.position = new Vector3(20, 20, 20);
         }
 
         Renderer[] renders = ObjectInFocus.GetComponentsInChildren<Renderer>();

@@ -98,7 +98,7 @@ public class OceanShaderController : MonoBehaviour {
         referencePoint.y += displacement;
 
 
-        referencePoint = this.transform.localToWorldMatrix * referencePoint;
+        referencePoint = this.transform.localToWorldMatrix.MultiplyPoint(referencePoint);
         go.position = referencePoint;
         go.rotation = rotation;
     }
