@@ -352,6 +352,194 @@ public class UtilityTests : GameTest
 		}
 	}
 
+	// J42
+
+	static Mesh Quad()
+	{
+		Mesh mesh = new Mesh();
+		mesh.vertices = new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(1, 0, 1), new Vector3(0, 0, 1) };
+		mesh.normals = Enumerable.Repeat(Vector3.up, 4).ToArray();
+		mesh.uv = new Vector2[4];
+		mesh.triangles = new[] { 0, 2, 1, 0, 3, 2 };
+		return mesh;
+	}
+
+	static GameObject Part(string name, Transform parent, Vector3 position, Material material = null)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.localPosition = position;
+		go.AddComponent<MeshFilter>().sharedMesh = Quad();
+		MeshRenderer renderer = go.AddComponent<MeshRenderer>();
+		if (material != null)
+			renderer.sharedMaterial = material;
+		return go;
+	}
+
+	static T Find<T>(string name) where T : Component
+	{
+		return GameObject.Find(name).GetComponent<T>();
+	}
+
+	[Fact]
+	public void SceneComponentsDoTheirWorkOverFrames()
+	{
+		Material wood = new Material(Shader.Find("Diffuse")), stone = new Material(Shader.Find("Diffuse"));
+		Engine.RegisterLevel("Props", () =>
+		{
+			Levels.Common();
+			GameObject mill = new GameObject("Mill");
+			GameObject blades = new GameObject("Blades");
+			blades.transform.parent = mill.transform;
+			Animation animation = blades.AddComponent<Animation>();
+			animation.clip = new AnimationClip { name = "Spin", length = 2 };
+			animation.AddClip(animation.clip, "Spin");
+			mill.AddComponent<LoopAnimation>();
+			Part("Sea", null, Vector3.zero).AddComponent<ScrollingTexture>().scrollSpeed = new Vector2(0.1f, 0.05f);
+			ChangeMainColor flag = Part("Flag", null, new Vector3(0, 0, 5), new Material(Shader.Find("Diffuse")) { color = Color.white }).AddComponent<ChangeMainColor>();
+			flag.targetColor = Color.red;
+			flag.time = 1;
+			flag.changeBack = true;
+			flag.pauseBeforeChangeBack = 0.5f;
+			GameObject village = new GameObject("Village");
+			village.transform.position = new Vector3(10, 0, 0);
+			Part("Hut1", village.transform, Vector3.zero, wood);
+			Part("Hut2", village.transform, new Vector3(3, 0, 0), wood);
+			Part("Wall", village.transform, new Vector3(0, 0, 3), stone);
+			village.AddComponent<CombineChildren>();
+			Part("Arrow", null, Vector3.zero).AddComponent<DestroyWhenInvisible>();
+			GameObject boat = new GameObject("Boat");
+			GameObject oar = new GameObject("Oar");
+			oar.transform.parent = boat.transform;
+			oar.transform.localPosition = new Vector3(1, 0, 0);
+			oar.AddComponent<FreezeLocal>();
+			new GameObject("Marker").AddComponent<LookAtCamera>().transform.position = new Vector3(0, 0, 10);
+			new GameObject("Longship").AddComponent<ShipPhysics>();
+			new GameObject("PreventFullscreen").AddComponent<PreventFullscreen>();
+		});
+		Engine.LoadLevel("Props");
+		CameraController.get.CutTo(new Vector3(0, 5, -10), Quaternion.LookRotation(new Vector3(0, -5, 10)), 47);
+		Engine.Step(1);
+		Animation spin = Find<Animation>("Blades");
+		Assert.True(spin.isPlaying);
+		Assert.Equal(WrapMode.Loop, spin.wrapMode);
+		Assert.InRange(spin["Spin"].speed, 0.35f, 0.65f);
+		MeshFilter[] combined = GameObject.Find("Village").GetComponentsInChildren<MeshFilter>().Where(f => f.name == "Combined mesh").ToArray();
+		Assert.Equal(new[] { 8, 4 }, combined.Select(f => f.sharedMesh.vertices.Length).OrderByDescending(n => n).ToArray());
+		Assert.False(Find<MeshRenderer>("Hut1").enabled);
+		Assert.Contains(new Vector3(3, 0, 0), combined.SelectMany(f => f.sharedMesh.vertices));
+		GameObject.Find("Boat").transform.position = new Vector3(5, 0, 0);
+		GameObject.Find("Oar").transform.localPosition = new Vector3(3, 3, 3);
+		Engine.Step(1);
+		Assert.Equal(new Vector3(6, 0, 0), GameObject.Find("Oar").transform.position);
+		Vector3 toMarker = (new Vector3(0, 0, 10) - new Vector3(0, 5, -10)).normalized;
+		Assert.True(Vector3.Dot(toMarker, GameObject.Find("Marker").transform.forward) > 0.999f);
+		UnityEngine.Screen.fullScreen = true;
+		Engine.Step(1);
+		Assert.True(UnityEngine.Screen.fullScreen);
+		Engine.platform = RuntimePlatform.WindowsWebPlayer;
+		Engine.Step(1);
+		Assert.False(UnityEngine.Screen.fullScreen);
+		Quaternion rocking = GameObject.Find("Longship").transform.localRotation;
+		Engine.Run(0.5f);
+		Assert.NotEqual(rocking, GameObject.Find("Longship").transform.localRotation);
+		Assert.True(Find<MeshRenderer>("Sea").material.GetTextureOffset("_MainTex").x > 0.05f);
+		Engine.Run(0.5f);
+		Assert.Equal(Color.red, Find<MeshRenderer>("Flag").material.color);
+		Engine.Run(2f);
+		Assert.Equal(Color.white, Find<MeshRenderer>("Flag").material.color);
+		Assert.False(Find<ChangeMainColor>("Flag").enabled);
+		GameObject.Find("Arrow").transform.position = new Vector3(0, 0, -50);
+		Engine.Step(2);
+		Assert.Null(GameObject.Find("Arrow"));
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void PropsWaterCoinsAndPicturesFollowWhatTheyAreJoinedTo()
+	{
+		Engine.RegisterLevel("Props", () =>
+		{
+			Levels.Common();
+			GameObject viking = new GameObject("Viking");
+			GameObject rig = new GameObject("Rig");
+			rig.transform.parent = viking.transform;
+			rig.AddComponent<AnimationController>();
+			GameObject hand = new GameObject("R_Hand_Loc");
+			hand.transform.parent = rig.transform;
+			hand.transform.localPosition = new Vector3(0.5f, 1, 0);
+			Part("Axe", null, Vector3.zero).AddComponent<AgentProp>();
+			Part("Shield", null, Vector3.zero).AddComponent<AgentProp>().locator = "L_Hand_Loc";
+			OceanShaderController ocean = Part("Ocean", null, new Vector3(0, -2, 0)).AddComponent<OceanShaderController>();
+			ocean.objectSpaceVertexDistance = 1;
+			ocean.amplitudeB = 0.5f;
+			ocean.frequencyB = 0.3f;
+			WaterShaderController lake = Part("Lake", null, new Vector3(0, -1, 0)).AddComponent<WaterShaderController>();
+			lake.globalWaveHeight = 0.3f;
+			lake.globalWaveFrequency = 0.5f;
+			lake.buoyancyObjects = new List<GameObject> { new GameObject("Buoy") };
+			GameObject coin = new GameObject("Coin");
+			coin.transform.position = new Vector3(0, 0, 5);
+			GameObject coinParent = new GameObject("CoinParent");
+			coinParent.transform.parent = coin.transform;
+			Part("Coin_model", coinParent.transform, Vector3.zero);
+			GameObject glows = new GameObject("GlowsParent");
+			glows.transform.parent = coin.transform;
+			Part("GlowA", glows.transform, Vector3.zero);
+			Part("GlowB", glows.transform, Vector3.zero);
+			CoinPickupEffect effect = coin.AddComponent<CoinPickupEffect>();
+			effect.coinRotationSpeed = 1;
+			effect.glowAScaleSpan = new Vector2(1.5f, 1);
+			effect.glowBScaleSpan = new Vector2(2, 1);
+			effect.glowStrengthMinMax = new Vector2(0.5f, 1);
+			new GameObject("CoinOverlay").AddComponent<CoinPickupOverlay>().hookUp = coin;
+			Texture2D waves = new Texture2D(4, 4);
+			waves.SetPixel(2, 2, Color.red);
+			GameObject window = Part("Window", null, Vector3.zero);
+			MeshWindowToTexture sampler = window.AddComponent<MeshWindowToTexture>();
+			sampler.texture = waves;
+			sampler.textureArea = new Rect(0, 0, 4, 4);
+			sampler.windowMeshVertexSpacing = 2;
+			sampler.anchor = coin;
+		});
+		Engine.LoadLevel("Props");
+		CameraController.get.CutTo(new Vector3(0, 0, -10), Quaternion.identity, 47);
+		Engine.Step(1);
+		GameObject viking = GameObject.Find("Viking");
+		Find<AgentProp>("Axe").Init(viking.transform);
+		Find<AgentProp>("Shield").Init(viking.transform);
+		viking.transform.position = new Vector3(3, 0, 0);
+		Engine.Step(1);
+		Assert.Equal(new Vector3(3.5f, 1, 0), GameObject.Find("Axe").transform.position);
+		Assert.False(Find<MeshRenderer>("Axe").enabled);
+		Assert.False(Find<AgentProp>("Shield").enabled);
+		Assert.Single(Errors(), e => e.Contains("Unable to find locator \"L_Hand_Loc\""));
+		// the ship's pose on the ocean: its anchor lifted by the wave, where the ocean lies
+		TransformationState ship = new TransformationState { anchorPosition = new Vector3(2.3f, 0, 4.6f) };
+		Find<OceanShaderController>("Ocean").SyncToSurface(ref ship);
+		Assert.InRange(ship.position.y, -2.5f, -1.5f);
+		Assert.Equal(2.3f, ship.position.x, 3);
+		Engine.Run(1f);
+		Assert.InRange(GameObject.Find("Buoy").transform.position.y, -1.3f, -0.7f);
+		Assert.True(Find<MeshRenderer>("Lake").material.GetFloat("_CTime") > 0.9f);
+		Transform coin = GameObject.Find("Coin").transform;
+		Assert.NotEqual(Quaternion.identity, coin.Find("CoinParent/Coin_model").localRotation);
+		Assert.InRange(coin.Find("GlowsParent/GlowA").localScale.x, 1f, 1.5f);
+		Assert.Equal(new Vector3(0, 0, 4), GameObject.Find("CoinOverlay").transform.position);
+		// the window follows the coin on its 2-unit grid and takes its normals from the texture there
+		coin.position = new Vector3(0.5f, 0, 0.5f);
+		Engine.Step(1);
+		Assert.Equal(Vector3.zero, GameObject.Find("Window").transform.position);
+		Assert.Contains(new Vector3(1, 0, 0), Find<MeshFilter>("Window").sharedMesh.normals);
+		GameObject chest = new GameObject("Chest");
+		Part("Lid", chest.transform, new Vector3(0, 1, 0));
+		Part("Base", chest.transform, Vector3.zero);
+		Texture2D picture = ScreenshotUtility.TakePicture(chest, 128);
+		Assert.Equal(128, picture.width);
+		Assert.All(chest.GetComponentsInChildren<Transform>(), t => Assert.Equal(24, t.gameObject.layer));
+		Assert.Equal(new Vector3(20, 21, 20), chest.transform.Find("Lid").position);
+	}
+
 	// J43
 
 	static void Outer()
