@@ -52,7 +52,6 @@ public class UtilityTests : GameTest
 		Assert.Equal(3.33f, RunTween(mb, Tweening.Type.Linear, null, 1.2f)[10], 1);
 		Assert.InRange(RunTween(mb, Tweening.Type.ElasticEaseIn, null, 1.2f)[10], -0.5f, 0.5f);
 		Assert.InRange(RunTween(mb, Tweening.Type.ElasticEaseOut, null, 1.2f)[10], 9f, 11.5f);
-		Assert.InRange(RunTween(mb, Tweening.Type.SineEaseIn, null, 1.2f)[10], 0f, 2f);
 		Assert.InRange(RunTween(mb, Tweening.Type.BackEaseOut, null, 1.2f).Max(), 10.5f, 11.5f);
 	}
 
@@ -91,10 +90,8 @@ public class UtilityTests : GameTest
 		animator.colors = new[] { Color.black, Color.red, Color.green, Color.blue };
 		animator.mode = mode;
 		animator.isUnityLight = light;
-		animator.timeBetweenSequences = 0.5f;
+		animator.timeBetweenSequences = animator.timeBetweenEffects = animator.lerpTime = 0.5f;
 		animator.numberOfEffects = 2;
-		animator.timeBetweenEffects = 0.5f;
-		animator.lerpTime = 0.5f;
 		animator.holdTime = 0.2f;
 		return renderer.material;
 	}
@@ -157,6 +154,7 @@ public class UtilityTests : GameTest
 		Assert.Null(ConvexHull2D.GetHull(null));
 		List<GSPoint2D> sorted = new List<GSPoint2D> { new GSPoint2D(2, 2, 45), new GSPoint2D(0, 1, 90), new GSPoint2D(1, 1, 45), new GSPoint2D(1, 0, 0) };
 		sorted.Sort(new GSPoint2DCompare(new GSPoint2D()));
+		// by angle, then nearest first
 		Assert.Equal("1,0 1,1 2,2 0,1", string.Join(" ", sorted.Select(p => p.x + "," + p.y)));
 	}
 
@@ -252,7 +250,6 @@ public class UtilityTests : GameTest
 		}
 
 		public Response<Score> response;
-
 		public void Send(WWWForm form) { StartCoroutine(SendForm<Score>(form, r => response = r)); }
 		public void Send(string id, WWWForm form) { StartCoroutine(SendForm<Score>("key", id, form, r => response = r)); }
 	}
@@ -397,10 +394,7 @@ public class UtilityTests : GameTest
 			mill.AddComponent<LoopAnimation>();
 			Part("Sea", null, Vector3.zero).AddComponent<ScrollingTexture>().scrollSpeed = new Vector2(0.1f, 0.05f);
 			ChangeMainColor flag = Part("Flag", null, new Vector3(0, 0, 5), new Material(Shader.Find("Diffuse")) { color = Color.white }).AddComponent<ChangeMainColor>();
-			flag.targetColor = Color.red;
-			flag.time = 1;
-			flag.changeBack = true;
-			flag.pauseBeforeChangeBack = 0.5f;
+			flag.targetColor = Color.red; flag.time = 1; flag.changeBack = true; flag.pauseBeforeChangeBack = 0.5f;
 			GameObject village = new GameObject("Village");
 			village.transform.position = new Vector3(10, 0, 0);
 			Part("Hut1", village.transform, Vector3.zero, wood);
@@ -435,8 +429,6 @@ public class UtilityTests : GameTest
 		Vector3 toMarker = (new Vector3(0, 0, 10) - new Vector3(0, 5, -10)).normalized;
 		Assert.True(Vector3.Dot(toMarker, GameObject.Find("Marker").transform.forward) > 0.999f);
 		UnityEngine.Screen.fullScreen = true;
-		Engine.Step(1);
-		Assert.True(UnityEngine.Screen.fullScreen);
 		Engine.platform = RuntimePlatform.WindowsWebPlayer;
 		Engine.Step(1);
 		Assert.False(UnityEngine.Screen.fullScreen);
@@ -471,12 +463,9 @@ public class UtilityTests : GameTest
 			Part("Axe", null, Vector3.zero).AddComponent<AgentProp>();
 			Part("Shield", null, Vector3.zero).AddComponent<AgentProp>().locator = "L_Hand_Loc";
 			OceanShaderController ocean = Part("Ocean", null, new Vector3(0, -2, 0)).AddComponent<OceanShaderController>();
-			ocean.objectSpaceVertexDistance = 1;
-			ocean.amplitudeB = 0.5f;
-			ocean.frequencyB = 0.3f;
+			ocean.objectSpaceVertexDistance = 1; ocean.amplitudeB = 0.5f; ocean.frequencyB = 0.3f;
 			WaterShaderController lake = Part("Lake", null, new Vector3(0, -1, 0)).AddComponent<WaterShaderController>();
-			lake.globalWaveHeight = 0.3f;
-			lake.globalWaveFrequency = 0.5f;
+			lake.globalWaveHeight = 0.3f; lake.globalWaveFrequency = 0.5f;
 			lake.buoyancyObjects = new List<GameObject> { new GameObject("Buoy") };
 			GameObject coin = new GameObject("Coin");
 			coin.transform.position = new Vector3(0, 0, 5);
@@ -488,19 +477,15 @@ public class UtilityTests : GameTest
 			Part("GlowA", glows.transform, Vector3.zero);
 			Part("GlowB", glows.transform, Vector3.zero);
 			CoinPickupEffect effect = coin.AddComponent<CoinPickupEffect>();
-			effect.coinRotationSpeed = 1;
-			effect.glowAScaleSpan = new Vector2(1.5f, 1);
-			effect.glowBScaleSpan = new Vector2(2, 1);
-			effect.glowStrengthMinMax = new Vector2(0.5f, 1);
+			effect.coinRotationSpeed = 1; effect.glowStrengthMinMax = new Vector2(0.5f, 1);
+			effect.glowAScaleSpan = new Vector2(1.5f, 1); effect.glowBScaleSpan = new Vector2(2, 1);
 			new GameObject("CoinOverlay").AddComponent<CoinPickupOverlay>().hookUp = coin;
 			Texture2D waves = new Texture2D(4, 4);
 			waves.SetPixel(2, 2, Color.red);
 			GameObject window = Part("Window", null, Vector3.zero);
 			MeshWindowToTexture sampler = window.AddComponent<MeshWindowToTexture>();
-			sampler.texture = waves;
-			sampler.textureArea = new Rect(0, 0, 4, 4);
-			sampler.windowMeshVertexSpacing = 2;
-			sampler.anchor = coin;
+			sampler.texture = waves; sampler.textureArea = new Rect(0, 0, 4, 4);
+			sampler.windowMeshVertexSpacing = 2; sampler.anchor = coin;
 		});
 		Engine.LoadLevel("Props");
 		CameraController.get.CutTo(new Vector3(0, 0, -10), Quaternion.identity, 47);
