@@ -481,7 +481,7 @@ public class AnimationController : MonoBehaviour
 	
 	public bool HasSoundAnimations()
 	{
-		return HasAnimation ("Neutral") && HasAnimation ("Mouth");
+		return HasAnimation ("Closed") && HasAnimation ("Mouth");
 	}
 	
 	public AnimationClip GetClip (string clipName)
