@@ -11,7 +11,10 @@ namespace UnityEngine
 		public int frequency = 44100;
 		public int channels = 1;
 
-		public bool isReadyToPlay { get { return true; } }
+		// A clip that is still downloading (WWW.audioClip) is not ready to play until it has come.
+		internal System.Func<bool> ready;
+
+		public bool isReadyToPlay { get { return ready == null || ready(); } }
 		public int samples { get { return (int)(length * frequency); } }
 
 		internal static AudioClip Placeholder(string name)

@@ -42,6 +42,7 @@ namespace UnityEngine
 		readonly Task task;
 		byte[] body = new byte[0];
 		string failure;
+		AudioClip clip;
 
 		public string url { get; private set; }
 
@@ -126,9 +127,15 @@ namespace UnityEngine
 			get { return GetAudioClip(true); }
 		}
 
+		// As Unity's: the clip is there at once and is ready to play when the download has come.
 		public AudioClip GetAudioClip(bool threeD)
 		{
-			return isDone && failure == null ? AudioClip.Placeholder(System.IO.Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath)) : null;
+			if (clip == null && !(isDone && failure != null))
+			{
+				clip = AudioClip.Placeholder(System.IO.Path.GetFileNameWithoutExtension(url.Split('?')[0]));
+				clip.ready = () => isDone && failure == null;
+			}
+			return clip;
 		}
 
 		public Texture2D texture
@@ -141,8 +148,11 @@ namespace UnityEngine
 			return Uri.EscapeDataString(s);
 		}
 
+		// Frees the clip made from the download, as Unity does.
 		public void Dispose()
 		{
+			if (clip != null)
+				clip.destroyed = true;
 		}
 	}
 }
