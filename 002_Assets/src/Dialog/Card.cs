@@ -53,7 +53,7 @@ public class Card {
 	}
 	
 	public void SelectReply(int i) {
-		validReplies[i].action.Run(state);
+		validReplies[i].action?.Run(state);
 	}
 }
 }

@@ -102,6 +102,7 @@ public class Conversation {
 							// Kludge-hack: Associate the entire node with the reply, this means that multiple actions are executed in unreliable order
 							replies.Add(new Reply(action, replyAction));
 							action=string.Empty;
+							replyAction=null;
 						}
 						if(currentCard!=string.Empty) {
 							cards[currentCard]=new Card(this, currentCard, question, replies);

@@ -24,7 +24,7 @@ public class Cmd_SIGNAL_var : IScriptCommand {
 	}
 	public bool Run(Conversation state) {
 		string signalName=state.GetVariable<string>(varName);
-		if(signalName!=string.Empty) {
+		if(!string.IsNullOrEmpty(signalName)) {
 			MainController.get.SendSignal(signalName);
 		}
 		else {
@@ -74,7 +74,7 @@ public class Cmd_IF : IScriptCommand {
 		return true; // Don't run, but don't break the flow
 	}
 	public override string ToString() {
-		return string.Format("{0}\t\tIF {1}", command.ToString(), predicate.ToString());
+		return string.Format("{0}\t\tIF {1}", command, predicate);
 	}
 }
 

@@ -28,7 +28,7 @@ public class ActionParser : IScriptCommand
         // Produire le texte correspondant.
         StringBuilder sb = new StringBuilder();
         foreach (IScriptCommand v in this.operands)
-            sb.Append(v.ToString());
+            sb.Append(v);
     }
 
     protected ActionParser()

@@ -52,7 +52,7 @@ public class Cmd_GOTO_var : IScriptCommand
 
     public bool Run(Conversation state)
     {
-        if (state.GetVariable<string>(varName) != string.Empty )
+        if (!string.IsNullOrEmpty(state.GetVariable<string>(varName)))
         {
             state.next = state.GetVariable<string>(varName);
             return false;
