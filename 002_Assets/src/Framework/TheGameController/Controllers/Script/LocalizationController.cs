@@ -233,6 +233,7 @@ public class LocalizationController : MonoBehaviour
 		{
 			// Remove the base path from the resource path, leaving just the name
 			string assetname = assetpath.Remove(0, assetpath.LastIndexOf("/") + 1);
+			if (Resources.Load(string.Format("Localization/{0}/{1}", language, assetpath), typeof(T)) == null) continue;
 			
 			if (assetname != string.Empty)
 			{
