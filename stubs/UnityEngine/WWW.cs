@@ -43,6 +43,7 @@ namespace UnityEngine
 		byte[] body = new byte[0];
 		string failure;
 		AudioClip clip;
+		readonly int startFrame;
 
 		public string url { get; private set; }
 
@@ -61,6 +62,7 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Hashtable headers)
 		{
 			this.url = url;
+			startFrame = Time.frameCount;
 			HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 			string contentType = "application/x-www-form-urlencoded";
 			if (headers != null)
@@ -97,9 +99,10 @@ namespace UnityEngine
 			}
 		}
 
+		// As Unity's, a download is never done in the frame that started it.
 		public bool isDone
 		{
-			get { return task.IsCompleted; }
+			get { return task.IsCompleted && Time.frameCount > startFrame; }
 		}
 
 		public float progress
