@@ -18,10 +18,7 @@ public class CharacterTests : GameTest
 		Engine.RegisterLevel("ConversationTest", () =>
 		{
 			Levels.Common();
-			MouseController mouse = new GameObject("MouseController").AddComponent<MouseController>();
-			BRASANOMouseCursor cursor = new GameObject("Cursor").AddComponent<BRASANOMouseCursor>();
-			cursor.cursor = new Texture2D(32, 32) { name = "cursor" };
-			mouse.normalCursor = mouse.talkCursor = mouse.walkCursor = mouse.unavailableCursor = mouse.loadingCursor = cursor;
+			AddMouseController();
 			Player player = new GameObject("Player").AddComponent<Player>();
 			player._templateID = TemplateID.ErikAdult;
 			player.name = "ErikAdult";
@@ -36,6 +33,14 @@ public class CharacterTests : GameTest
 		Engine.LoadLevel("ConversationTest");
 		Engine.Run(0.5f);
 		return GameObject.Find("Sigrid").GetComponent<Agent>();
+	}
+
+	static void AddMouseController()
+	{
+		MouseController mouse = new GameObject("MouseController").AddComponent<MouseController>();
+		BRASANOMouseCursor cursor = new GameObject("Cursor").AddComponent<BRASANOMouseCursor>();
+		cursor.cursor = new Texture2D(32, 32) { name = "cursor" };
+		mouse.normalCursor = mouse.talkCursor = mouse.walkCursor = mouse.unavailableCursor = mouse.loadingCursor = cursor;
 	}
 
 	static HashSet<string> Played(Animation animation, float seconds, int layer)
@@ -348,5 +353,45 @@ public class CharacterTests : GameTest
 			Engine.Run(0.5f);
 			Assert.False(AudioController.get.IsPlaying("VoiceController"));
 		}
+	}
+
+	[Fact]
+	public void ASlideConversationAgentSlidesBothSpeakersIntoView()
+	{
+		Engine.RegisterLevel("Magnus", () =>
+		{
+			Levels.Common();
+			TradingGamePlayer player = new GameObject("TradingGamePlayer").AddComponent<TradingGamePlayer>();
+			player._templateID = TemplateID.ErikAdult;
+			SlideConversationAgent sigrid = new GameObject("Sigrid").AddComponent<SlideConversationAgent>();
+			sigrid._templateID = TemplateID.Sigrid;
+			sigrid.scene = Scene.Magnus;
+			sigrid.name = "Sigrid";
+			sigrid.conversationScript = Resources.Load<TextAsset>("Localization/English/Sigrid_Conversation");
+			AddMouseController();
+		});
+		Engine.LoadLevel("Magnus");
+		Engine.Run(0.5f);
+		// The conversation styles of the game's skin (the GUIController prefab's).
+		GUISkin skin = ScriptableObject.CreateInstance<GUISkin>();
+		skin.customStyles = new[] { "ConversationAreaHD", "ConversationTextHD", "ConversationNameTagHD" }
+			.Select(n => new GUIStyle { name = n, normal = new GUIStyleState { background = new Texture2D(800, 300) } }).ToArray();
+		GUIController.get.defaultSkin = skin;
+		SlideConversationAgent agent = GameObject.Find("Sigrid").GetComponent<SlideConversationAgent>();
+		Transform camera = CameraController.get.cachedTransform;
+
+		agent.StartConversation();
+		Engine.Run(0.2f);
+		Vector3 halfway = agent.puppet.position;
+		Engine.Run(0.5f);
+		Assert.True(Vector3.Distance(halfway, camera.TransformPoint(agent.conversationPosition)) > 0.3f);
+		Assert.True(Vector3.Distance(agent.puppet.position, camera.TransformPoint(agent.conversationPosition)) < 0.1f);
+		Assert.True(Vector3.Distance(Player.get.puppet.position, camera.TransformPoint(agent.playerConversationPosition)) < 0.1f);
+		Assert.Contains("Welcome to the village, stranger.\n", Engine.ScreenText);
+		Engine.Run(0.5f);
+		Engine.PressGUI("\t\tI have come to trade.");
+		Engine.Run(0.2f);
+		Assert.Contains("The market opens at dawn.\n", Engine.ScreenText);
+		Assert.Empty(Errors());
 	}
 }
