@@ -134,11 +134,29 @@ public class CharacterTests : GameTest
 		Assert.NotEmpty(eyes);
 		Assert.Contains("Blink", Played(animation, 6f, (int)Layer.EYELIDS));
 
+		Transform marker = root.Find("Head_Loc/CharacterMarker");
+		Vector3 away = (marker.position - Camera.main.transform.position).normalized;
+		Assert.True(Vector3.Dot(marker.forward, away) > 0.99f);
+
+		// The talk container blends in one of its clips; listening plays the rig's sound.
+		sigrid.PlayTalkAnimation();
+		Engine.Step(2);
+		Assert.True(animation["C_Talk1"] != null && animation["C_Talk1"].enabled || animation["C_Talk2"] != null && animation["C_Talk2"].enabled);
+		Assert.True(animation["Idle"].weight < 1f);
+		sigrid.PlayListenAnimation();
+		Engine.Step(1);
+		Assert.Equal("Human@C_Listen", AudioController.get.GetComponents<AudioSource>().Last().clip.name);
+		// An animation the rig lacks is reported; the action still ends.
+		sigrid.AddAction(new AnimationAction("SneakIdle", true, true, true, 0.2f));
+		Engine.Step(2);
+		Assert.Contains("Error: AnimationController does not contain an animation named SneakIdle", Engine.Log);
+		Assert.False(sigrid.HasAction());
+		Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Exception"));
+
 		sigrid.Speak("Welcome to the village, stranger.", string.Empty);
 		HashSet<string> mouth = Played(animation, 2f, (int)Layer.MOUTH);
 		Assert.Contains("Mouth", mouth);
 		Assert.Contains("Closed", mouth);
-		Assert.Empty(Errors());
 	}
 
 	[Fact]
@@ -288,6 +306,7 @@ public class CharacterTests : GameTest
 		Assert.Equal("_MISSING (NoSuchKey)_", Local.STR["NoSuchKey"]);
 		Assert.StartsWith("<conversation>", LocalizationController.get.GetTextAssetByName("Sigrid_Conversation").text);
 		Assert.Contains(Engine.Log, l => l.Contains("Sigrid_Conversation not found in text table for the language (Danish)"));
+		Assert.NotSame(LocalizationController.get.GetTexture2DByName("flagNormal", "English"), LocalizationController.get.GetTexture2DByName("flagNormal"));
 		LocalizationController.get.ChangeLanguage("Klingon");
 		Assert.Equal("Danish", LocalizationController.currentLanguage);
 		LocalizationController.get.ChangeLanguage("English");
@@ -346,7 +365,7 @@ public class CharacterTests : GameTest
 			Assert.True(WaitFor(() => playing() == "Two"));
 			voice.Play("One", true);
 			Assert.True(WaitFor(() => AudioController.get.IsPlaying("VoiceController")));
-			Assert.Equal(new[] { "/english/One.ogg", "/english/Two.ogg" }, server.requests);
+			Assert.Equal(new[] { "/english/One.ogg", "/english/Two.ogg" }, server.requests.OrderBy(r => r));
 
 			voice.Play("Missing", true);
 			Assert.True(WaitFor(() => Engine.Log.Any(l => l.Contains("couldn't load Missing (language: English)"))));

@@ -437,7 +437,7 @@ public class AnimationController : MonoBehaviour
 	public float GetAnimationLength(string animationName)
 	{
 		float length = 0f;
-		AUXAnimationState state = animations[animationName];
+		AUXAnimationState state = animations.ContainsKey(animationName) ? animations[animationName] : null;
 		
 		if(state != null)
 		{
