@@ -42,6 +42,8 @@ namespace UnityEngine
 		readonly Task task;
 		byte[] body = new byte[0];
 		string failure;
+		AudioClip clip;
+		readonly int startFrame;
 
 		public string url { get; private set; }
 
@@ -60,6 +62,7 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Hashtable headers)
 		{
 			this.url = url;
+			startFrame = Time.frameCount;
 			HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 			string contentType = "application/x-www-form-urlencoded";
 			if (headers != null)
@@ -96,9 +99,10 @@ namespace UnityEngine
 			}
 		}
 
+		// As Unity's, a download is never done in the frame that started it.
 		public bool isDone
 		{
-			get { return task.IsCompleted; }
+			get { return task.IsCompleted && Time.frameCount > startFrame; }
 		}
 
 		public float progress
@@ -126,9 +130,15 @@ namespace UnityEngine
 			get { return GetAudioClip(true); }
 		}
 
+		// As Unity's: the clip is there at once and is ready to play when the download has come.
 		public AudioClip GetAudioClip(bool threeD)
 		{
-			return isDone && failure == null ? AudioClip.Placeholder(System.IO.Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath)) : null;
+			if (clip == null && !(isDone && failure != null))
+			{
+				clip = AudioClip.Placeholder(System.IO.Path.GetFileNameWithoutExtension(url.Split('?')[0]));
+				clip.ready = () => isDone && failure == null;
+			}
+			return clip;
 		}
 
 		public Texture2D texture
@@ -141,8 +151,11 @@ namespace UnityEngine
 			return Uri.EscapeDataString(s);
 		}
 
+		// Frees the clip made from the download, as Unity does.
 		public void Dispose()
 		{
+			if (clip != null)
+				clip.destroyed = true;
 		}
 	}
 }
