@@ -344,8 +344,7 @@ public class CharacterTests : GameTest
 
 		audio.masterVolume = 3f;
 		Assert.Equal(1f, AudioListener.volume);
-		audio.guiClips[SoundEffect.Click] = new[] { "Human@C_Listen" };
-		audio.Play(SoundEffect.Click);
+		audio.Play("Human@C_Listen");
 		Assert.True(audio.GetComponentsInChildren<AudioSource>().Single().isPlaying);
 		Assert.True(AssetController.get.HasAudioClip("Sigrid@Idle"));
 		Assert.Null(AssetController.get.GetAudioClipByName("NoSuchSound"));
