@@ -3,8 +3,96 @@ using UnityEngine;
 
 public static partial class Levels
 {
+	// The main menu: the menu's in-game GUI, the HUD with the main menu's buttons, and the agent
+	// whose timeline starts a new game: its state "s_Load_Lindisfarne" loads Lindisfarne.
 	static void Menu()
 	{
 		Common();
+		new GameObject("IngameGUI").AddComponent<MenuGUI>();
+		HUD();
+
+		GameObject director = new GameObject("MenuDirector");
+		Agent agent = director.AddComponent<Agent>();
+		TimelineInitComponent init = director.AddComponent<TimelineInitComponent>();
+		init.forcePosition = false;
+		LoadLevelActionComponent load = director.AddComponent<LoadLevelActionComponent>();
+		load.level = "Lindisfarne";
+		TimelineState newGame = new TimelineState("s_Load_Lindisfarne");
+		newGame.actions = new TimelineComponent[] { init, load };
+		init.state = load.state = newGame.name;
+		agent.states = new TimelineState[] { newGame };
+	}
+
+	// The main menu's NGUI parts, in the menu's HUD: the play, load and quit buttons (wired to the
+	// MainMenuController by UIButtonMessage), the load panel with three save slots and its close
+	// button, the yes/no popup, and the login and version panel. Both panels start disabled.
+	static partial void MenuHUD(GameObject hud)
+	{
+		if (Application.loadedLevelName != "Menu")
+			return;
+
+		GameObject menu = MenuChild(hud, "MainMenu");
+		menu.AddComponent<UIPanel>();
+		MainMenuController controller = menu.AddComponent<MainMenuController>();
+		controller.playButton = MenuImageButton(menu, "BtnPlay", "StartNewGamePrompt");
+		controller.loadButton = MenuImageButton(menu, "BtnLoad", "ToggleLoadMenu");
+		controller.quitButton = MenuImageButton(menu, "BtnQuit", "QuitApplication");
+
+		GameObject load = MenuChild(menu, "LoadPanel");
+		controller.loadPanel = load.AddComponent<UIPanel>();
+		controller.loadPanel.enabled = false;
+		controller.loadGameHeader = MenuChild(load, "Header").AddComponent<UILabel>();
+		for (int i = 1; i <= 3; i++)
+		{
+			GameObject slot = MenuTextButton(load, "BtnSaveSlot" + i);
+			slot.AddComponent<UIButton>();
+		}
+		GameObject close = MenuChild(load, "BtnClose");
+		close.AddComponent<UISprite>();
+		close.AddComponent<BoxCollider>();
+		controller.closeButton = close.AddComponent<UIImageButton>();
+
+		GameObject popup = MenuChild(menu, "Popup");
+		controller.popupPanel = popup.AddComponent<UIPanel>();
+		controller.popupPanel.enabled = false;
+		MenuChild(popup, "Action").AddComponent<UILabel>();
+		MenuTextButton(popup, "BtnYes");
+		MenuTextButton(popup, "BtnNo");
+
+		GameObject login = MenuChild(hud, "LoginAndVersioning");
+		login.AddComponent<UIPanel>();
+		login.AddComponent<LoginAndVersionHandling>();
+	}
+
+	static GameObject MenuChild(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.layer = parent.layer;
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	// An image button that sends the function name to the menu when clicked.
+	static UIImageButton MenuImageButton(GameObject menu, string name, string functionName)
+	{
+		GameObject go = MenuChild(menu, name);
+		go.AddComponent<UISprite>();
+		go.AddComponent<BoxCollider>();
+		UIImageButton button = go.AddComponent<UIImageButton>();
+		UIButtonMessage message = go.AddComponent<UIButtonMessage>();
+		message.target = menu;
+		message.functionName = functionName;
+		return button;
+	}
+
+	// A text button of a panel, with its label; disabled (no collider) until its panel opens.
+	static GameObject MenuTextButton(GameObject panel, string name)
+	{
+		GameObject go = MenuChild(panel, name);
+		go.AddComponent<UISprite>();
+		go.AddComponent<BoxCollider>().enabled = false;
+		go.AddComponent<UIButton>();
+		MenuChild(go, "Label").AddComponent<UILabel>();
+		return go;
 	}
 }
