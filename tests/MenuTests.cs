@@ -250,11 +250,14 @@ public class MenuTests : GameTest
 		MainController.get.SendSignal("s_Wait");
 		Engine.Step();
 		InfoController.get.SetVariable("Stat_Score", 12f);
+		CameraController.get.SetBehaviour(new ShowAngle(new Vector3(5, 8, -10), Quaternion.Euler(30, 0, 0), 40));
+		Engine.Step();
 		string first = SaveInNextSlot(1);
 
 		Engine.LoadLevel("Hall2");
 		Engine.Run(0.5f);
 		Helga().position = new Vector3(9, 0, 9);
+		CameraController.get.SetBehaviour(new ShowAngle(new Vector3(-1, 2, 0), Quaternion.identity, 47));
 		InfoController.get.SetVariable("Stat_Score", 40f);
 		string second = SaveInNextSlot(2);
 		Assert.Equal(2, SaveController.get.GetSavegameList().Count);
@@ -271,6 +274,7 @@ public class MenuTests : GameTest
 		Assert.Equal("Hall", Application.loadedLevelName);
 		Assert.Equal(12f, InfoController.get.GetVariable<float>("Stat_Score"));
 		Assert.Equal(new Vector3(2, 0, 3), Helga().position);
+		Assert.Equal(new Vector3(5, 8, -10), CameraController.get.position);
 		Assert.False(MainController.get.isLoading);
 		Assert.Empty(OwnErrors());
 	}
