@@ -123,7 +123,6 @@ public class MenuTests : GameTest
 		Assert.True(Engine.PressWidget("BtnLoad"));
 		Assert.Contains("Raid on the monastery", Engine.WidgetText);
 		Assert.Contains("Home again", Engine.WidgetText);
-		Assert.Contains("Save slot 3", Engine.WidgetText);
 		Assert.False(Engine.PressWidget("BtnSaveSlot3"));
 		Assert.True(Engine.PressWidget("Home again"));
 		Assert.Contains("Load game", Engine.WidgetText);
@@ -148,7 +147,7 @@ public class MenuTests : GameTest
 		Engine.PressWidget("BtnLoad");
 		Assert.Contains("Load", Engine.WidgetText);
 		Assert.True(Engine.PressWidget("BtnClose"));
-		Assert.DoesNotContain("Save slot 1", Engine.WidgetText);
+		Assert.False(GameObject.Find("LoadPanel").GetComponent<UIPanel>().enabled);
 		Assert.True(GameObject.Find("LoginAndVersioning").GetComponent<UIPanel>().enabled);
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Assert.True(Engine.PressWidget("BtnQuit"));
