@@ -127,7 +127,7 @@ public class MenuTests : GameTest
 		Assert.Contains("Home again", Engine.WidgetText);
 		Assert.False(Engine.PressWidget("BtnSaveSlot3"));
 		Assert.True(Engine.PressWidget("Home again"));
-		Assert.Contains("Load game", Engine.WidgetText);
+		Assert.Contains("Load the game Home again?", Engine.WidgetText);
 		Assert.True(Engine.PressWidget("Yes"));
 		Engine.Run(0.5f);
 
