@@ -3,8 +3,166 @@ using UnityEngine;
 
 public static partial class Levels
 {
+	// The trading map: the cities on a plane before the camera, the trade routes with their path
+	// animations (on "LineAnimationObject"), the ship's player and the trader, the mouse controller
+	// and the game's controller.
 	static void TradingMiniGame()
 	{
 		Common();
+		GameObject hud = HUD();
+
+		GameObject map = new GameObject("Map");
+		TradingGameCity york = City(map, TradingGameCityId.York, TradingGameCityStatus.Station, new Vector3(-3f, 0f, 20f));
+		TradingGameCity hedeby = City(map, TradingGameCityId.Hedeby, TradingGameCityStatus.Wealthy, new Vector3(3f, 2f, 20f));
+		TradingGameCity kaupang = City(map, TradingGameCityId.Kaupang, TradingGameCityStatus.Outpost, new Vector3(1f, 5f, 20f));
+		TradingGameCity paris = City(map, TradingGameCityId.Paris, TradingGameCityStatus.Prosperous, new Vector3(-2f, -4f, 20f));
+
+		GameObject line = new GameObject("LineAnimationObject");
+		GameObject lineModel = new GameObject("Line");
+		lineModel.transform.parent = line.transform;
+		Animation path = lineModel.AddComponent<Animation>();
+		path.playAutomatically = false;
+		TradeRoute[] routes = {
+			Route(path, "York_Hedeby", TradingGameCityId.York, TradingGameCityId.Hedeby, 4f, 3f),
+			Route(path, "York_Kaupang", TradingGameCityId.York, TradingGameCityId.Kaupang, 5f, 4f),
+			Route(path, "York_Paris", TradingGameCityId.York, TradingGameCityId.Paris, 3f, 2f),
+			Route(path, "Hedeby_Kaupang", TradingGameCityId.Hedeby, TradingGameCityId.Kaupang, 2f, 2f),
+			Route(path, "Paris_Hedeby", TradingGameCityId.Paris, TradingGameCityId.Hedeby, 5f, 4f),
+		};
+
+		TradingGamePlayer player = new GameObject("TradingGamePlayer").AddComponent<TradingGamePlayer>();
+		player._templateID = TemplateID.Player;
+		TradingGameConversationAgent trader = new GameObject("Trader").AddComponent<TradingGameConversationAgent>();
+		trader.name = "Trader";
+		trader.conversationScript = new TextAsset { name = "TradingGame_Trader" };
+
+		MiniGameCursors(new GameObject("MouseController").AddComponent<TradingGameMouseController>());
+
+		TradingGameController controller = new GameObject("TradingGameController").AddComponent<TradingGameController>();
+		controller.cities = new[] { york, hedeby, kaupang, paris };
+		controller.tradeRoutes = routes;
+		controller.startingCityId = TradingGameCityId.York;
+		controller.seasonTime = 60f;
+		controller.timerLabel = hud.transform.Find("TradingGameGUI/CargoAnchor/Panel/TimerLabel").GetComponent<UILabel>();
+		controller.player = player;
+		controller.npc = trader;
+		controller.trailRendererPrefab = Resources.Load<TrailRenderer>("TradingGame/ShipTrail").gameObject;
+		controller.currentLocationMarkerPrefab = Resources.Load<Transform>("TradingGame/LocationMarker").gameObject;
+	}
+
+	static TradingGameCity City(GameObject map, TradingGameCityId id, TradingGameCityStatus status, Vector3 position)
+	{
+		GameObject go = new GameObject(id.ToString());
+		go.transform.parent = map.transform;
+		go.transform.position = position;
+		go.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 0.2f);
+		TradingGameCity city = go.AddComponent<TradingGameCity>();
+		city.id = id;
+		city.status = status;
+		return city;
+	}
+
+	static TradeRoute Route(Animation path, string name, TradingGameCityId a, TradingGameCityId b, float distance, float seconds)
+	{
+		AnimationClip clip = new AnimationClip { name = name, length = seconds };
+		path.AddClip(clip, name);
+		return new TradeRoute { name = name, cityA = a, cityB = b, distance = distance, aToB = clip };
+	}
+
+	// TradingGameGUIController's NGUI parts: the cargo panel (score, the two goods, the cargo
+	// button, the season timer), the cargo popup and the city (travel) popup.
+	static partial void TradingHUD(GameObject hud)
+	{
+		GameObject root = MiniGameChild(hud, "TradingGameGUI");
+		root.SetActive(false);
+		TradingGameGUIController gui = root.AddComponent<TradingGameGUIController>();
+
+		GameObject cargo = MiniGameChild(MiniGameChild(root, "CargoAnchor"), "Panel");
+		cargo.AddComponent<UIPanel>().enabled = false;
+		MiniGameChild(cargo, "Label").AddComponent<UILabel>();
+		MiniGameChild(cargo, "TimerLabel").AddComponent<UILabel>();
+		MiniGameChild(cargo, "Goods1").AddComponent<UISprite>().enabled = false;
+		MiniGameChild(cargo, "Goods2").AddComponent<UISprite>().enabled = false;
+		GameObject cargoButton = MiniGameChild(cargo, "Image Button");
+		cargoButton.AddComponent<BoxCollider>();
+		cargoButton.AddComponent<UIImageButton>();
+
+		GameObject modals = MiniGameChild(root, "ModalAnchor");
+		GameObject hold = MiniGameChild(modals, "CargoHold");
+		hold.AddComponent<UIPanel>().enabled = false;
+		gui.cargoPopupCityLabel = MiniGameLabel(hold, "CityLabel");
+		gui.cargoPopupInformationHeader = MiniGameLabel(hold, "InformationHeader");
+		gui.cargoPopupTextContentLabel = MiniGameLabel(hold, "TextContent");
+		gui.cargoPopupCityStatusLabel = MiniGameLabel(hold, "CityStatus");
+		gui.cargoPopupPrimaryCargoHeader = MiniGameLabel(hold, "PrimaryCargoHeader");
+		gui.cargoPopupSecondaryCargoHeader = MiniGameLabel(hold, "SecondaryCargoHeader");
+		gui.cargoPopupPrimaryCargoIcon = MiniGameChild(hold, "PrimaryCargoIcon").AddComponent<UISprite>();
+		gui.cargoPopupSecondaryCargoIcon = MiniGameChild(hold, "SecondaryCargoIcon").AddComponent<UISprite>();
+		gui.cargoPopupPrimaryCargoLabel = MiniGameLabel(hold, "PrimaryCargoLabel");
+		gui.cargoPopupSecondaryCargoLabel = MiniGameLabel(hold, "SecondaryCargoLabel");
+		GameObject close = MiniGameChild(hold, "CloseButton");
+		close.AddComponent<BoxCollider>();
+		gui.closeButton = close.AddComponent<UIImageButton>();
+
+		GameObject city = MiniGameChild(modals, "CityPopup");
+		gui.cityPopupPanel = city.AddComponent<UIPanel>();
+		gui.cityPopupPanel.enabled = false;
+		gui.cityPopupHeader = MiniGameLabel(city, "Header");
+		gui.cityPopupTravelTimeLabel = MiniGameLabel(city, "TravelTime");
+		gui.cityPopupCityInfoLabel = MiniGameLabel(city, "CityInfo");
+		gui.cityPopupTravelPromptLabel = MiniGameLabel(city, "TravelPrompt");
+		gui.travelYesButton = MiniGameButton(city, "YesButton");
+		gui.travelNoButton = MiniGameButton(city, "NoButton");
+		gui.cityPopupDemandHeader = MiniGameLabel(city, "DemandHeader");
+		gui.cityPopupSupplyHeader = MiniGameLabel(city, "SupplyHeader");
+		gui.cityPopupDemand1Label = MiniGameLabel(city, "Demand1");
+		gui.cityPopupDemand2Label = MiniGameLabel(city, "Demand2");
+		gui.cityPopupSupply1Label = MiniGameLabel(city, "Supply1");
+		gui.cityPopupSupply2Label = MiniGameLabel(city, "Supply2");
+		gui.cityPopupDemand1Image = MiniGameChild(city, "Demand1Icon").AddComponent<UISprite>();
+		gui.cityPopupDemand2Image = MiniGameChild(city, "Demand2Icon").AddComponent<UISprite>();
+		gui.cityPopupSupply1Image = MiniGameChild(city, "Supply1Icon").AddComponent<UISprite>();
+		gui.cityPopupSupply2Image = MiniGameChild(city, "Supply2Icon").AddComponent<UISprite>();
+		gui.cityPopupInformationHeader = MiniGameLabel(city, "InformationHeader");
+		root.SetActive(true);
+	}
+
+	// The mouse controller's cursors, each a child with its (blank) cursor texture.
+	static void MiniGameCursors(MouseController mouse)
+	{
+		mouse.normalCursor = MiniGameCursor(mouse.gameObject, "Normal");
+		mouse.talkCursor = MiniGameCursor(mouse.gameObject, "Talk");
+		mouse.walkCursor = MiniGameCursor(mouse.gameObject, "Walk");
+		mouse.unavailableCursor = MiniGameCursor(mouse.gameObject, "Unavailable");
+		mouse.loadingCursor = MiniGameCursor(mouse.gameObject, "Loading");
+	}
+
+	static BRASANOMouseCursor MiniGameCursor(GameObject parent, string name)
+	{
+		BRASANOMouseCursor cursor = MiniGameChild(parent, name + "Cursor").AddComponent<BRASANOMouseCursor>();
+		cursor.cursor = new Texture2D(32, 32) { name = "Cursor" + name };
+		return cursor;
+	}
+
+	static GameObject MiniGameChild(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.layer = parent.layer;
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	static UILabel MiniGameLabel(GameObject parent, string name)
+	{
+		return MiniGameChild(parent, name).AddComponent<UILabel>();
+	}
+
+	// An NGUI button with its collider and its label.
+	static UIButton MiniGameButton(GameObject parent, string name)
+	{
+		GameObject go = MiniGameChild(parent, name);
+		go.AddComponent<BoxCollider>();
+		MiniGameLabel(go, "Label");
+		return go.AddComponent<UIButton>();
 	}
 }

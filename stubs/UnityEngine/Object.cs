@@ -138,7 +138,12 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c) && !c.destroyed)
 						found.Add(c);
 			}
-			return found.ToArray();
+			// As Unity's, the array is of the type asked for, so that it casts to that type's array.
+			if (!typeof(Object).IsAssignableFrom(type))
+				return found.ToArray();
+			Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(typed);
+			return typed;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

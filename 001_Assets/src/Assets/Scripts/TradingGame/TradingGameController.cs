@@ -177,7 +177,7 @@ public class TradingGameController : MonoBehaviour {
 
 		do{
 			float timeReductionRate =  isTravelling ? travellingTimeDropRate*2 : planningTimeDropRate;
-			seasonTimer = Mathf.Clamp(seasonTimer -= timeReductionRate * Time.deltaTime,0, seasonTime);
+			seasonTimer = Mathf.Clamp(seasonTimer -= timeReductionRate * Time.deltaTime,0, Mathf.Infinity);
 			
 			yield return 0;
 		}while(seasonTimer > 0 || isTravelling || trading);
@@ -393,10 +393,10 @@ public class TradingGameController : MonoBehaviour {
 			if(route.cityA == id2 && route.cityB == id1)
 				match = route;
 			
-			if(route.cityB == id1 && route.cityB == id2)
+			if(route.cityB == id1 && route.cityA == id2)
 				match = route;
 			
-			if(route.cityA == id2 && route.cityB == id2)
+			if(route.cityA == id2 && route.cityB == id1)
 				match = route;
 		}
 		return match;

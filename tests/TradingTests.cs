@@ -1,0 +1,262 @@
+// The trading game (J36), level Trading_Mini_Game, run from its start behind the licence gate.
+// The trader's dialogue needs the characters' templates and the conversation skin of other parts:
+// until those are in, the tests take the trader out of the level (the season then starts at once).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class TradingTests : GameTest
+{
+	TradingGameController controller;
+
+	void Load(float seasonTime = 60f)
+	{
+		TestHUD.WithModals("Trading_Mini_Game");
+		Engine.LoadLevel("Trading_Mini_Game");
+		GameObject.Find("Trader").SetActive(false);
+		controller = UnityEngine.Object.FindObjectOfType<TradingGameController>();
+		controller.seasonTime = seasonTime;
+		Engine.Run(1.5f);
+	}
+
+	static TradingGameCity City(string name)
+	{
+		return GameObject.Find(name).GetComponent<TradingGameCity>();
+	}
+
+	static void ClickCity(string name)
+	{
+		Vector3 s = Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position);
+		Engine.Click(s.x, s.y);
+		Engine.Run(0.4f);
+	}
+
+	// Makes the city demand the goods the ship carries, so that the trade there is a good one.
+	static void DemandCargo(TradingGameCity city)
+	{
+		city.primaryDemand = (TradingGameGoodType)Enum.Parse(typeof(TradingGameGoodType), InfoController.get.GetVariable<string>("TradingGameVar_CurrentPrimaryGoodId"));
+		city.secondaryDemand = (TradingGameGoodType)Enum.Parse(typeof(TradingGameGoodType), InfoController.get.GetVariable<string>("TradingGameVar_CurrentSecondaryGoodId"));
+	}
+
+	[Fact]
+	public void ThreeSeasonsOfTradesScoreAndTheLastNoteSailsToTheEnglishBeach()
+	{
+		Load(5f);
+		List<string> signals = new List<string>();
+		MainController.get.signalEvent += signals.Add;
+		Assert.Contains("Season 1: ", Screen());
+		ClickCity("Hedeby");
+		Assert.Contains("Do you want to sail there?", Screen());
+		Assert.Contains(Local.STR["Trading_GoodName_" + City("Hedeby").primaryDemand], Screen());
+		DemandCargo(City("Hedeby"));
+		Assert.True(Engine.PressWidget("Yes"));
+		Engine.Run(3.5f);
+		Assert.Contains("Trade results", Screen());
+		Assert.Contains("A good trade! Hedeby wanted", Screen());
+		Assert.True(Engine.PressWidget("OK"));
+		Assert.Equal("23", HUDController.singleton.tradingGUI.transform.Find("CargoAnchor/Panel/Label").GetComponent<UILabel>().text);
+		Assert.Equal("Hedeby", InfoController.get.GetVariable<string>("TradingGameVar_CurrentCityId"));
+		for (int season = 1; season <= 2; season++)
+		{
+			Engine.Run(6f);
+			Assert.Contains("The end of season " + season, Screen());
+			Assert.True(Engine.PressWidget("OK"));
+			Engine.Run(1.5f);
+			ClickCity(season == 1 ? "Kaupang" : "York");
+			Assert.True(Engine.PressWidget("Yes"));
+			Engine.Run(5f);
+			Assert.Contains("Trade results", Screen());
+			Assert.True(Engine.PressWidget("OK"));
+		}
+		Engine.Run(6f);
+		Assert.Contains("The trading is over after 3 seasons", Screen());
+		float score = InfoController.get.GetVariable<float>("Stat_Score");
+		Assert.True(score >= 23);
+		Assert.Contains("Your final score is " + score + " points.", Screen());
+		Assert.True(Engine.PressWidget("OK"));
+		Assert.Contains("s_Load_EnglishBeachFromTrading", signals);
+		Assert.DoesNotContain(Errors(), e => e.Contains("Trading"));
+	}
+
+	[Fact]
+	public void ClicksOnTheShipsCityOrOutsideAnyCityOpenNothingAndNoSendsNoShip()
+	{
+		Load();
+		ClickCity("York");
+		Engine.Click(5f, 5f);
+		Engine.Run(0.4f);
+		Assert.DoesNotContain("Do you want to sail there?", Screen());
+		ClickCity("Paris");
+		Assert.True(Engine.PressWidget("No"));
+		Assert.DoesNotContain("Do you want to sail there?", Screen());
+		Engine.Run(5f);
+		Assert.Equal("York", InfoController.get.GetVariable<string>("TradingGameVar_CurrentCityId"));
+		Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Travelling"));
+	}
+
+	[Fact]
+	public void RoutesAreFoundBothWaysAndAnUnsetRouteMatchesNoTrip()
+	{
+		Load(200f);
+		controller.tradeRoutes = controller.tradeRoutes.Concat(new[] { new TradeRoute() }).ToArray();
+		ClickCity("Hedeby");
+		Engine.PressWidget("Yes");
+		Engine.Run(3.5f);
+		Engine.PressWidget("OK");
+		Assert.Contains("Playing York_Hedeby normally  and waiting for 3 secs", Engine.Log);
+		ClickCity("Paris");
+		Engine.PressWidget("Yes");
+		Assert.Contains("Playing Paris_Hedeby backwards  and waiting for 4 secs", Engine.Log);
+		Engine.Run(4.5f);
+		Engine.PressWidget("OK");
+		ClickCity("York");
+		Assert.Contains("Journey: 4 days", Screen());
+		Engine.PressWidget("Yes");
+		Assert.Contains("Playing York_Paris backwards  and waiting for 2 secs", Engine.Log);
+		Engine.Run(3f);
+		Engine.PressWidget("OK");
+		controller.tradeRoutes = controller.tradeRoutes.Where(r => r.name != "York_Kaupang").ToArray();
+		ClickCity("Kaupang");
+		Assert.Contains(Engine.Log, l => l.Contains("Route between York and Kaupang doesn't exist, so not going to do anything!"));
+		Assert.DoesNotContain("Do you want to sail there?", Screen());
+	}
+
+	[Fact]
+	public void TradePointsFollowTheDemandsAndTheCitysStatus()
+	{
+		Load(200f);
+		TradingGameCity paris = City("Paris");
+		DemandCargo(paris);
+		paris.secondaryDemand = TradingGameGoodType.Cloth;
+		ClickCity("Paris");
+		Engine.PressWidget("Yes");
+		Engine.Run(2.5f);
+		// Prosperous: 10 + 10 for the main cargo; the second cargo is not wanted.
+		Assert.Contains("An average trade. Paris wanted only part of your", Screen());
+		Assert.Contains("You gain 20 points after 4 days at sea.", Screen());
+		Engine.PressWidget("OK");
+		TradingGameCity hedeby = City("Hedeby");
+		hedeby.primaryDemand = hedeby.secondaryDemand = TradingGameGoodType.Cloth;
+		ClickCity("Hedeby");
+		Engine.PressWidget("Yes");
+		Engine.Run(5.5f);
+		Assert.Contains("A poor trade. Hedeby wanted neither", Screen());
+		TradingGameCity kaupang = City("Kaupang");
+		Assert.Equal(new[] { 0f, 4f, 6f, 10f }, new[] { TradingGameCityStatus.Outpost, TradingGameCityStatus.Station, TradingGameCityStatus.Wealthy, TradingGameCityStatus.Prosperous }.Select(s => { kaupang.status = s; return kaupang.GetStatusModifier(); }));
+	}
+
+	[Fact]
+	public void EachCityGetsTwoDifferentDemandsAndSuppliesOfItsOwnLists()
+	{
+		Load();
+		foreach (TradingGameCity city in controller.cities)
+		{
+			Assert.NotEqual(city.primaryDemand, city.secondaryDemand);
+			Assert.NotEqual(city.primarySupply, city.secondarySupply);
+			Assert.Contains(city.primaryDemand, city.GetCityDemands(city.id));
+			Assert.Contains(city.secondarySupply, city.GetCitySupplies(city.id));
+		}
+	}
+
+	[Fact]
+	public void NjordGivesTwentySecondsMoreEachSeason()
+	{
+		GodsController.get.SetGod(God.Njord);
+		Load();
+		// 60 + 20 seconds less the first second or so, at two days a second.
+		Assert.Contains("Season 1: 158 days left", Screen());
+	}
+}
+
+
+static class TestHUD
+{
+	// Wraps the host's builder of that level so that the minimal modals are added to its HUD.
+	public static void WithModals(string level)
+	{
+		var list = (List<(string name, Action build)>)typeof(Engine).GetField("levels", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		int i = list.FindIndex(l => l.name == level);
+		Action build = list[i].build;
+		list[i] = (level, () => { build(); Modals(); });
+	}
+
+	static void Modals()
+	{
+		GameObject hud = GameObject.Find("HUD");
+		if (hud == null || hud.GetComponentInChildren<NotificationModalController>() != null)
+			return;
+		GameObject parent = Child(hud, "ModalParent");
+		parent.AddComponent<TweenPosition>();
+		GameObject n = Modal(parent, "NotificationModal");
+		NotificationModalController notification = n.AddComponent<NotificationModalController>();
+		notification.header = Child(n, "Header").AddComponent<UILabel>();
+		notification.content = Child(n, "Content").AddComponent<UILabel>();
+		notification.okButton = Button(n, "OkButton", "OK");
+		GameObject r = Modal(parent, "ReligionModal");
+		ReligionModalController religion = r.AddComponent<ReligionModalController>();
+		religion.god1Button = Button(r, "God1", "");
+		religion.god2Button = Button(r, "God2", "");
+		religion.popupHeader = Child(r, "Header").AddComponent<UILabel>();
+		GameObject rc = Modal(parent, "ReligionConfirmation");
+		ReligionModalConfirmationController rconf = rc.AddComponent<ReligionModalConfirmationController>();
+		rconf.yesButton = Button(rc, "Yes", "");
+		rconf.noButton = Button(rc, "No", "");
+		GameObject f = Modal(parent, "FightSkillsModal");
+		FightSkillsModalController skills = f.AddComponent<FightSkillsModalController>();
+		skills.skill1Button = Button(f, "Skill1", "");
+		skills.skill2Button = Button(f, "Skill2", "");
+		skills.popupHeader = Child(f, "Header").AddComponent<UILabel>();
+		GameObject fc = Modal(parent, "FightSkillsConfirmation");
+		FightSkillsModalConfirmationController fconf = fc.AddComponent<FightSkillsModalConfirmationController>();
+		fconf.yesButton = Button(fc, "Yes", "");
+		fconf.noButton = Button(fc, "No", "");
+		Modal(parent, "CharacterSheet").AddComponent<CharacterSheetModalController>();
+		GameObject l = Modal(parent, "LookAtModal");
+		l.AddComponent<LookAtModalController>().okButton = Button(l, "LookAtOk", "");
+		HUDController controller = hud.GetComponent<HUDController>();
+		controller.notificationObject = n;
+		controller.religionObject = r;
+		controller.fightSkillObject = f;
+		controller.lookAtObject = l;
+		controller.characterSheetObject = parent.transform.Find("CharacterSheet").gameObject;
+		controller.optionsPanelObject = Modal(hud, "OptionsPanel");
+		GameObject metrics = Child(hud, "HUDMetrics");
+		Child(metrics, "RightCenter");
+		Child(metrics, "LeftCenter");
+		Child(metrics, "TopCenter");
+		GameObject stats = Child(hud, "StatsPanel");
+		stats.AddComponent<StatsPanelController>();
+		Child(stats, "PowersBarPanel").AddComponent<UIPanel>();
+		Child(stats, "ScoreLabel").AddComponent<UILabel>();
+		Child(stats, "ItemIconLight").AddComponent<TweenPosition>();
+		GameObject hammer = Child(stats, "StatsThorsHammer_model");
+		hammer.AddComponent<LensFlare>();
+		hammer.AddComponent<TweenRotation>();
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.layer = parent.layer;
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	static GameObject Modal(GameObject parent, string name)
+	{
+		GameObject go = Child(parent, name);
+		go.AddComponent<UIPanel>().enabled = false;
+		return go;
+	}
+
+	static UIButton Button(GameObject parent, string name, string text)
+	{
+		GameObject go = Child(parent, name);
+		go.AddComponent<BoxCollider>();
+		go.AddComponent<UILabel>().text = text;
+		return go.AddComponent<UIButton>();
+	}
+}
