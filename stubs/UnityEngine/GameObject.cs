@@ -144,9 +144,11 @@ namespace UnityEngine
 
 		public Component GetComponent(string type)
 		{
+			// As in Unity, a script is found by the name of its class or of a class it derives from.
 			foreach (Component c in components)
-				if (c.GetType().Name == type && !c.destroyed)
-					return c;
+				for (Type t = c.GetType(); t != null && !c.destroyed; t = t.BaseType)
+					if (t.Name == type)
+						return c;
 			return null;
 		}
 

@@ -67,8 +67,8 @@ public class ActionPanel : MonoBehaviour
         if(InfoController.get.IsVariableSet("God_Tyr_Selected"))
         {
             // Add +1 to quick and +3 to heavy
-            if (a.Name == "Quick") damage++;
-            if (a.Name == "Heavy") damage += 3;
+            if (a.Name == "Quick") damage--;
+            if (a.Name == "Heavy") damage -= 3;
         }
 
         transform.FindChild("Labels/Damage").GetComponent<UILabel>().text = "" + damage;
