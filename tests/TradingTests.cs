@@ -27,8 +27,11 @@ public class TradingTests : GameTest
 		return GameObject.Find(name).GetComponent<TradingGameCity>();
 	}
 
+	// A click on a city once a note closed before has faded (clicks a test makes within the
+	// double-click time of the wall clock are taken at once).
 	static void ClickCity(string name)
 	{
+		Engine.Run(0.3f);
 		Vector3 s = Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position);
 		Engine.Click(s.x, s.y);
 		Engine.Run(0.4f);
