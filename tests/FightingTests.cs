@@ -1,5 +1,5 @@
 // The fighting game (J37), levels Fighting_Mini_Game_*, run from their start behind the licence
-// gate, with the HUD's minimal modals of TradingTests.cs and a fixed Random seed.
+// gate, with a fixed Random seed.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -12,7 +12,6 @@ public class FightingTests : GameTest
 
 	void Load(string level, int axes = 1)
 	{
-		TestHUD.WithModals(level);
 		Random.InitState(7);
 		InfoController.get.SetVariable("AxeCount", axes);
 		Engine.LoadLevel(level);

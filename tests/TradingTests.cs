@@ -14,7 +14,6 @@ public class TradingTests : GameTest
 
 	void Load(float seasonTime = 60f)
 	{
-		TestHUD.WithModals("Trading_Mini_Game");
 		Engine.LoadLevel("Trading_Mini_Game");
 		GameObject.Find("Trader").SetActive(false);
 		controller = UnityEngine.Object.FindObjectOfType<TradingGameController>();
@@ -171,95 +170,5 @@ public class TradingTests : GameTest
 		Load();
 		// 60 + 20 seconds less the first second or so, at two days a second.
 		Assert.Contains("Season 1: 158 days left", Screen());
-	}
-}
-
-
-static class TestHUD
-{
-	// Wraps the host's builder of that level so that the minimal modals are added to its HUD.
-	public static void WithModals(string level)
-	{
-		var list = (List<(string name, Action build)>)typeof(Engine).GetField("levels", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		int i = list.FindIndex(l => l.name == level);
-		Action build = list[i].build;
-		list[i] = (level, () => { build(); Modals(); });
-	}
-
-	static void Modals()
-	{
-		GameObject hud = GameObject.Find("HUD");
-		if (hud == null || hud.GetComponentInChildren<NotificationModalController>() != null)
-			return;
-		GameObject parent = Child(hud, "ModalParent");
-		parent.AddComponent<TweenPosition>();
-		GameObject n = Modal(parent, "NotificationModal");
-		NotificationModalController notification = n.AddComponent<NotificationModalController>();
-		notification.header = Child(n, "Header").AddComponent<UILabel>();
-		notification.content = Child(n, "Content").AddComponent<UILabel>();
-		notification.okButton = Button(n, "OkButton", "OK");
-		GameObject r = Modal(parent, "ReligionModal");
-		ReligionModalController religion = r.AddComponent<ReligionModalController>();
-		religion.god1Button = Button(r, "God1", "");
-		religion.god2Button = Button(r, "God2", "");
-		religion.popupHeader = Child(r, "Header").AddComponent<UILabel>();
-		GameObject rc = Modal(parent, "ReligionConfirmation");
-		ReligionModalConfirmationController rconf = rc.AddComponent<ReligionModalConfirmationController>();
-		rconf.yesButton = Button(rc, "Yes", "");
-		rconf.noButton = Button(rc, "No", "");
-		GameObject f = Modal(parent, "FightSkillsModal");
-		FightSkillsModalController skills = f.AddComponent<FightSkillsModalController>();
-		skills.skill1Button = Button(f, "Skill1", "");
-		skills.skill2Button = Button(f, "Skill2", "");
-		skills.popupHeader = Child(f, "Header").AddComponent<UILabel>();
-		GameObject fc = Modal(parent, "FightSkillsConfirmation");
-		FightSkillsModalConfirmationController fconf = fc.AddComponent<FightSkillsModalConfirmationController>();
-		fconf.yesButton = Button(fc, "Yes", "");
-		fconf.noButton = Button(fc, "No", "");
-		Modal(parent, "CharacterSheet").AddComponent<CharacterSheetModalController>();
-		GameObject l = Modal(parent, "LookAtModal");
-		l.AddComponent<LookAtModalController>().okButton = Button(l, "LookAtOk", "");
-		HUDController controller = hud.GetComponent<HUDController>();
-		controller.notificationObject = n;
-		controller.religionObject = r;
-		controller.fightSkillObject = f;
-		controller.lookAtObject = l;
-		controller.characterSheetObject = parent.transform.Find("CharacterSheet").gameObject;
-		controller.optionsPanelObject = Modal(hud, "OptionsPanel");
-		GameObject metrics = Child(hud, "HUDMetrics");
-		Child(metrics, "RightCenter");
-		Child(metrics, "LeftCenter");
-		Child(metrics, "TopCenter");
-		GameObject stats = Child(hud, "StatsPanel");
-		stats.AddComponent<StatsPanelController>();
-		Child(stats, "PowersBarPanel").AddComponent<UIPanel>();
-		Child(stats, "ScoreLabel").AddComponent<UILabel>();
-		Child(stats, "ItemIconLight").AddComponent<TweenPosition>();
-		GameObject hammer = Child(stats, "StatsThorsHammer_model");
-		hammer.AddComponent<LensFlare>();
-		hammer.AddComponent<TweenRotation>();
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.layer = parent.layer;
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static GameObject Modal(GameObject parent, string name)
-	{
-		GameObject go = Child(parent, name);
-		go.AddComponent<UIPanel>().enabled = false;
-		return go;
-	}
-
-	static UIButton Button(GameObject parent, string name, string text)
-	{
-		GameObject go = Child(parent, name);
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<UILabel>().text = text;
-		return go.AddComponent<UIButton>();
 	}
 }
