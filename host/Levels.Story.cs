@@ -1,4 +1,7 @@
-// The builders of the story levels (Lindisfarne, Village) levels.
+// The builders of the story levels (Lindisfarne, Village) levels: the player, the ground, the
+// mouse controller, the in-game GUI, a character, trigger boxes, coins and hammers, as the scenes
+// hold them; and the exploration parts of the HUD (context menu, stats, quest bar, achievement
+// toast, inventory coins).
 using UnityEngine;
 
 public static partial class Levels
@@ -6,10 +9,183 @@ public static partial class Levels
 	static void Lindisfarne()
 	{
 		Common();
+		StoryScene(Scene.Lindisfarne);
+
+		Agent monk = Character("FatMonk", TemplateID.Sigrid, new Vector3(4f, 0f, 4f));
+		((GameConversationAgent)monk).inspectionID = InspectionID.FATMONK;
+		((GameConversationAgent)monk).isAnachronistic = false;
+		monk.scene = Scene.Lindisfarne;
+		monk.position = new Vector3(4f, 0f, 4f);
+		monk.conversationScript = new TextAsset("FatMonk_Hello: FatMonk_Hello_Text\n") { name = "FatMonk" };
+
+		Coin("Coin_Lindisfarne_1", new Vector3(-3f, 0f, 2f));
+		Coin("Coin_Lindisfarne_2", new Vector3(-5f, 0f, 2f));
+		Hammer("Hammer_Lindisfarne_1", new Vector3(3f, 0f, -3f));
+		Hammer("Hammer_Lindisfarne_2", new Vector3(5f, 0f, -3f));
+		Hammer("Hammer_Lindisfarne_3", new Vector3(7f, 0f, -3f));
+
+		// Walking into the gate tells the story the player has reached it (once).
+		TriggerBox gate = Box<TriggerBox>("Gate", new Vector3(0f, 0f, 8f), new Vector3(4f, 2f, 1f));
+		gate.triggerType = AREA_TRIGGER_TYPE.ENTER;
+		gate.state = "ReachedGate";
+
+		// A cross that can be looked at, picked up and exposed as out of its time.
+		InteractionPickupTriggerBox cross = Box<InteractionPickupTriggerBox>("Cross", new Vector3(-4f, 0f, -4f), new Vector3(1f, 1f, 1f));
+		cross.triggerType = AREA_TRIGGER_TYPE.CLICK;
+		cross.state = "PickedUpCross";
+		cross.interactionType = InteractionType.LookAndPickup;
+		cross.inspectionID = InspectionID.MONKS;
+		cross.isAnachronistic = true;
+		cross.chronoSuccessVariable = "CrossExposed";
+		cross.chronoSuccessValue = 1;
+		cross.gameObject.layer = 11;
 	}
 
 	static void Village()
 	{
 		Common();
+		StoryScene(Scene.Village);
+		Coin("Coin_Village_1", new Vector3(-3f, 0f, 2f));
+		Hammer("Hammer_Village_1", new Vector3(3f, 0f, -3f));
+	}
+
+	// What every story scene holds for exploring: the HUD, the in-game GUI, the mouse controller
+	// with its cursors, the ground and the player; the camera looks down on the ground.
+	static void StoryScene(Scene scene)
+	{
+		Transform cam = Camera.main.transform;
+		cam.position = new Vector3(0f, 12f, -12f);
+		cam.rotation = Quaternion.Euler(45f, 0f, 0f);
+
+		if (!SteamManager.Initialized)
+			new GameObject("SteamManager").AddComponent<SteamManager>();
+		HUD();
+		new GameObject("IngameGUI").AddComponent<GameGUI>();
+
+		GameObject mouse = new GameObject("MouseController");
+		PHMouseController controller = mouse.AddComponent<PHMouseController>();
+		controller.normalCursor = Cursor(mouse, "CursorNormal");
+		controller.talkCursor = Cursor(mouse, "CursorTalk");
+		controller.walkCursor = Cursor(mouse, "CursorWalk");
+		controller.unavailableCursor = Cursor(mouse, "CursorUnavailable");
+		controller.loadingCursor = Cursor(mouse, "CursorLoading");
+
+		GameObject ground = new GameObject("Ground");
+		ground.transform.position = new Vector3(0f, -0.5f, 0f);
+		ground.AddComponent<BoxCollider>().size = new Vector3(60f, 1f, 60f);
+		ground.AddComponent<Surface>().surfaceType = SurfaceType.Grass;
+
+		// A dirt path across the ground: its own footsteps and dust.
+		GameObject path = new GameObject("Surface_Dirt");
+		path.transform.position = new Vector3(0f, 0f, 4f);
+		path.layer = 2;
+		BoxCollider pathBox = path.AddComponent<BoxCollider>();
+		pathBox.size = new Vector3(60f, 0.5f, 2f);
+		pathBox.isTrigger = true;
+		path.AddComponent<Surface>().surfaceType = SurfaceType.Dirt;
+
+		if (Player.get == null)
+		{
+			GameObject player = new GameObject("Player");
+			GamePlayer gamePlayer = player.AddComponent<GamePlayer>();
+			gamePlayer._templateID = TemplateID.Player;
+			gamePlayer.name = "Player";
+			gamePlayer.enableSurfaceSpecificFootsteps = true;
+		}
+	}
+
+	static BRASANOMouseCursor Cursor(GameObject owner, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = owner.transform;
+		BRASANOMouseCursor cursor = go.AddComponent<BRASANOMouseCursor>();
+		cursor.cursor = new Texture2D(32, 32) { name = name };
+		return cursor;
+	}
+
+	static Agent Character(string name, TemplateID template, Vector3 position)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = position;
+		GameConversationAgent agent = go.AddComponent<GameConversationAgent>();
+		agent._templateID = template;
+		agent.name = name;
+		return agent;
+	}
+
+	static T Box<T>(string name, Vector3 position, Vector3 size) where T : TriggerBox
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = position + Vector3.up * size.y / 2f;
+		go.AddComponent<BoxCollider>().size = size;
+		return go.AddComponent<T>();
+	}
+
+	static void Coin(string name, Vector3 position)
+	{
+		Box<CoinTriggerBox>(name, position, new Vector3(0.6f, 0.6f, 0.6f)).gameObject.layer = 11;
+	}
+
+	static void Hammer(string name, Vector3 position)
+	{
+		Box<HammerTriggerBox>(name, position, new Vector3(0.6f, 0.6f, 0.6f)).gameObject.layer = 11;
+	}
+
+	// The HUD parts exploring shows: the context menu (grab, talk, chrono, look), the stats (score
+	// and hammers), the quest bar, the achievement toast and the coins of the inventory panel.
+	static partial void ExplorationHUD(GameObject hud)
+	{
+		GameObject menu = Widget(hud, "ContextMenuPanel");
+		menu.AddComponent<UIPanel>();
+		ContextMenuButton(menu, "BtnGrab", "ContextMenu_Grab");
+		ContextMenuButton(menu, "BtnTalk", "ContextMenu_Talk");
+		ContextMenuButton(menu, "BtnAnachronism", "ContextMenu_Chrono");
+		ContextMenuButton(menu, "BtnLookAt", "ContextMenu_Look");
+		menu.AddComponent<ContextMenuPanelController>();
+
+		GameObject stats = Widget(hud, "StatsPanel");
+		stats.AddComponent<StatsPanelController>();
+		Widget(stats, "PowersBarPanel").AddComponent<UIPanel>().clipRange = new Vector4(0f, 0f, 40f, 1f);
+		Widget(stats, "ScoreLabel").AddComponent<UILabel>();
+		Widget(stats, "ItemIconLight").AddComponent<TweenPosition>().enabled = false;
+		GameObject hammer = Widget(stats, "StatsThorsHammer_model");
+		hammer.AddComponent<LensFlare>();
+		hammer.AddComponent<TweenRotation>().enabled = false;
+
+		GameObject quest = Widget(hud, "QuestbarPanel");
+		quest.AddComponent<QuestbarPanelController>();
+		Widget(quest, "QuestLabel").AddComponent<UILabel>();
+		quest.AddComponent<TweenScale>().enabled = false;
+
+		GameObject toast = Widget(hud, "AchievementsPanel");
+		toast.AddComponent<UIPanel>().enabled = false;
+		AchievementsPanelController achievements = toast.AddComponent<AchievementsPanelController>();
+		achievements.headline = Widget(toast, "AchievementHeadline").AddComponent<UILabel>();
+		achievements.description = Widget(toast, "AchievementDescription").AddComponent<UILabel>();
+		achievements.symbol = Widget(toast, "AchievementSymbol").AddComponent<UISprite>();
+
+		GameObject inventory = Widget(hud, "InventoryPanel");
+		InventoryPanelController coins = inventory.AddComponent<InventoryPanelController>();
+		Widget(inventory, "CoinLabel").AddComponent<UILabel>();
+		Widget(inventory, "UICoinModel");
+		GameObject sheet = Widget(inventory, "CharacterSheetButton");
+		sheet.AddComponent<BoxCollider>();
+		coins.characterSheetButton = sheet.AddComponent<UIImageButton>();
+	}
+
+	static GameObject Widget(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.layer = parent.layer;
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	static void ContextMenuButton(GameObject menu, string name, string textKey)
+	{
+		GameObject button = Widget(menu, name);
+		button.AddComponent<BoxCollider>();
+		button.AddComponent<UIButton>();
+		Widget(button, "Label").AddComponent<UILabel>().text = Local.STR[textKey];
 	}
 }

@@ -138,7 +138,12 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c) && !c.destroyed)
 						found.Add(c);
 			}
-			return found.ToArray();
+			// As Unity's, the array is of the type asked for: (Agent[])FindObjectsOfType(typeof(Agent)) holds.
+			if (!typeof(Object).IsAssignableFrom(type))
+				return found.ToArray();
+			Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(typed, 0);
+			return typed;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

@@ -180,7 +180,7 @@ public class GamePlayer : Player
 	public void SneakTo(Vector3 point, string customAnimation, float customSpeed)
 	{
 		ClearQueue();
-		AddAction(new SneakingMoveAction(point, MovementType.NORMAL, false, customSpeed, customAnimation));
+		AddAction(new SneakingMoveAction(point, MovementType.CUSTOM, false, customSpeed, customAnimation));
 	}
 	
 	public void StartChronoAttempt(Vector3 position)

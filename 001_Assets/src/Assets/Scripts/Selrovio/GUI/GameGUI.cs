@@ -387,8 +387,6 @@ public class GameGUI : IngameGUI
 
     void ShowContextMenu(Vector2 screenPos, bool interact, bool talk, bool anachronistic, bool look)
     {
-        ClearContextMenu();
-
         anachronistic = anachronismsEnabled;
 
         contextMenu = ContextMenuConfig.Factory(screenPos, interact, talk, anachronistic, look);
@@ -422,6 +420,7 @@ public class GameGUI : IngameGUI
 
     public void InteractWithTriggerBoxItem(IClickable clickable)
     {
+        ClearContextMenu();
         clickableTriggerBoxTarget = clickable;
         
         InteractionPickupTriggerBox ipi = clickable as InteractionPickupTriggerBox;
@@ -456,6 +455,7 @@ public class GameGUI : IngameGUI
 
     public void InteractWithConversationAgent(Puppet puppet, bool run)
     {
+        ClearContextMenu();
         conversationAgentTarget = puppet.agent;
         conversationAgentTargetRun = run;
         
@@ -541,6 +541,7 @@ public class GameGUI : IngameGUI
 
     public void InteractWithBystander(Puppet puppet, bool run)
     {
+        ClearContextMenu();
         GameConversationAgent gca = puppet.agent as GameConversationAgent;
         
         conversationAgentTarget = puppet.agent;
