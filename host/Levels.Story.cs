@@ -15,7 +15,6 @@ public static partial class Levels
 		((GameConversationAgent)monk).inspectionID = InspectionID.FATMONK;
 		((GameConversationAgent)monk).isAnachronistic = false;
 		monk.scene = Scene.Lindisfarne;
-		monk.position = new Vector3(4f, 0f, 4f);
 		monk.conversationScript = new TextAsset("FatMonk_Hello: FatMonk_Hello_Text\n") { name = "FatMonk" };
 
 		Coin("Coin_Lindisfarne_1", new Vector3(-3f, 0f, 2f));

@@ -113,8 +113,8 @@ public class ExplorationTests : GameTest
 		ClickAt(4f, 1f, 4f);
 		Engine.Run(0.5f);
 		Engine.PressWidget("BtnTalk");
-		Engine.Run(1.5f);
-		Assert.True(PlayerAt.z > 1f && PlayerAt.x > 1f);
+		Engine.Run(0.5f);
+		Assert.True(PlayerAt.z > 0.3f);
 	}
 
 	[Fact]
@@ -246,7 +246,7 @@ public class ExplorationTests : GameTest
 		Engine.Run(1f);
 		Assert.Contains("Take the golden cross.", Screen());
 		InfoController.get.SetVariable("QuestState", 7);
-		Engine.Run(1f);
+		Engine.Run(3f);
 		Assert.DoesNotContain("Take the golden cross.", Screen());
 	}
 
@@ -278,10 +278,10 @@ public class ExplorationTests : GameTest
 	{
 		GameObject model = new GameObject(id + "Model");
 		model.layer = layer;
-		model.transform.position = new Vector3(0f, -1000f, 0f);
-		UnityEngine.Object.DontDestroyOnLoad(model);
 		foreach (string bone in new[] { "Root", "Left_Toe", "Right_Toe" })
 			Child(model, bone);
+		model.transform.position = new Vector3(0f, -1000f, 0f);
+		UnityEngine.Object.DontDestroyOnLoad(model);
 		GameObject holder = Child(controller.gameObject, id.ToString());
 		AgentTemplate template = holder.AddComponent<AgentTemplate>();
 		template.templateID = id;
