@@ -11,10 +11,13 @@ public static partial class Levels
 		Common();
 		StoryScene(Scene.Lindisfarne);
 
-		Agent monk = Character("FatMonk", TemplateID.Sigrid, new Vector3(4f, 0f, 4f));
+		Agent monk = Character("FatMonk", TemplateID.Sigrid);
 		((GameConversationAgent)monk).inspectionID = InspectionID.FATMONK;
 		((GameConversationAgent)monk).isAnachronistic = false;
 		monk.scene = Scene.Lindisfarne;
+		// Its timeline places it where it stands when the level has loaded.
+		monk.AddState("s__LindisfarneLoad");
+		((TimelineInitComponent)monk.GetState("s__LindisfarneLoad").actions[0]).position = new Vector3(4f, 0f, 4f);
 		monk.conversationScript = new TextAsset("FatMonk_Hello: FatMonk_Hello_Text\n") { name = "FatMonk" };
 
 		Coin("Coin_Lindisfarne_1", new Vector3(-3f, 0f, 2f));
@@ -102,10 +105,9 @@ public static partial class Levels
 		return cursor;
 	}
 
-	static Agent Character(string name, TemplateID template, Vector3 position)
+	static Agent Character(string name, TemplateID template)
 	{
 		GameObject go = new GameObject(name);
-		go.transform.position = position;
 		GameConversationAgent agent = go.AddComponent<GameConversationAgent>();
 		agent._templateID = template;
 		agent.name = name;
