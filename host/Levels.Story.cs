@@ -20,11 +20,13 @@ public static partial class Levels
 		((TimelineInitComponent)monk.GetState("s__LindisfarneLoad").actions[0]).position = new Vector3(4f, 0f, 4f);
 		monk.conversationScript = new TextAsset("FatMonk_Hello: FatMonk_Hello_Text\n") { name = "FatMonk" };
 
-		Coin("Coin_Lindisfarne_1", new Vector3(-3f, 0f, 2f));
-		Coin("Coin_Lindisfarne_2", new Vector3(-5f, 0f, 2f));
-		Hammer("Hammer_Lindisfarne_1", new Vector3(3f, 0f, -3f));
-		Hammer("Hammer_Lindisfarne_2", new Vector3(5f, 0f, -3f));
-		Hammer("Hammer_Lindisfarne_3", new Vector3(7f, 0f, -3f));
+		GameObject coins = new GameObject("Coins Lindisfarne");
+		Coin(coins, "Coin_Lindisfarne_1", new Vector3(-3f, 0f, 2f));
+		Coin(coins, "Coin_Lindisfarne_2", new Vector3(-5f, 0f, 2f));
+		GameObject hammers = new GameObject("Hammers Lindisfarne");
+		Hammer(hammers, "Hammer_Lindisfarne_1", new Vector3(3f, 0f, -3f));
+		Hammer(hammers, "Hammer_Lindisfarne_2", new Vector3(5f, 0f, -3f));
+		Hammer(hammers, "Hammer_Lindisfarne_3", new Vector3(7f, 0f, -3f));
 
 		// Walking into the gate tells the story the player has reached it (once).
 		TriggerBox gate = Box<TriggerBox>("Gate", new Vector3(0f, 0f, 8f), new Vector3(4f, 2f, 1f));
@@ -41,14 +43,48 @@ public static partial class Levels
 		cross.chronoSuccessVariable = "CrossExposed";
 		cross.chronoSuccessValue = 1;
 		cross.gameObject.layer = 11;
+
+		// A rope and a hook lying about, to be picked up.
+		Item("Rope", new Vector3(-6f, 0f, 4f));
+		Item("Hook", new Vector3(-8f, 0f, 4f));
 	}
 
 	static void Village()
 	{
 		Common();
 		StoryScene(Scene.Village);
-		Coin("Coin_Village_1", new Vector3(-3f, 0f, 2f));
-		Hammer("Hammer_Village_1", new Vector3(3f, 0f, -3f));
+		Coin(new GameObject("Coins Village"), "Coin_Village_1", new Vector3(-3f, 0f, 2f));
+		GameObject hammers = new GameObject("Hammers Village");
+		Hammer(hammers, "Hammer_Village_1", new Vector3(3f, 0f, -3f));
+
+		// The chief's hammer, handed over by picking it up; gone once taken.
+		InteractionPickupTriggerBox chiefsHammer = Box<InteractionPickupTriggerBox>("Hammer_Village_Chief", new Vector3(-4f, 0f, -4f), new Vector3(0.6f, 0.6f, 0.6f));
+		chiefsHammer.transform.parent = hammers.transform;
+		chiefsHammer.triggerType = AREA_TRIGGER_TYPE.CLICK;
+		chiefsHammer.state = "PickedUpHammer";
+		chiefsHammer.interactionType = InteractionType.LookAndPickup;
+		chiefsHammer.gameObject.layer = 11;
+		chiefsHammer.gameObject.AddComponent<HammerInitiator>();
+
+		// The well tells the story the player came by, until the well has run dry.
+		ListenerTriggerBox well = Box<ListenerTriggerBox>("Well", new Vector3(0f, 0f, 8f), new Vector3(4f, 2f, 1f));
+		well.triggerType = AREA_TRIGGER_TYPE.ENTER;
+		well.state = "AtWell";
+		well.variable = "WellDry";
+		well.oneShot = false;
+
+		// The finish flag of the sneaking game.
+		SneakingGameTriggerBox flag = Box<SneakingGameTriggerBox>("FinishFlag", new Vector3(8f, 0f, 0f), new Vector3(2f, 2f, 2f));
+		flag.triggerType = AREA_TRIGGER_TYPE.PLAYER;
+		flag.state = "SneakingFinished";
+
+		// The door of the chief's hut.
+		GameObject door = new GameObject("ToChiefsHut");
+		door.transform.position = new Vector3(-8f, 1f, 0f);
+		BoxCollider doorBox = door.AddComponent<BoxCollider>();
+		doorBox.size = new Vector3(2f, 2f, 2f);
+		doorBox.isTrigger = true;
+		door.AddComponent<TriggerBoxTeleport>().scene = Scene.Village_ChiefsHut;
 	}
 
 	// What every story scene holds for exploring: the HUD, the in-game GUI, the mouse controller
@@ -61,6 +97,7 @@ public static partial class Levels
 
 		if (!SteamManager.Initialized)
 			new GameObject("SteamManager").AddComponent<SteamManager>();
+		new GameObject("HammerCoinTracker").AddComponent<HammerCoinTracker>();
 		HUD();
 		new GameObject("IngameGUI").AddComponent<GameGUI>();
 
@@ -122,14 +159,27 @@ public static partial class Levels
 		return go.AddComponent<T>();
 	}
 
-	static void Coin(string name, Vector3 position)
+	static void Item(string name, Vector3 position)
 	{
-		Box<CoinTriggerBox>(name, position, new Vector3(0.6f, 0.6f, 0.6f)).gameObject.layer = 11;
+		GameObject go = new GameObject(name);
+		go.layer = 11;
+		go.transform.position = position + Vector3.up * 0.25f;
+		go.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+		go.AddComponent<InventorySceneItem>();
 	}
 
-	static void Hammer(string name, Vector3 position)
+	static void Coin(GameObject group, string name, Vector3 position)
 	{
-		Box<HammerTriggerBox>(name, position, new Vector3(0.6f, 0.6f, 0.6f)).gameObject.layer = 11;
+		CoinTriggerBox coin = Box<CoinTriggerBox>(name, position, new Vector3(0.6f, 0.6f, 0.6f));
+		coin.gameObject.layer = 11;
+		coin.transform.parent = group.transform;
+	}
+
+	static void Hammer(GameObject group, string name, Vector3 position)
+	{
+		HammerTriggerBox hammer = Box<HammerTriggerBox>(name, position, new Vector3(0.6f, 0.6f, 0.6f));
+		hammer.gameObject.layer = 11;
+		hammer.transform.parent = group.transform;
 	}
 
 	// The HUD parts exploring shows: the context menu (grab, talk, chrono, look), the stats (score
