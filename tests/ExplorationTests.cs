@@ -198,6 +198,68 @@ public class ExplorationTests : GameTest
 	}
 
 	[Fact]
+	public void PickedUpItemsAreInTheInventoryAndUsingOneWithAnotherAppliesItsEffects()
+	{
+		ClickAt(-6f, 0.25f, 4f);
+		Engine.Run(6f);
+		ClickAt(-8f, 0.25f, 4f);
+		Engine.Run(3f);
+		Assert.Null(GameObject.Find("Rope"));
+		Assert.Equal(new[] { "Rope", "Hook" }, ItemsController.get.GetCurrentInventory().Select(i => i.name));
+
+		InventoryController.get["Rope"].UseWith(InventoryController.get["Hook"]);
+		Assert.Empty(ItemsController.get.GetCurrentInventory());
+		Assert.True(InventoryController.get["Grapple"].unlocked);
+		Assert.True(InfoController.get.IsVariableSet("DoorOpen"));
+		Assert.Contains("s_MadeGrapple", signals);
+		Assert.True(InfoController.get.IsVariableSet("GrappleMade"));
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void TheVillagesListenerFlagDoorAndTheChiefsHammer()
+	{
+		Engine.LoadLevel("Village");
+		Engine.Run(0.5f);
+		Assert.Equal(3, HammerCoinTracker.get.GetTotalNumberCoins());
+		Assert.Equal(5, HammerCoinTracker.get.GetTotalNumberHammers());
+		MainController.get.signalEvent += s => signals.Add(s);
+
+		ClickAt(0f, 0f, 8f);
+		Engine.Run(6f);
+		Assert.Contains("s_AtWell", signals);
+		InfoController.get.SetVariable("WellDry", 1);
+		Engine.Run(0.2f);
+		Assert.Null(GameObject.Find("Well"));
+
+		ClickAt(8f, 0f, 0f);
+		Engine.Run(8f);
+		Assert.DoesNotContain("s_SneakingFinished", signals);
+		ClickAt(4f, 0f, 4f);
+		Engine.Run(4f);
+		InfoController.get.SetVariable("SneakingActive");
+		ClickAt(8f, 0f, 0f);
+		Engine.Run(4f);
+		Assert.Contains("s_SneakingFinished", signals);
+		Assert.False(InfoController.get.IsVariableSet("SneakingActive"));
+
+		ClickAt(-4f, 0.3f, -4f);
+		Engine.Run(0.5f);
+		Engine.PressWidget("BtnGrab");
+		Engine.Run(12f);
+		Assert.Equal(1f, Var("TotalGatheredHammerCount"));
+		Assert.Null(GameObject.Find("Hammer_Village_Chief"));
+
+		Engine.PressWidget("okButton");
+		ClickAt(-8f, 0f, 0f);
+		Engine.Run(12f);
+		Assert.Equal("Village_ChiefsHut", Application.loadedLevelName);
+		Engine.LoadLevel("Village");
+		Engine.Run(0.5f);
+		Assert.Null(GameObject.Find("Hammer_Village_Chief"));
+	}
+
+	[Fact]
 	public void ChronoOnTheCrossSucceedsAndOnTheMonkFails()
 	{
 		InfoController.get.SetVariable("AnachronismEnabled");
