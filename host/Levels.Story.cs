@@ -123,6 +123,15 @@ public static partial class Levels
 		pathBox.isTrigger = true;
 		path.AddComponent<Surface>().surfaceType = SurfaceType.Dirt;
 
+		// A patch of sand by the shore.
+		GameObject sand = new GameObject("Surface_Sand");
+		sand.transform.position = new Vector3(-10f, 0f, -8f);
+		sand.layer = 2;
+		BoxCollider sandBox = sand.AddComponent<BoxCollider>();
+		sandBox.size = new Vector3(4f, 0.5f, 4f);
+		sandBox.isTrigger = true;
+		sand.AddComponent<Surface>().surfaceType = SurfaceType.Sand;
+
 		if (Player.get == null)
 		{
 			GameObject player = new GameObject("Player");

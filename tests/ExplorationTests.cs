@@ -313,10 +313,14 @@ public class ExplorationTests : GameTest
 	}
 
 	[Fact]
-	public void WalkingOntoTheDirtPathPlaysItsFootstepsAndDust()
+	public void WalkingOntoTheDirtPathPlaysItsFootstepsAndSandWithoutFootstepsIsReported()
 	{
+		ClickAt(-10f, 0f, -8f);
+		Engine.Run(10f);
+		Assert.Equal(SurfaceType.Sand, GamePlayer.get.currentSurface);
+		Assert.Equal(new[] { "Error: Couldn't find surface type Sand" }, Errors());
 		ClickAt(0f, 0f, 4f);
-		Engine.Run(3f);
+		Engine.Run(10f);
 		Assert.Equal(SurfaceType.Dirt, GamePlayer.get.currentSurface);
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.clip != null && a.clip.name == "Footstep_Dirt");
 	}

@@ -28,7 +28,7 @@ public class FootstepsController : MonoBehaviour
     {
         SurfaceData data = GetSurfaceData(type);
 
-        return data.sound;
+        return data != null ? data.sound : null;
     }
 
 
