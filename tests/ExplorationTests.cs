@@ -169,6 +169,8 @@ public class ExplorationTests : GameTest
 		Assert.Contains("Hammer time", Screen());
 		Assert.Equal(12f, Var("Stat_Score"));
 		Assert.Equal("Achievements/Achievement_HammerTime|Find your first hammer of Thor.".Split('/')[1], InfoController.get.GetVariable<string>("Achievement1"));
+		Engine.Run(5f);
+		Assert.DoesNotContain("Hammer time", Screen());
 		Engine.PressWidget("okButton");
 		HoverAt(5f, 0.3f, -3f);
 		HoverAt(7f, 0.3f, -3f);
@@ -285,6 +287,16 @@ public class ExplorationTests : GameTest
 		MainController.get.SendSignal("Chrono_Ready");
 		Engine.Run(1f);
 		Assert.Contains("s_Chrono_Fail", signals);
+		Assert.Equal(score - 5f, Var("Stat_Score"));
+
+		// Freya spares the player the failure's penalty.
+		InfoController.get.SetVariable("God_Freya_Selected");
+		ClickAt(4f, 1f, 4f);
+		Engine.Run(0.5f);
+		Engine.PressWidget("BtnAnachronism");
+		Engine.Run(1f);
+		MainController.get.SendSignal("Chrono_Ready");
+		Engine.Run(1f);
 		Assert.Equal(score - 5f, Var("Stat_Score"));
 	}
 
