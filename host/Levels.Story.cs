@@ -33,6 +33,11 @@ public static partial class Levels
 		gate.triggerType = AREA_TRIGGER_TYPE.ENTER;
 		gate.state = "ReachedGate";
 
+		// The monastery bell rings when clicked.
+		TriggerBox bell = Box<TriggerBox>("Bell", new Vector3(6f, 0f, 2f), new Vector3(1f, 2f, 1f));
+		bell.triggerType = AREA_TRIGGER_TYPE.CLICK;
+		bell.state = "RangBell";
+
 		// A cross that can be looked at, picked up and exposed as out of its time.
 		InteractionPickupTriggerBox cross = Box<InteractionPickupTriggerBox>("Cross", new Vector3(-4f, 0f, -4f), new Vector3(1f, 1f, 1f));
 		cross.triggerType = AREA_TRIGGER_TYPE.CLICK;

@@ -152,6 +152,10 @@ public class ExplorationTests : GameTest
 		ClickAt(0f, 0f, 8f);
 		Engine.Run(6f);
 		Assert.Single(signals, "s_ReachedGate");
+
+		ClickAt(6f, 1f, 2f);
+		Engine.Run(0.5f);
+		Assert.Contains("s_RangBell", signals);
 	}
 
 	[Fact]
@@ -342,10 +346,10 @@ public class ExplorationTests : GameTest
 	static void Templates()
 	{
 		TemplateController controller = TemplateController.get;
-		if (controller.GetComponentsInChildren<AgentTemplate>(true).Any(t => t.templateID == TemplateID.Player))
-			return;
-		controller.defaultRigInformation = controller.gameObject.AddComponent<RigInformation>();
-		controller.defaultRigInformation.bodyAnimations.animations = new[] { "Idle", "MoveNormal", "MoveFast", "SneakRun", "SneakIdle", "C_Talk", "C_Listen" }
+		if (controller.defaultRigInformation == null)
+			controller.defaultRigInformation = controller.gameObject.AddComponent<RigInformation>();
+		if (controller.defaultRigInformation.bodyAnimations.animations.Length == 0)
+			controller.defaultRigInformation.bodyAnimations.animations = new[] { "Idle", "MoveNormal", "MoveFast", "SneakRun", "SneakIdle", "C_Talk", "C_Listen" }
 			.Select(n => new AnimationClip { name = n, length = 1f }).ToArray();
 		Template(controller, TemplateID.Player, 10);
 		Template(controller, TemplateID.Sigrid, 0);
@@ -354,6 +358,8 @@ public class ExplorationTests : GameTest
 
 	static void Template(TemplateController controller, TemplateID id, int layer)
 	{
+		if (controller.GetComponentsInChildren<AgentTemplate>(true).Any(t => t.templateID == id))
+			return;
 		GameObject model = new GameObject(id + "Model");
 		model.layer = layer;
 		foreach (string bone in new[] { "Root", "Left_Toe", "Right_Toe" })
