@@ -108,13 +108,21 @@ public class ExplorationTests : GameTest
 	}
 
 	[Fact]
-	public void TalkWalksThePlayerToTheMonk()
+	public void TalkWalksThePlayerToTheMonkAndADoubleClickRuns()
 	{
 		ClickAt(4f, 1f, 4f);
 		Engine.Run(0.5f);
 		Engine.PressWidget("BtnTalk");
 		Engine.Run(0.5f);
 		Assert.True(PlayerAt.z > 0.3f);
+		Assert.Equal("MoveNormal", GamePlayer.get.puppet.GetComponentInChildren<Animation>().clip.name);
+
+		ClickAt(4f, 1f, 4f);
+		ClickAt(4f, 1f, 4f);
+		Engine.Run(0.3f);
+		Engine.PressWidget("BtnTalk");
+		Engine.Run(0.3f);
+		Assert.Equal("MoveFast", GamePlayer.get.puppet.GetComponentInChildren<Animation>().clip.name);
 	}
 
 	[Fact]
