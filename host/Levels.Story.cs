@@ -9,7 +9,7 @@ public static partial class Levels
 	static void Lindisfarne()
 	{
 		Common();
-		StoryScene(Scene.Lindisfarne);
+		StoryScene();
 
 		Agent monk = Character("FatMonk", TemplateID.Sigrid);
 		((GameConversationAgent)monk).inspectionID = InspectionID.FATMONK;
@@ -18,7 +18,8 @@ public static partial class Levels
 		// Its timeline places it where it stands when the level has loaded.
 		monk.AddState("s__LindisfarneLoad");
 		((TimelineInitComponent)monk.GetState("s__LindisfarneLoad").actions[0]).position = new Vector3(4f, 0f, 4f);
-		monk.conversationScript = new TextAsset("FatMonk_Hello: FatMonk_Hello_Text\n") { name = "FatMonk" };
+		// Its conversation: the localized script of that name.
+		monk.conversationScript = new TextAsset() { name = "FatMonk" };
 
 		GameObject coins = new GameObject("Coins Lindisfarne");
 		Coin(coins, "Coin_Lindisfarne_1", new Vector3(-3f, 0f, 2f));
@@ -57,7 +58,7 @@ public static partial class Levels
 	static void Village()
 	{
 		Common();
-		StoryScene(Scene.Village);
+		StoryScene();
 		Coin(new GameObject("Coins Village"), "Coin_Village_1", new Vector3(-3f, 0f, 2f));
 		GameObject hammers = new GameObject("Hammers Village");
 		Hammer(hammers, "Hammer_Village_1", new Vector3(3f, 0f, -3f));
@@ -94,7 +95,7 @@ public static partial class Levels
 
 	// What every story scene holds for exploring: the HUD, the in-game GUI, the mouse controller
 	// with its cursors, the ground and the player; the camera looks down on the ground.
-	static void StoryScene(Scene scene)
+	static void StoryScene()
 	{
 		Transform cam = Camera.main.transform;
 		cam.position = new Vector3(0f, 12f, -12f);
