@@ -234,8 +234,9 @@ public static partial class Levels
 		InventoryPanelController coins = inventory.AddComponent<InventoryPanelController>();
 		Widget(inventory, "CoinLabel").AddComponent<UILabel>();
 		Widget(inventory, "UICoinModel");
+		inventory.transform.localPosition = new Vector3(560f, -300f, 200f);
 		GameObject sheet = Widget(inventory, "CharacterSheetButton");
-		sheet.AddComponent<BoxCollider>();
+		sheet.AddComponent<BoxCollider>().size = new Vector3(80f, 80f, 0f);
 		coins.characterSheetButton = sheet.AddComponent<UIImageButton>();
 	}
 
@@ -243,7 +244,7 @@ public static partial class Levels
 	{
 		GameObject go = new GameObject(name);
 		go.layer = parent.layer;
-		go.transform.parent = parent.transform;
+		go.transform.SetParent(parent.transform, false);
 		return go;
 	}
 

@@ -84,6 +84,21 @@ public class ExplorationTests : GameTest
 	}
 
 	[Fact]
+	public void AClickOnTheHudIsTheHudsNotTheWorlds()
+	{
+		bool sheetPressed = false;
+		UIImageButton sheet = GameObject.Find("CharacterSheetButton").GetComponent<UIImageButton>();
+		sheet.onPress = () => sheetPressed = true;
+		Vector3 s = GameObject.Find("UICamera").GetComponent<Camera>().WorldToScreenPoint(sheet.transform.position);
+		Engine.MouseMove(s.x, s.y);
+		Engine.Step(2);
+		Engine.Click(s.x, s.y);
+		Engine.Run(2f);
+		Assert.True(sheetPressed);
+		Assert.Equal(Vector3.zero, PlayerAt);
+	}
+
+	[Fact]
 	public void TheCursorTurnsToTalkOverACharacter()
 	{
 		HoverAt(4f, 1f, 4f);
