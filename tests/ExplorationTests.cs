@@ -352,7 +352,7 @@ public class ExplorationTests : GameTest
 	}
 
 	[Fact]
-	public void WalkingOntoTheDirtPathPlaysItsFootstepsAndSandWithoutFootstepsIsReported()
+	public void WalkingOntoTheDirtPathPlaysItsFootstepsAndDustAndSandWithoutFootstepsIsReported()
 	{
 		ClickAt(-10f, 0f, -8f);
 		Engine.Run(10f);
@@ -362,6 +362,14 @@ public class ExplorationTests : GameTest
 		Engine.Run(10f);
 		Assert.Equal(SurfaceType.Dirt, GamePlayer.get.currentSurface);
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.clip != null && a.clip.name == "Footstep_Dirt");
+
+		// Dust rises only while the player goes fast along the path, as when sneaking.
+		ParticleSystem dust = GamePlayer.get.puppet.GetComponentInChildren<ParticleSystem>();
+		Assert.False(dust.enableEmission);
+		InfoController.get.SetVariable("PlayerSneakMoveNormal");
+		ClickAt(-14f, 0f, 4f);
+		Engine.Run(2f);
+		Assert.True(dust.enableEmission);
 	}
 
 	// What other parts of the game build, made here only while they are absent: the character
