@@ -349,6 +349,14 @@ public class ExplorationTests : GameTest
 		InfoController.get.SetVariable("QuestState", 7);
 		Engine.Run(3f);
 		Assert.DoesNotContain("Take the golden cross.", Screen());
+
+		// A new game starts in Lindisfarne with an empty quest bar.
+		InfoController.get.SetVariable("QuestState", 1);
+		InfoController.get.SetVariable("NewGame");
+		Engine.LoadLevel("Lindisfarne");
+		Engine.Run(0.5f);
+		Assert.False(InfoController.get.IsVariableSet("NewGame"));
+		Assert.DoesNotContain("Find the monks of Lindisfarne.", Screen());
 	}
 
 	[Fact]
