@@ -164,6 +164,8 @@ public static partial class Levels
 		Label(inventory, "CoinLabel", string.Empty);
 		Child(inventory, "UICoinModel").AddComponent<MeshRenderer>();
 		controller.characterSheetButton = ImageButton(inventory, "CharacterSheetButton", "Character_Sheet_Button");
+		controller.characterSheetButton.GetComponent<BoxCollider>().size = new Vector3(80f, 80f, 0f);
+		inventory.transform.localPosition = new Vector3(560f, -300f, 200f);
 	}
 
 	static GameObject OptionsPanel(GameObject hud, GameObject wheel)

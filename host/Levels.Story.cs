@@ -229,15 +229,6 @@ public static partial class Levels
 		achievements.headline = Widget(toast, "AchievementHeadline").AddComponent<UILabel>();
 		achievements.description = Widget(toast, "AchievementDescription").AddComponent<UILabel>();
 		achievements.symbol = Widget(toast, "AchievementSymbol").AddComponent<UISprite>();
-
-		GameObject inventory = Widget(hud, "InventoryPanel");
-		InventoryPanelController coins = inventory.AddComponent<InventoryPanelController>();
-		Widget(inventory, "CoinLabel").AddComponent<UILabel>();
-		Widget(inventory, "UICoinModel");
-		inventory.transform.localPosition = new Vector3(560f, -300f, 200f);
-		GameObject sheet = Widget(inventory, "CharacterSheetButton");
-		sheet.AddComponent<BoxCollider>().size = new Vector3(80f, 80f, 0f);
-		coins.characterSheetButton = sheet.AddComponent<UIImageButton>();
 	}
 
 	static GameObject Widget(GameObject parent, string name)

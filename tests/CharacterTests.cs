@@ -147,9 +147,9 @@ public class CharacterTests : GameTest
 		Engine.Step(1);
 		Assert.Equal("Human@C_Listen", AudioController.get.GetComponents<AudioSource>().Last().clip.name);
 		// An animation the rig lacks is reported; the action still ends.
-		sigrid.AddAction(new AnimationAction("SneakIdle", true, true, true, 0.2f));
+		sigrid.AddAction(new AnimationAction("Cartwheel", true, true, true, 0.2f));
 		Engine.Step(2);
-		Assert.Contains("Error: AnimationController does not contain an animation named SneakIdle", Engine.Log);
+		Assert.Contains("Error: AnimationController does not contain an animation named Cartwheel", Engine.Log);
 		Assert.False(sigrid.HasAction());
 		Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Exception"));
 
@@ -240,7 +240,7 @@ public class CharacterTests : GameTest
 	[Fact]
 	public void AParseErrorIsReportedAndTheRestOfTheScriptKept()
 	{
-		Engine.LoadLevel("Lindisfarne");
+		Engine.LoadLevel("Lindisfarne_Church");
 		Dialogue.Conversation c = Parse("<name>A</name><question>Q</question><response>Bad</response><actions>SET X, ?? GOTO #B</actions>"
 			+ "<response>Worse</response><actions>SET Y IF ?? GOTO #B</actions><name>B</name><question>Q2</question><response>Back</response><actions>GOTO #A</actions>");
 		Assert.Equal("A", c.currentCard.name);
@@ -254,7 +254,7 @@ public class CharacterTests : GameTest
 	[Fact]
 	public void TheCommandsSetVariablesJumpSignalAndRunOnceOrIf()
 	{
-		Engine.LoadLevel("Lindisfarne");
+		Engine.LoadLevel("Lindisfarne_Church");
 		List<string> signals = new List<string>();
 		MainController.get.signalEvent += signals.Add;
 		Dialogue.Conversation c = Parse("<name>A</name><question>Q</question>"
@@ -298,7 +298,7 @@ public class CharacterTests : GameTest
 	[Fact]
 	public void ChangingLanguageSwitchesTablesAndVoiceAndFallsBackToEnglish()
 	{
-		Engine.LoadLevel("Lindisfarne");
+		Engine.LoadLevel("Lindisfarne_Church");
 		LocalizationController.get.ChangeLanguage("Danish");
 		Assert.Equal("Luk", Local.STR["Close"]);
 		Assert.Equal("Danish", VoiceController.get.currentLanguage);
@@ -316,7 +316,7 @@ public class CharacterTests : GameTest
 	[Fact]
 	public void SoundsPlayStopPauseWithTheGameAndResume()
 	{
-		Engine.LoadLevel("Lindisfarne");
+		Engine.LoadLevel("Lindisfarne_Church");
 		AudioController audio = AudioController.get;
 		audio.PlaySound("ambience", "Sigrid@Idle", AudioController.Loop(true), AudioController.Pauseable(true));
 		audio.PlaySound("effect", "Human@C_Listen");
@@ -355,7 +355,7 @@ public class CharacterTests : GameTest
 	{
 		using (VoiceServer server = new VoiceServer("One", "Two"))
 		{
-			Engine.LoadLevel("Lindisfarne");
+			Engine.LoadLevel("Lindisfarne_Church");
 			VoiceController voice = VoiceController.get;
 			voice.webURL = server.url;
 			voice.PlaySequence(true, "One", "Two");

@@ -198,14 +198,14 @@ public class ExplorationTests : GameTest
 		Assert.Equal("Achievements/Achievement_HammerTime|Find your first hammer of Thor.".Split('/')[1], InfoController.get.GetVariable<string>("Achievement1"));
 		Engine.Run(5f);
 		Assert.DoesNotContain("Hammer time", Screen());
-		Engine.PressWidget("okButton");
+		Engine.PressWidget("OkButton");
 		HoverAt(5f, 0.3f, -3f);
 		HoverAt(7f, 0.3f, -3f);
 		Assert.Equal(3f, Var("TotalGatheredHammerCount"));
 		Assert.Contains("God of the sea: more time to trade.", Screen());
 
-		Engine.PressWidget("god1Button");
-		Engine.PressWidget("yesButton");
+		Engine.PressWidget("God1Button");
+		Engine.PressWidget("YesButton");
 		Engine.Run(0.5f);
 		Assert.True(GodsController.get.HasGod(God.Njord));
 		Assert.False(GodsController.get.HasGod(God.Tyr));
@@ -279,7 +279,7 @@ public class ExplorationTests : GameTest
 		Assert.Equal(1f, Var("TotalGatheredHammerCount"));
 		Assert.Null(GameObject.Find("Hammer_Village_Chief"));
 
-		Engine.PressWidget("okButton");
+		Engine.PressWidget("OkButton");
 		ClickAt(-8f, 0f, 0f);
 		Engine.Run(12f);
 		Assert.Equal("Village_ChiefsHut", Application.loadedLevelName);
@@ -306,7 +306,7 @@ public class ExplorationTests : GameTest
 		Assert.Contains("A golden cross", Screen());
 
 		float score = Var("Stat_Score");
-		Engine.PressWidget("okButton");
+		Engine.PressWidget("OkButton");
 		ClickAt(4f, 1f, 4f);
 		Engine.Run(0.5f);
 		Engine.PressWidget("BtnAnachronism");
@@ -333,8 +333,8 @@ public class ExplorationTests : GameTest
 		MainController.get.SendSignal("s_FinishedTjorviFight");
 		Engine.Run(0.5f);
 		Assert.Contains("Fight like the waves.", Screen());
-		Engine.PressWidget("skill1Button");
-		Engine.PressWidget("yesButton");
+		Engine.PressWidget("Skill1Button");
+		Engine.PressWidget("YesButton");
 		Engine.Run(0.5f);
 		Assert.True(FightSkillsController.get.HasFightSkill(FightSkill.Njord));
 		Assert.Equal((float)FightSkill.Njord, Var("FightSkill_0"));

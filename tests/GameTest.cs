@@ -19,6 +19,8 @@ public abstract class GameTest : IDisposable
 		Engine.echoLog = false;
 		// A new run of the game: the quit of an earlier test is over.
 		typeof(MainController).GetProperty("isApplicationQuitting").SetValue(null, false);
+		CameraArea.enteredAreas.Clear();
+		CameraArea.lastAreaEntered = null;
 		Levels.Register();
 	}
 
