@@ -47,7 +47,7 @@ public static class Program
 				Engine.Click(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
 				break;
 			case "press":
-				if (Engine.ScreenText.Contains(arg.Split('#')[0]))
+				if (Engine.ScreenText.Any(t => t.Trim() == arg.Split('#')[0]))
 					Engine.PressGUI(arg);
 				else if (!Engine.PressWidget(arg))
 					Console.WriteLine("(nothing shown is called " + arg + ")");

@@ -470,7 +470,7 @@ namespace UnityEngine
 			Event e = Event.current;
 			if (e == null || !enabled || (e.type != EventType.MouseDown && e.type != EventType.MouseUp))
 				return false;
-			bool named = pressedText != null && content != null && (content.text == pressedText || content.tooltip == pressedText) && ++seenOrdinal == pressedOrdinal;
+			bool named = pressedText != null && content != null && (content.text.Trim() == pressedText.Trim() || content.tooltip == pressedText) && ++seenOrdinal == pressedOrdinal;
 			bool under = position.HasValue && e.mousePosition.x > -1e5f && Offset(position.Value).Contains(e.mousePosition);
 			if (!named && !under)
 				return false;
