@@ -141,6 +141,20 @@ public class ExplorationTests : GameTest
 	}
 
 	[Fact]
+	public void TalkingToTheMonkShowsHisCardAndAReplyRunsItsActions()
+	{
+		ClickAt(4f, 1f, 4f);
+		Engine.Run(0.5f);
+		Engine.PressWidget("BtnTalk");
+		Engine.Run(6f);
+		Assert.Contains("Peace be with you, northman.", Screen());
+		Assert.Contains("The fat monk", Engine.ScreenText);
+		Engine.PressGUI("Where is your gold?");
+		Engine.Run(0.5f);
+		Assert.Contains("s_AskedMonkForGold", signals);
+	}
+
+	[Fact]
 	public void GrabWalksToTheCrossAndPicksItUpEvenWithAnotherMenuOpen()
 	{
 		ClickAt(4f, 1f, 4f);
