@@ -34,6 +34,7 @@ public static partial class Levels
 		player._templateID = TemplateID.Player;
 		TradingGameConversationAgent trader = new GameObject("Trader").AddComponent<TradingGameConversationAgent>();
 		trader.name = "Trader";
+		trader.scene = Scene.Trading_Mini_Game;
 		trader.conversationScript = new TextAsset { name = "TradingGame_Trader" };
 
 		MiniGameCursors(new GameObject("MouseController").AddComponent<TradingGameMouseController>());

@@ -1,6 +1,5 @@
 // The trading game (J36), level Trading_Mini_Game, run from its start behind the licence gate.
-// The trader's dialogue needs the characters' templates and the conversation skin of other parts:
-// until those are in, the tests take the trader out of the level (the season then starts at once).
+// Each season starts once the trader's greeting is closed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,9 +14,12 @@ public class TradingTests : GameTest
 	void Load(float seasonTime = 60f)
 	{
 		Engine.LoadLevel("Trading_Mini_Game");
-		GameObject.Find("Trader").SetActive(false);
 		controller = UnityEngine.Object.FindObjectOfType<TradingGameController>();
 		controller.seasonTime = seasonTime;
+		Engine.Run(3f);
+		// The trader's greeting of the season; closing it starts the season.
+		Assert.Contains("A new season has come", Screen());
+		Engine.PressGUI("[Close]");
 		Engine.Run(1.5f);
 	}
 
@@ -66,6 +68,9 @@ public class TradingTests : GameTest
 			Engine.Run(6f);
 			Assert.Contains("The end of season " + season, Screen());
 			Assert.True(Engine.PressWidget("OK"));
+			Engine.Run(3f);
+			Assert.Contains("A new season has come", Screen());
+			Engine.PressGUI("[Close]");
 			Engine.Run(1.5f);
 			ClickCity(season == 1 ? "Kaupang" : "York");
 			Assert.True(Engine.PressWidget("Yes"));
@@ -168,7 +173,7 @@ public class TradingTests : GameTest
 	{
 		GodsController.get.SetGod(God.Njord);
 		Load();
-		// 60 + 20 seconds less the first second or so, at two days a second.
-		Assert.Contains("Season 1: 158 days left", Screen());
+		// 60 + 20 seconds less the greeting and the first second or so, at two days a second.
+		Assert.Contains("Season 1: 152 days left", Screen());
 	}
 }
