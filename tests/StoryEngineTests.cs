@@ -486,4 +486,29 @@ public class StoryEngineTests : GameTest
 		Engine.Run(0.4f);
 		Assert.Contains("CutsceneOver", signals);
 	}
+
+	[Fact]
+	public void ANotificationShowsItsLocalizedTextAndOkSendsItsSignal()
+	{
+		Level(() =>
+		{
+			Levels.HUD();
+			Agent herald = MakeAgent<Agent>("Herald");
+			State(herald, "s_Ship", Vector3.zero);
+			NotificationActionComponent notice = Add<NotificationActionComponent>(herald, "s_Ship");
+			notice.headerID = "StoryNoticeHeader";
+			notice.notificationID = "StoryNotice";
+			notice.freezeTime = true;
+			notice.signal = "NoticeRead";
+		});
+		MainController.get.SendSignal("s_Ship");
+		Engine.Run(1f);
+		Assert.Contains("A ship!", Engine.WidgetText);
+		Assert.Contains("Sails on the horizon.", Engine.WidgetText);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(Engine.PressWidget("OK"));
+		Engine.Run(0.5f);
+		Assert.Contains("NoticeRead", signals);
+		Assert.Equal(1f, Time.timeScale);
+	}
 }
