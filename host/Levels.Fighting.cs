@@ -61,11 +61,11 @@ public static partial class Levels
 			Constants.Animations.OpponentVictory, Constants.Animations.LightImpact, Constants.Animations.Heavyimpact,
 			Constants.Animations.Rest })
 			animation.AddClip(new AnimationClip { name = clip, length = 1f }, clip);
-		MiniGameChild(go, "Sword");
-		MiniGameChild(go, "Particles").AddComponent<ParticleRotater>();
+		Child(go, "Sword");
+		Child(go, "Particles").AddComponent<ParticleRotater>();
 		T fighter = go.AddComponent<T>();
 		fighter.actions = new[] { FightingAction.Quick, FightingAction.Heavy, FightingAction.Throw, FightingAction.Charge, FightingAction.Taunt, FightingAction.Block, FightingAction.Rest };
-		fighter.damageText = MiniGameChild(go, "DamageText").AddComponent<TextMesh>();
+		fighter.damageText = Child(go, "DamageText").AddComponent<TextMesh>();
 		return fighter;
 	}
 
@@ -73,7 +73,7 @@ public static partial class Levels
 	static void FightingAxe(string name)
 	{
 		GameObject axe = new GameObject(name);
-		GameObject model = MiniGameChild(axe, "Axe_1Hand");
+		GameObject model = Child(axe, "Axe_1Hand");
 		model.AddComponent<MeshRenderer>();
 		model.AddComponent<Animation>().AddClip(new AnimationClip { name = "RangeAttack", length = 2f }, "RangeAttack");
 	}
@@ -82,19 +82,19 @@ public static partial class Levels
 	// FightingActionsManager with its MovePanel and ActionPanel prefabs and their buttons.
 	static partial void FightingHUD(GameObject hud)
 	{
-		GameObject root = MiniGameChild(hud, "FightingGameGUI");
+		GameObject root = Child(hud, "FightingGameGUI");
 		root.SetActive(false);
 		FightingGameGUIController gui = root.AddComponent<FightingGameGUIController>();
-		GameObject left = MiniGameChild(MiniGameChild(root, "AnchorLeft"), "PlayerStats");
+		GameObject left = Child(Child(root, "AnchorLeft"), "PlayerStats");
 		left.AddComponent<UIPanel>().enabled = false;
 		gui.healthLeft = MiniGameLabel(left, "Health");
 		gui.staminaLeft = MiniGameLabel(left, "Stamina");
-		GameObject right = MiniGameChild(MiniGameChild(root, "AnchorRight"), "PlayerStats");
+		GameObject right = Child(Child(root, "AnchorRight"), "PlayerStats");
 		right.AddComponent<UIPanel>().enabled = false;
 		gui.healthRight = MiniGameLabel(right, "Health");
 		gui.staminaRight = MiniGameLabel(right, "Stamina");
 
-		FightingActionsManager actions = MiniGameChild(root, "Actions").AddComponent<FightingActionsManager>();
+		FightingActionsManager actions = Child(root, "Actions").AddComponent<FightingActionsManager>();
 		actions.actionPanelPrototype = Resources.Load<GameObject>("Fighting/ActionPanel");
 		actions.movePanel = Resources.Load<GameObject>("Fighting/MovePanel");
 		actions.actionButtonQuick = Resources.Load<GameObject>("Fighting/ButtonQuick");

@@ -31,51 +31,44 @@ public static partial class Levels
 		if (Application.loadedLevelName != "Menu")
 			return;
 
-		GameObject menu = MenuChild(hud, "MainMenu");
+		GameObject menu = Child(hud, "MainMenu");
 		menu.AddComponent<UIPanel>();
 		MainMenuController controller = menu.AddComponent<MainMenuController>();
 		controller.playButton = MenuImageButton(menu, "BtnPlay", "StartNewGamePrompt");
 		controller.loadButton = MenuImageButton(menu, "BtnLoad", "ToggleLoadMenu");
 		controller.quitButton = MenuImageButton(menu, "BtnQuit", "QuitApplication");
 
-		GameObject load = MenuChild(menu, "LoadPanel");
+		GameObject load = Child(menu, "LoadPanel");
 		controller.loadPanel = load.AddComponent<UIPanel>();
 		controller.loadPanel.enabled = false;
-		controller.loadGameHeader = MenuChild(load, "Header").AddComponent<UILabel>();
+		controller.loadGameHeader = Child(load, "Header").AddComponent<UILabel>();
 		for (int i = 1; i <= 3; i++)
 		{
 			GameObject slot = MenuTextButton(load, "BtnSaveSlot" + i);
 			slot.AddComponent<UIButton>();
 		}
-		GameObject close = MenuChild(load, "BtnClose");
+		GameObject close = Child(load, "BtnClose");
 		close.AddComponent<UISprite>();
 		close.AddComponent<BoxCollider>();
 		controller.closeButton = close.AddComponent<UIImageButton>();
 
-		GameObject popup = MenuChild(menu, "Popup");
+		GameObject popup = Child(menu, "Popup");
 		controller.popupPanel = popup.AddComponent<UIPanel>();
 		controller.popupPanel.enabled = false;
-		MenuChild(popup, "Action").AddComponent<UILabel>();
+		Child(popup, "Action").AddComponent<UILabel>();
 		MenuTextButton(popup, "BtnYes");
 		MenuTextButton(popup, "BtnNo");
 
-		GameObject login = MenuChild(hud, "LoginAndVersioning");
+		GameObject login = Child(hud, "LoginAndVersioning");
 		login.AddComponent<UIPanel>();
 		login.AddComponent<LoginAndVersionHandling>();
 	}
 
-	static GameObject MenuChild(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.layer = parent.layer;
-		go.transform.parent = parent.transform;
-		return go;
-	}
 
 	// An image button that sends the function name to the menu when clicked.
 	static UIImageButton MenuImageButton(GameObject menu, string name, string functionName)
 	{
-		GameObject go = MenuChild(menu, name);
+		GameObject go = Child(menu, name);
 		go.AddComponent<UISprite>();
 		go.AddComponent<BoxCollider>();
 		UIImageButton button = go.AddComponent<UIImageButton>();
@@ -88,11 +81,11 @@ public static partial class Levels
 	// A text button of a panel, with its label; disabled (no collider) until its panel opens.
 	static GameObject MenuTextButton(GameObject panel, string name)
 	{
-		GameObject go = MenuChild(panel, name);
+		GameObject go = Child(panel, name);
 		go.AddComponent<UISprite>();
 		go.AddComponent<BoxCollider>().enabled = false;
 		go.AddComponent<UIButton>();
-		MenuChild(go, "Label").AddComponent<UILabel>();
+		Child(go, "Label").AddComponent<UILabel>();
 		return go;
 	}
 }

@@ -97,65 +97,58 @@ public static partial class Levels
 	// its maps and its message (intro: start; outro: retry, proceed and the time; failure: retry).
 	static partial void SailingHUD(GameObject hud)
 	{
-		GameObject gui = SailingChild(hud, "SailingGUI");
+		GameObject gui = Child(hud, "SailingGUI");
 		// NGUI's pixel units at the UI root's scale (2 / screen height).
 		gui.transform.localScale = Vector3.one * (2f / 720f);
-		GameObject panel = SailingChild(SailingChild(gui, "TimerAnchor"), "Panel");
+		GameObject panel = Child(Child(gui, "TimerAnchor"), "Panel");
 		panel.AddComponent<UIPanel>();
-		SailingChild(panel, "Label").AddComponent<UILabel>();
-		GameObject mapButton = SailingChild(panel, "BtnMap");
+		Child(panel, "Label").AddComponent<UILabel>();
+		GameObject mapButton = Child(panel, "BtnMap");
 		mapButton.AddComponent<BoxCollider>();
 		mapButton.AddComponent<UISprite>().spriteName = "MapButton";
 		mapButton.AddComponent<UIImageButton>().normalSprite = "MapButton";
-		UISprite bread = SailingChild(panel, "Bread").AddComponent<UISprite>();
+		UISprite bread = Child(panel, "Bread").AddComponent<UISprite>();
 		bread.spriteName = "Bread";
 		// What the modifiers picked up in the sailing prototype do, and for how long.
-		SailingChild(panel, "Modifiers").AddComponent<UILabel>();
-		SailingChild(panel, "ModifiersExpiration").AddComponent<UILabel>();
+		Child(panel, "Modifiers").AddComponent<UILabel>();
+		Child(panel, "ModifiersExpiration").AddComponent<UILabel>();
 
-		GameObject modal = SailingChild(gui, "SailingModal");
+		GameObject modal = Child(gui, "SailingModal");
 		UIPanel modalPanel = modal.AddComponent<UIPanel>();
 		modalPanel.alpha = 0f;
 		modalPanel.enabled = false;
-		GameObject maps = SailingChild(modal, "Maps");
-		GameObject close = SailingChild(maps, "CloseButton");
+		GameObject maps = Child(modal, "Maps");
+		GameObject close = Child(maps, "CloseButton");
 		close.AddComponent<BoxCollider>();
 		close.AddComponent<UISprite>().spriteName = "Close";
 		close.AddComponent<UIImageButton>().normalSprite = "Close";
 		foreach (string map in new[] { "SeelandToJutland", "JutlandToEngland", "EnglandToSeeland" })
 		{
-			GameObject m = SailingChild(maps, map);
+			GameObject m = Child(maps, map);
 			m.AddComponent<UISprite>().spriteName = map;
 			m.SetActive(false);
 		}
-		GameObject message = SailingChild(modal, "Message");
-		SailingChild(message, "Label").AddComponent<UILabel>();
-		GameObject configA = SailingChild(message, "ButtonConfigA");
+		GameObject message = Child(modal, "Message");
+		Child(message, "Label").AddComponent<UILabel>();
+		GameObject configA = Child(message, "ButtonConfigA");
 		SailingButton(configA, "BtnRetry");
 		SailingButton(configA, "BtnProceed");
-		SailingChild(configA, "TimeSpent").AddComponent<UILabel>().gameObject.AddComponent<TimeSpentLabel>();
-		SailingButton(SailingChild(message, "ButtonConfigB"), "BtnStart");
-		SailingButton(SailingChild(message, "Failure"), "BtnRetry");
+		Child(configA, "TimeSpent").AddComponent<UILabel>().gameObject.AddComponent<TimeSpentLabel>();
+		SailingButton(Child(message, "ButtonConfigB"), "BtnStart");
+		SailingButton(Child(message, "Failure"), "BtnRetry");
 		modal.AddComponent<SailingGameModalController>();
 
 		gui.AddComponent<SailingGameGUIController>().bread = bread;
 	}
 
-	static GameObject SailingChild(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.layer = parent.layer;
-		go.transform.parent = parent.transform;
-		return go;
-	}
 
 	// An NGUI text button: its collider, its background and its label.
 	static void SailingButton(GameObject parent, string name)
 	{
-		GameObject button = SailingChild(parent, name);
+		GameObject button = Child(parent, name);
 		button.AddComponent<BoxCollider>();
 		button.AddComponent<UISprite>().spriteName = "Button";
 		button.AddComponent<UIButton>();
-		SailingChild(button, "Label").AddComponent<UILabel>();
+		Child(button, "Label").AddComponent<UILabel>();
 	}
 }

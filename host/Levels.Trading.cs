@@ -74,22 +74,22 @@ public static partial class Levels
 	// button, the season timer), the cargo popup and the city (travel) popup.
 	static partial void TradingHUD(GameObject hud)
 	{
-		GameObject root = MiniGameChild(hud, "TradingGameGUI");
+		GameObject root = Child(hud, "TradingGameGUI");
 		root.SetActive(false);
 		TradingGameGUIController gui = root.AddComponent<TradingGameGUIController>();
 
-		GameObject cargo = MiniGameChild(MiniGameChild(root, "CargoAnchor"), "Panel");
+		GameObject cargo = Child(Child(root, "CargoAnchor"), "Panel");
 		cargo.AddComponent<UIPanel>().enabled = false;
-		MiniGameChild(cargo, "Label").AddComponent<UILabel>();
-		MiniGameChild(cargo, "TimerLabel").AddComponent<UILabel>();
-		MiniGameChild(cargo, "Goods1").AddComponent<UISprite>().enabled = false;
-		MiniGameChild(cargo, "Goods2").AddComponent<UISprite>().enabled = false;
-		GameObject cargoButton = MiniGameChild(cargo, "Image Button");
+		Child(cargo, "Label").AddComponent<UILabel>();
+		Child(cargo, "TimerLabel").AddComponent<UILabel>();
+		Child(cargo, "Goods1").AddComponent<UISprite>().enabled = false;
+		Child(cargo, "Goods2").AddComponent<UISprite>().enabled = false;
+		GameObject cargoButton = Child(cargo, "Image Button");
 		cargoButton.AddComponent<BoxCollider>();
 		cargoButton.AddComponent<UIImageButton>();
 
-		GameObject modals = MiniGameChild(root, "ModalAnchor");
-		GameObject hold = MiniGameChild(modals, "CargoHold");
+		GameObject modals = Child(root, "ModalAnchor");
+		GameObject hold = Child(modals, "CargoHold");
 		hold.AddComponent<UIPanel>().enabled = false;
 		gui.cargoPopupCityLabel = MiniGameLabel(hold, "CityLabel");
 		gui.cargoPopupInformationHeader = MiniGameLabel(hold, "InformationHeader");
@@ -97,15 +97,15 @@ public static partial class Levels
 		gui.cargoPopupCityStatusLabel = MiniGameLabel(hold, "CityStatus");
 		gui.cargoPopupPrimaryCargoHeader = MiniGameLabel(hold, "PrimaryCargoHeader");
 		gui.cargoPopupSecondaryCargoHeader = MiniGameLabel(hold, "SecondaryCargoHeader");
-		gui.cargoPopupPrimaryCargoIcon = MiniGameChild(hold, "PrimaryCargoIcon").AddComponent<UISprite>();
-		gui.cargoPopupSecondaryCargoIcon = MiniGameChild(hold, "SecondaryCargoIcon").AddComponent<UISprite>();
+		gui.cargoPopupPrimaryCargoIcon = Child(hold, "PrimaryCargoIcon").AddComponent<UISprite>();
+		gui.cargoPopupSecondaryCargoIcon = Child(hold, "SecondaryCargoIcon").AddComponent<UISprite>();
 		gui.cargoPopupPrimaryCargoLabel = MiniGameLabel(hold, "PrimaryCargoLabel");
 		gui.cargoPopupSecondaryCargoLabel = MiniGameLabel(hold, "SecondaryCargoLabel");
-		GameObject close = MiniGameChild(hold, "CloseButton");
+		GameObject close = Child(hold, "CloseButton");
 		close.AddComponent<BoxCollider>();
 		gui.closeButton = close.AddComponent<UIImageButton>();
 
-		GameObject city = MiniGameChild(modals, "CityPopup");
+		GameObject city = Child(modals, "CityPopup");
 		gui.cityPopupPanel = city.AddComponent<UIPanel>();
 		gui.cityPopupPanel.enabled = false;
 		gui.cityPopupHeader = MiniGameLabel(city, "Header");
@@ -120,10 +120,10 @@ public static partial class Levels
 		gui.cityPopupDemand2Label = MiniGameLabel(city, "Demand2");
 		gui.cityPopupSupply1Label = MiniGameLabel(city, "Supply1");
 		gui.cityPopupSupply2Label = MiniGameLabel(city, "Supply2");
-		gui.cityPopupDemand1Image = MiniGameChild(city, "Demand1Icon").AddComponent<UISprite>();
-		gui.cityPopupDemand2Image = MiniGameChild(city, "Demand2Icon").AddComponent<UISprite>();
-		gui.cityPopupSupply1Image = MiniGameChild(city, "Supply1Icon").AddComponent<UISprite>();
-		gui.cityPopupSupply2Image = MiniGameChild(city, "Supply2Icon").AddComponent<UISprite>();
+		gui.cityPopupDemand1Image = Child(city, "Demand1Icon").AddComponent<UISprite>();
+		gui.cityPopupDemand2Image = Child(city, "Demand2Icon").AddComponent<UISprite>();
+		gui.cityPopupSupply1Image = Child(city, "Supply1Icon").AddComponent<UISprite>();
+		gui.cityPopupSupply2Image = Child(city, "Supply2Icon").AddComponent<UISprite>();
 		gui.cityPopupInformationHeader = MiniGameLabel(city, "InformationHeader");
 		root.SetActive(true);
 	}
@@ -140,28 +140,21 @@ public static partial class Levels
 
 	static BRASANOMouseCursor MiniGameCursor(GameObject parent, string name)
 	{
-		BRASANOMouseCursor cursor = MiniGameChild(parent, name + "Cursor").AddComponent<BRASANOMouseCursor>();
+		BRASANOMouseCursor cursor = Child(parent, name + "Cursor").AddComponent<BRASANOMouseCursor>();
 		cursor.cursor = new Texture2D(32, 32) { name = "Cursor" + name };
 		return cursor;
 	}
 
-	static GameObject MiniGameChild(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.layer = parent.layer;
-		go.transform.parent = parent.transform;
-		return go;
-	}
 
 	static UILabel MiniGameLabel(GameObject parent, string name)
 	{
-		return MiniGameChild(parent, name).AddComponent<UILabel>();
+		return Child(parent, name).AddComponent<UILabel>();
 	}
 
 	// An NGUI button with its collider and its label.
 	static UIButton MiniGameButton(GameObject parent, string name)
 	{
-		GameObject go = MiniGameChild(parent, name);
+		GameObject go = Child(parent, name);
 		go.AddComponent<BoxCollider>();
 		MiniGameLabel(go, "Label");
 		return go.AddComponent<UIButton>();
