@@ -87,12 +87,12 @@ public static partial class Levels
 		FightingGameGUIController gui = root.AddComponent<FightingGameGUIController>();
 		GameObject left = Child(Child(root, "AnchorLeft"), "PlayerStats");
 		left.AddComponent<UIPanel>().enabled = false;
-		gui.healthLeft = MiniGameLabel(left, "Health");
-		gui.staminaLeft = MiniGameLabel(left, "Stamina");
+		gui.healthLeft = Label(left, "Health", string.Empty);
+		gui.staminaLeft = Label(left, "Stamina", string.Empty);
 		GameObject right = Child(Child(root, "AnchorRight"), "PlayerStats");
 		right.AddComponent<UIPanel>().enabled = false;
-		gui.healthRight = MiniGameLabel(right, "Health");
-		gui.staminaRight = MiniGameLabel(right, "Stamina");
+		gui.healthRight = Label(right, "Health", string.Empty);
+		gui.staminaRight = Label(right, "Stamina", string.Empty);
 
 		FightingActionsManager actions = Child(root, "Actions").AddComponent<FightingActionsManager>();
 		actions.actionPanelPrototype = Resources.Load<GameObject>("Fighting/ActionPanel");

@@ -131,24 +131,13 @@ public static partial class Levels
 		GameObject message = Child(modal, "Message");
 		Child(message, "Label").AddComponent<UILabel>();
 		GameObject configA = Child(message, "ButtonConfigA");
-		SailingButton(configA, "BtnRetry");
-		SailingButton(configA, "BtnProceed");
+		Button(configA, "BtnRetry", string.Empty);
+		Button(configA, "BtnProceed", string.Empty);
 		Child(configA, "TimeSpent").AddComponent<UILabel>().gameObject.AddComponent<TimeSpentLabel>();
-		SailingButton(Child(message, "ButtonConfigB"), "BtnStart");
-		SailingButton(Child(message, "Failure"), "BtnRetry");
+		Button(Child(message, "ButtonConfigB"), "BtnStart", string.Empty);
+		Button(Child(message, "Failure"), "BtnRetry", string.Empty);
 		modal.AddComponent<SailingGameModalController>();
 
 		gui.AddComponent<SailingGameGUIController>().bread = bread;
-	}
-
-
-	// An NGUI text button: its collider, its background and its label.
-	static void SailingButton(GameObject parent, string name)
-	{
-		GameObject button = Child(parent, name);
-		button.AddComponent<BoxCollider>();
-		button.AddComponent<UISprite>().spriteName = "Button";
-		button.AddComponent<UIButton>();
-		Child(button, "Label").AddComponent<UILabel>();
 	}
 }

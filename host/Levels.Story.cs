@@ -107,13 +107,7 @@ public static partial class Levels
 		HUD();
 		new GameObject("IngameGUI").AddComponent<GameGUI>();
 
-		GameObject mouse = new GameObject("MouseController");
-		PHMouseController controller = mouse.AddComponent<PHMouseController>();
-		controller.normalCursor = Cursor(mouse, "CursorNormal");
-		controller.talkCursor = Cursor(mouse, "CursorTalk");
-		controller.walkCursor = Cursor(mouse, "CursorWalk");
-		controller.unavailableCursor = Cursor(mouse, "CursorUnavailable");
-		controller.loadingCursor = Cursor(mouse, "CursorLoading");
+		Cursors(new GameObject("MouseController").AddComponent<PHMouseController>());
 
 		GameObject ground = new GameObject("Ground");
 		ground.transform.position = new Vector3(0f, -0.5f, 0f);
@@ -148,11 +142,19 @@ public static partial class Levels
 		}
 	}
 
+	// The mouse controller's cursors, each a child with its (blank) cursor texture.
+	static void Cursors(MouseController mouse)
+	{
+		mouse.normalCursor = Cursor(mouse.gameObject, "CursorNormal");
+		mouse.talkCursor = Cursor(mouse.gameObject, "CursorTalk");
+		mouse.walkCursor = Cursor(mouse.gameObject, "CursorWalk");
+		mouse.unavailableCursor = Cursor(mouse.gameObject, "CursorUnavailable");
+		mouse.loadingCursor = Cursor(mouse.gameObject, "CursorLoading");
+	}
+
 	static BRASANOMouseCursor Cursor(GameObject owner, string name)
 	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = owner.transform;
-		BRASANOMouseCursor cursor = go.AddComponent<BRASANOMouseCursor>();
+		BRASANOMouseCursor cursor = Child(owner, name).AddComponent<BRASANOMouseCursor>();
 		cursor.cursor = new Texture2D(32, 32) { name = name };
 		return cursor;
 	}

@@ -37,7 +37,7 @@ public static partial class Levels
 		trader.scene = Scene.Trading_Mini_Game;
 		trader.conversationScript = new TextAsset { name = "TradingGame_Trader" };
 
-		MiniGameCursors(new GameObject("MouseController").AddComponent<TradingGameMouseController>());
+		Cursors(new GameObject("MouseController").AddComponent<TradingGameMouseController>());
 
 		TradingGameController controller = new GameObject("TradingGameController").AddComponent<TradingGameController>();
 		controller.cities = new[] { york, hedeby, kaupang, paris };
@@ -91,16 +91,16 @@ public static partial class Levels
 		GameObject modals = Child(root, "ModalAnchor");
 		GameObject hold = Child(modals, "CargoHold");
 		hold.AddComponent<UIPanel>().enabled = false;
-		gui.cargoPopupCityLabel = MiniGameLabel(hold, "CityLabel");
-		gui.cargoPopupInformationHeader = MiniGameLabel(hold, "InformationHeader");
-		gui.cargoPopupTextContentLabel = MiniGameLabel(hold, "TextContent");
-		gui.cargoPopupCityStatusLabel = MiniGameLabel(hold, "CityStatus");
-		gui.cargoPopupPrimaryCargoHeader = MiniGameLabel(hold, "PrimaryCargoHeader");
-		gui.cargoPopupSecondaryCargoHeader = MiniGameLabel(hold, "SecondaryCargoHeader");
+		gui.cargoPopupCityLabel = Label(hold, "CityLabel", string.Empty);
+		gui.cargoPopupInformationHeader = Label(hold, "InformationHeader", string.Empty);
+		gui.cargoPopupTextContentLabel = Label(hold, "TextContent", string.Empty);
+		gui.cargoPopupCityStatusLabel = Label(hold, "CityStatus", string.Empty);
+		gui.cargoPopupPrimaryCargoHeader = Label(hold, "PrimaryCargoHeader", string.Empty);
+		gui.cargoPopupSecondaryCargoHeader = Label(hold, "SecondaryCargoHeader", string.Empty);
 		gui.cargoPopupPrimaryCargoIcon = Child(hold, "PrimaryCargoIcon").AddComponent<UISprite>();
 		gui.cargoPopupSecondaryCargoIcon = Child(hold, "SecondaryCargoIcon").AddComponent<UISprite>();
-		gui.cargoPopupPrimaryCargoLabel = MiniGameLabel(hold, "PrimaryCargoLabel");
-		gui.cargoPopupSecondaryCargoLabel = MiniGameLabel(hold, "SecondaryCargoLabel");
+		gui.cargoPopupPrimaryCargoLabel = Label(hold, "PrimaryCargoLabel", string.Empty);
+		gui.cargoPopupSecondaryCargoLabel = Label(hold, "SecondaryCargoLabel", string.Empty);
 		GameObject close = Child(hold, "CloseButton");
 		close.AddComponent<BoxCollider>();
 		gui.closeButton = close.AddComponent<UIImageButton>();
@@ -108,55 +108,23 @@ public static partial class Levels
 		GameObject city = Child(modals, "CityPopup");
 		gui.cityPopupPanel = city.AddComponent<UIPanel>();
 		gui.cityPopupPanel.enabled = false;
-		gui.cityPopupHeader = MiniGameLabel(city, "Header");
-		gui.cityPopupTravelTimeLabel = MiniGameLabel(city, "TravelTime");
-		gui.cityPopupCityInfoLabel = MiniGameLabel(city, "CityInfo");
-		gui.cityPopupTravelPromptLabel = MiniGameLabel(city, "TravelPrompt");
-		gui.travelYesButton = MiniGameButton(city, "YesButton");
-		gui.travelNoButton = MiniGameButton(city, "NoButton");
-		gui.cityPopupDemandHeader = MiniGameLabel(city, "DemandHeader");
-		gui.cityPopupSupplyHeader = MiniGameLabel(city, "SupplyHeader");
-		gui.cityPopupDemand1Label = MiniGameLabel(city, "Demand1");
-		gui.cityPopupDemand2Label = MiniGameLabel(city, "Demand2");
-		gui.cityPopupSupply1Label = MiniGameLabel(city, "Supply1");
-		gui.cityPopupSupply2Label = MiniGameLabel(city, "Supply2");
+		gui.cityPopupHeader = Label(city, "Header", string.Empty);
+		gui.cityPopupTravelTimeLabel = Label(city, "TravelTime", string.Empty);
+		gui.cityPopupCityInfoLabel = Label(city, "CityInfo", string.Empty);
+		gui.cityPopupTravelPromptLabel = Label(city, "TravelPrompt", string.Empty);
+		gui.travelYesButton = Button(city, "YesButton", string.Empty);
+		gui.travelNoButton = Button(city, "NoButton", string.Empty);
+		gui.cityPopupDemandHeader = Label(city, "DemandHeader", string.Empty);
+		gui.cityPopupSupplyHeader = Label(city, "SupplyHeader", string.Empty);
+		gui.cityPopupDemand1Label = Label(city, "Demand1", string.Empty);
+		gui.cityPopupDemand2Label = Label(city, "Demand2", string.Empty);
+		gui.cityPopupSupply1Label = Label(city, "Supply1", string.Empty);
+		gui.cityPopupSupply2Label = Label(city, "Supply2", string.Empty);
 		gui.cityPopupDemand1Image = Child(city, "Demand1Icon").AddComponent<UISprite>();
 		gui.cityPopupDemand2Image = Child(city, "Demand2Icon").AddComponent<UISprite>();
 		gui.cityPopupSupply1Image = Child(city, "Supply1Icon").AddComponent<UISprite>();
 		gui.cityPopupSupply2Image = Child(city, "Supply2Icon").AddComponent<UISprite>();
-		gui.cityPopupInformationHeader = MiniGameLabel(city, "InformationHeader");
+		gui.cityPopupInformationHeader = Label(city, "InformationHeader", string.Empty);
 		root.SetActive(true);
-	}
-
-	// The mouse controller's cursors, each a child with its (blank) cursor texture.
-	static void MiniGameCursors(MouseController mouse)
-	{
-		mouse.normalCursor = MiniGameCursor(mouse.gameObject, "Normal");
-		mouse.talkCursor = MiniGameCursor(mouse.gameObject, "Talk");
-		mouse.walkCursor = MiniGameCursor(mouse.gameObject, "Walk");
-		mouse.unavailableCursor = MiniGameCursor(mouse.gameObject, "Unavailable");
-		mouse.loadingCursor = MiniGameCursor(mouse.gameObject, "Loading");
-	}
-
-	static BRASANOMouseCursor MiniGameCursor(GameObject parent, string name)
-	{
-		BRASANOMouseCursor cursor = Child(parent, name + "Cursor").AddComponent<BRASANOMouseCursor>();
-		cursor.cursor = new Texture2D(32, 32) { name = "Cursor" + name };
-		return cursor;
-	}
-
-
-	static UILabel MiniGameLabel(GameObject parent, string name)
-	{
-		return Child(parent, name).AddComponent<UILabel>();
-	}
-
-	// An NGUI button with its collider and its label.
-	static UIButton MiniGameButton(GameObject parent, string name)
-	{
-		GameObject go = Child(parent, name);
-		go.AddComponent<BoxCollider>();
-		MiniGameLabel(go, "Label");
-		return go.AddComponent<UIButton>();
 	}
 }
