@@ -152,9 +152,13 @@ public class InterfaceTests : GameTest
 		Assert.True(GameObject.Find("MuteOn").GetComponent<UISprite>().enabled);
 		Engine.PressWidget("BtnMute");
 		Assert.Equal(1f, AudioController.get.masterVolume);
+		Assert.True(GameObject.Find("MuteOff").GetComponent<UISprite>().enabled);
 
+		// The symbols follow the Settings events, which also run the game's own default handlers.
 		Engine.PressWidget("BtnQuality");
 		Assert.Contains("High", Engine.WidgetText);
+		Assert.True(GameObject.Find("High").GetComponent<UISprite>().enabled);
+		Assert.Equal(3, Errors().Count(e => e.Contains("change from here")));
 		Engine.PressWidget("BtnQuality");
 		Assert.Contains("Low", Engine.WidgetText);
 		Assert.Equal(1, QualitySettings.GetQualityLevel());
@@ -186,7 +190,7 @@ public class InterfaceTests : GameTest
 		Engine.PressWidget("BtnYes");
 		Engine.Run(0.5f);
 		Assert.Equal("Menu", Application.loadedLevelName);
-		Assert.Empty(Errors());
+		Assert.Empty(Errors().Where(e => !e.Contains("change from here")));
 	}
 
 	[Fact]

@@ -351,7 +351,7 @@ public class CenterPanelController: MonoBehaviour {
             InfoController.@get.SetVariable("Mute");
         }
         AudioController.@get.masterVolume = InfoController.@get.IsVariableSet("Mute") ? 0.0f : 1.0f;
-        SetMuteSymbol(varMute ? Settings.Audio.On : Settings.Audio.Muted);
+        Settings.onAudioChanged(varMute ? Settings.Audio.On : Settings.Audio.Muted);
     }
 
     /// <summary>
@@ -380,7 +380,7 @@ public class CenterPanelController: MonoBehaviour {
         var quality = (current == qualityLowIndex) ? Settings.Quality.Low :
             ((current == qualityMediumIndex) ? Settings.Quality.Medium : Settings.Quality.High);
         SetQuality(current);
-        SetQualitySymbol(quality);
+        Settings.onQualityChanged(quality);
         SetQualityLabel(current);
 
         Debug.Log(string.Format("Switched quality to {0}", quality));
