@@ -10,6 +10,8 @@ using Xunit;
 
 public abstract class GameTest : IDisposable
 {
+	static readonly Settings.AudioSettingsChanged defaultAudioHandler = Settings.onAudioChanged;
+	static readonly Settings.QualitySettingsChanged defaultQualityHandler = Settings.onQualityChanged;
 	readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
 	protected GameTest()
@@ -21,6 +23,9 @@ public abstract class GameTest : IDisposable
 		typeof(MainController).GetProperty("isApplicationQuitting").SetValue(null, false);
 		CameraArea.enteredAreas.Clear();
 		CameraArea.lastAreaEntered = null;
+		// The Settings events start with only their default handlers, as a new run does.
+		Settings.onAudioChanged = defaultAudioHandler;
+		Settings.onQualityChanged = defaultQualityHandler;
 		Levels.Register();
 	}
 
