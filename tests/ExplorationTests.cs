@@ -240,6 +240,28 @@ public class ExplorationTests : GameTest
 		Assert.NotNull(GameObject.Find("Coin_Lindisfarne_2"));
 	}
 
+	// J08: a save loaded from the options' left panel brings back its coins, with the player and the tracker.
+	[Fact]
+	public void LoadingASaveInGameBringsBackItsCoinsWithThePlayerAndTheTracker()
+	{
+		foreach (string widget in new[] { "OptionsWheel", "BtnLoadSave", "BtnSave", "BtnSaveSlot1", "BtnYes" })
+			Assert.True(Engine.PressWidget(widget));
+		HoverAt(-3f, 0.3f, 2f);
+		HoverAt(-5f, 0.3f, 2f);
+		Engine.MouseMove(10f, 700f);
+		Assert.Equal(2f, Var("Coins_Lindisfarne"));
+		Engine.PressWidget("OptionsWheel");
+		Engine.Run(0.6f);
+		foreach (string widget in new[] { "OptionsWheel", "BtnLoadSave", "BtnLoad", SaveController.get.GetSavegameList().Keys.Cast<string>().Single(), "BtnYes" })
+			Assert.True(Engine.PressWidget(widget));
+		Engine.Run(1f);
+		Assert.False(InfoController.get.IsVariableSet("Coins_Lindisfarne"));
+		Assert.NotNull(GameObject.Find("Coin_Lindisfarne_1"));
+		Assert.NotNull(GameObject.Find("Coin_Lindisfarne_2"));
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<GamePlayer>());
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<HammerCoinTracker>());
+	}
+
 	[Fact]
 	public void PickedUpItemsAreInTheInventoryAndUsingOneWithAnotherAppliesItsEffects()
 	{

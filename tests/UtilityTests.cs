@@ -559,9 +559,13 @@ public class UtilityTests : GameTest
 		Outer();
 		Hashtable table = (Hashtable)typeof(Timer).GetField("timerTable", flags).GetValue(null);
 		object root = table.Values.Cast<object>().Single();
-		string result = (string)root.GetType().GetMethod("GetResult").Invoke(root, new object[] { 1f, 1f, new[] { 12, 30, 10, 8 }, 1 });
+		// Times are real time, measured within a frame: the outer timer is all of the total.
+		float total = (float)root.GetType().GetMethod("GetTotalTime").Invoke(root, null);
+		Assert.True(total >= 0.008f);
+		string result = (string)root.GetType().GetMethod("GetResult").Invoke(root, new object[] { total, total, new[] { 12, 30, 10, 8 }, 1 });
 		string[] lines = result.TrimEnd('\n').Split('\n');
 		Assert.Equal(2, lines.Length);
+		Assert.StartsWith("100.00 (", lines[0]);
 		Assert.Contains("UtilityTests.Outer", lines[0]);
 		Assert.Contains("outer", lines[0]);
 		Assert.Contains("  UtilityTests.Inner", lines[1]);

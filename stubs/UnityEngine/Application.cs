@@ -14,7 +14,10 @@ namespace UnityEngine
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float fixedDeltaTime = 0.02f;
-		public static float realtimeSinceStartup { get; private set; }
+		// Real time: the frames' steps, plus the wall-clock time since this frame started.
+		public static float realtimeSinceStartup { get { return frameRealtime + (float)frameClock.Elapsed.TotalSeconds; } }
+		static float frameRealtime;
+		static readonly System.Diagnostics.Stopwatch frameClock = System.Diagnostics.Stopwatch.StartNew();
 		public static float timeSinceLevelLoad { get; private set; }
 		public static int frameCount { get; private set; }
 		public static int captureFramerate;
@@ -39,7 +42,8 @@ namespace UnityEngine
 			deltaTime = step * scale;
 			time += deltaTime;
 			timeSinceLevelLoad += deltaTime;
-			realtimeSinceStartup += step;
+			frameRealtime += step;
+			frameClock.Restart();
 		}
 
 		internal static void LevelLoaded()
@@ -49,7 +53,8 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
+			time = deltaTime = unscaledDeltaTime = frameRealtime = timeSinceLevelLoad = 0f;
+			frameClock.Restart();
 			frameCount = 0;
 			captureFramerate = 0;
 			scale = 1f;

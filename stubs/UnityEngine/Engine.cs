@@ -152,11 +152,13 @@ namespace UnityEngine
 			levelToLoad = index;
 		}
 
-		// Loads a level now: the objects not kept by DontDestroyOnLoad go, the level's builder
-		// makes its objects (awoken once all are made, as a scene's are), then OnLevelWasLoaded.
+		// Loads a level now: the objects destroyed so far are gone first (as at a frame's end), then
+		// the objects not kept by DontDestroyOnLoad go, the level's builder makes its objects
+		// (awoken once all are made, as a scene's are), then OnLevelWasLoaded.
 		public static void LoadLevel(int index)
 		{
 			levelToLoad = null;
+			RunDestroyQueue();
 			foreach (GameObject go in scene.ToArray())
 				if (go.transform.parent == null && !go.keptOnLoad && !go.destroyed)
 					DestroyNow(go);
