@@ -50,6 +50,10 @@ public static partial class Levels
 			next.endChapterTwoSignal = "s_Load_VillageNight";
 			next.endChapterThreeSignal = "s_Load_Prison_Break";
 			next.endChapterFourSignal = "s_Load_Dannevirke";
+			// Each signal loads the level the next chapter starts in.
+			Agent director = new GameObject("Director").AddComponent<Agent>();
+			foreach (string level in new[] { "Village", "VillageNight", "Prison_Break", "Dannevirke" })
+				LoadLevelOn(director, "s_Load_" + level, level);
 		}
 		else
 		{

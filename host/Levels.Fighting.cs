@@ -41,6 +41,15 @@ public static partial class Levels
 			controller.opponentsList = new[] {
 				Fighter<Harald>("Harald", "Opponent", new Vector3(4f, -1f, 3f), -90f).gameObject,
 				Fighter<BjornV2>("Bjorn", "Opponent", new Vector3(4f, -1f, 3f), -90f).gameObject };
+
+		// The end of each fight goes on to the level its signal names (a lost finale is fought again).
+		Agent director = new GameObject("Director").AddComponent<Agent>();
+		LoadLevelOn(director, "s_Load_VillageFromTraining", "Village");
+		LoadLevelOn(director, "s_Load_VillageFromFighting", "Village");
+		LoadLevelOn(director, "s_Load_EnglishBeachFromTraining", "English_Beach");
+		LoadLevelOn(director, "s_Load_PrisonBreakFromFighting", "Prison_Break");
+		LoadLevelOn(director, "s_Load_VillageWinterFromFighting", "VillageWinter");
+		LoadLevelOn(director, "s_Load_Game_Fighting_Finale", "Fighting_Mini_Game_Finale");
 	}
 
 	// A fighter: its script with the actions it knows, its animations (blank clips of a second), the sword in its hand, the

@@ -4,23 +4,17 @@ using UnityEngine;
 public static partial class Levels
 {
 	// The main menu: the menu's in-game GUI, the HUD with the main menu's buttons, and the agent
-	// whose timeline starts a new game: its state "s_Load_Lindisfarne" loads Lindisfarne.
+	// whose timeline starts a new game: its state "s_Load_Lindisfarne" loads Lindisfarne (the
+	// beta's "s_Load_VillageFromLindi" the Village).
 	static void Menu()
 	{
 		Common();
 		new GameObject("IngameGUI").AddComponent<MenuGUI>();
 		HUD();
 
-		GameObject director = new GameObject("MenuDirector");
-		Agent agent = director.AddComponent<Agent>();
-		TimelineInitComponent init = director.AddComponent<TimelineInitComponent>();
-		init.forcePosition = false;
-		LoadLevelActionComponent load = director.AddComponent<LoadLevelActionComponent>();
-		load.level = "Lindisfarne";
-		TimelineState newGame = new TimelineState("s_Load_Lindisfarne");
-		newGame.actions = new TimelineComponent[] { init, load };
-		init.state = load.state = newGame.name;
-		agent.states = new TimelineState[] { newGame };
+		Agent director = new GameObject("MenuDirector").AddComponent<Agent>();
+		LoadLevelOn(director, "s_Load_Lindisfarne", "Lindisfarne");
+		LoadLevelOn(director, "s_Load_VillageFromLindi", "Village");
 	}
 
 	// The main menu's NGUI parts, in the menu's HUD: the play, load and quit buttons (wired to the

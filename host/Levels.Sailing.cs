@@ -58,6 +58,12 @@ public static partial class Levels
 		game.foodPickupPrefab = (GameObject)Resources.Load("SailingGame/FoodPickup");
 
 		new GameObject("SailingGameGUIControllerFacade").AddComponent<SailingGameGUIControllerFacade>();
+
+		// Proceeding from a route's end sails on to its destination's level.
+		Agent director = new GameObject("Director").AddComponent<Agent>();
+		LoadLevelOn(director, "s_Load_DannevirkeFromSailing", "Dannevirke");
+		LoadLevelOn(director, "s_Load_EnglishBeachFromSailing", "English_Beach");
+		LoadLevelOn(director, "s_Load_VillageWinterFromSailing", "VillageWinter");
 	}
 
 	// A route, inactive until the game starts it: from its start along a heading.

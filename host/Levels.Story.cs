@@ -1,7 +1,6 @@
 // The builders of the story levels (Lindisfarne, Village) levels: the player, the ground, the
 // mouse controller, the in-game GUI, a character, trigger boxes, coins and hammers, as the scenes
-// hold them; and the exploration parts of the HUD (context menu, stats, quest bar, achievement
-// toast, inventory coins).
+// hold them; and the exploration parts of the HUD (context menu, quest bar).
 using UnityEngine;
 
 public static partial class Levels
@@ -105,7 +104,9 @@ public static partial class Levels
 			new GameObject("SteamManager").AddComponent<SteamManager>();
 		new GameObject("HammerCoinTracker").AddComponent<HammerCoinTracker>();
 		HUD();
-		new GameObject("IngameGUI").AddComponent<GameGUI>();
+		GameGUI gui = new GameObject("IngameGUI").AddComponent<GameGUI>();
+		// A chrono success's effect: a (blank) particle prefab.
+		gui.chronoParticles = Resources.Load<ParticleSystem>("ChronoParticles").gameObject;
 
 		Cursors(new GameObject("MouseController").AddComponent<PHMouseController>());
 
@@ -139,6 +140,15 @@ public static partial class Levels
 			gamePlayer._templateID = TemplateID.Player;
 			gamePlayer.name = "Player";
 			gamePlayer.enableSurfaceSpecificFootsteps = true;
+		}
+
+		// The chrono goggles are ready as soon as the player puts them on.
+		Agent director = new GameObject("Director").AddComponent<Agent>();
+		foreach (string signal in new[] { "s_Chrono_Active", "s_Chrono_Active_Adult" })
+		{
+			SendSignalActionComponent ready = director.gameObject.AddComponent<SendSignalActionComponent>();
+			ready.signal = "Chrono_Ready";
+			OnSignal(director, signal, ready);
 		}
 	}
 
@@ -199,8 +209,8 @@ public static partial class Levels
 		hammer.transform.parent = group.transform;
 	}
 
-	// The HUD parts exploring shows: the context menu (grab, talk, chrono, look), the stats (score
-	// and hammers), the quest bar, the achievement toast and the coins of the inventory panel.
+	// The HUD parts exploring shows: the context menu (grab, talk, chrono, look) and the quest bar
+	// (the stats, the achievement toast and the inventory are the interface's).
 	static partial void ExplorationHUD(GameObject hud)
 	{
 		GameObject menu = Widget(hud, "ContextMenuPanel");
@@ -211,26 +221,10 @@ public static partial class Levels
 		ContextMenuButton(menu, "BtnLookAt", "ContextMenu_Look");
 		menu.AddComponent<ContextMenuPanelController>();
 
-		GameObject stats = Widget(hud, "StatsPanel");
-		stats.AddComponent<StatsPanelController>();
-		Widget(stats, "PowersBarPanel").AddComponent<UIPanel>().clipRange = new Vector4(0f, 0f, 40f, 1f);
-		Widget(stats, "ScoreLabel").AddComponent<UILabel>();
-		Widget(stats, "ItemIconLight").AddComponent<TweenPosition>().enabled = false;
-		GameObject hammer = Widget(stats, "StatsThorsHammer_model");
-		hammer.AddComponent<LensFlare>();
-		hammer.AddComponent<TweenRotation>().enabled = false;
-
 		GameObject quest = Widget(hud, "QuestbarPanel");
 		quest.AddComponent<QuestbarPanelController>();
 		Widget(quest, "QuestLabel").AddComponent<UILabel>();
 		quest.AddComponent<TweenScale>().enabled = false;
-
-		GameObject toast = Widget(hud, "AchievementsPanel");
-		toast.AddComponent<UIPanel>().enabled = false;
-		AchievementsPanelController achievements = toast.AddComponent<AchievementsPanelController>();
-		achievements.headline = Widget(toast, "AchievementHeadline").AddComponent<UILabel>();
-		achievements.description = Widget(toast, "AchievementDescription").AddComponent<UILabel>();
-		achievements.symbol = Widget(toast, "AchievementSymbol").AddComponent<UISprite>();
 	}
 
 	static GameObject Widget(GameObject parent, string name)

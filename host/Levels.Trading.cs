@@ -49,6 +49,9 @@ public static partial class Levels
 		controller.npc = trader;
 		controller.trailRendererPrefab = Resources.Load<TrailRenderer>("TradingGame/ShipTrail").gameObject;
 		controller.currentLocationMarkerPrefab = Resources.Load<Transform>("TradingGame/LocationMarker").gameObject;
+
+		// The end of the trading sails on to the English beach.
+		LoadLevelOn(new GameObject("Director").AddComponent<Agent>(), "s_Load_EnglishBeachFromTrading", "English_Beach");
 	}
 
 	static TradingGameCity City(GameObject map, TradingGameCityId id, TradingGameCityStatus status, Vector3 position)

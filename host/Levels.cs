@@ -40,6 +40,8 @@ public static partial class Levels
 	public static void Common()
 	{
 		new GameObject("MainController").AddComponent<MainController>();
+		// The debug menu, opened by typing its code.
+		new GameObject("DebugMenu").AddComponent<DebugMenu>();
 		GameObject rig = new GameObject("CameraController");
 		GameObject cam = new GameObject("PerspectiveCamera");
 		cam.tag = "MainCamera";
@@ -68,11 +70,35 @@ public static partial class Levels
 		new GameObject("LicensePrompt").AddComponent<LicensePrompt>();
 	}
 
+	// The language choice: the flags, or on Steam (STEAM_LANGUAGE set) Steam's language.
 	static void Language()
 	{
 		Common();
+		if (System.Environment.GetEnvironmentVariable("STEAM_LANGUAGE") != null)
+		{
+			new GameObject("SteamManager").AddComponent<SteamManager>();
+			new GameObject("SteamLanguageSelector").AddComponent<SteamLanguageSelector>();
+			return;
+		}
 		SelectLanguage select = new GameObject("SelectLanguage").AddComponent<SelectLanguage>();
 		select.continueButtonStyle.normal.background = new Texture2D(64, 32) { name = "Continue" };
 	}
 
+	// A state of the agent's timeline, named after the signal that starts it: the agent does the
+	// action where it stands.
+	static void OnSignal(Agent agent, string signal, AgentActionComponent action)
+	{
+		agent.AddState(signal);
+		TimelineState state = agent.GetState(signal);
+		((TimelineInitComponent)state.actions[0]).forcePosition = false;
+		state.AddAction(action, null);
+	}
+
+	// The agent's state named after the signal loads the level.
+	static void LoadLevelOn(Agent agent, string signal, string level)
+	{
+		LoadLevelActionComponent load = agent.gameObject.AddComponent<LoadLevelActionComponent>();
+		load.level = level;
+		OnSignal(agent, signal, load);
+	}
 }

@@ -312,9 +312,9 @@ public class ExplorationTests : GameTest
 		Engine.PressWidget("BtnAnachronism");
 		Engine.Run(1f);
 		Assert.Contains("s_Chrono_Active", signals);
-		MainController.get.SendSignal("Chrono_Ready");
 		Engine.Run(2f);
 		Assert.Contains("s_Chrono_Success", signals);
+		Assert.NotNull(GameObject.Find("ChronoParticles(Clone)"));
 		Assert.Equal(1f, Var("CrossExposed"));
 		Assert.Equal(1f, Var("CCount"));
 		Assert.Contains("A golden cross", Screen());
@@ -324,9 +324,7 @@ public class ExplorationTests : GameTest
 		ClickAt(4f, 1f, 4f);
 		Engine.Run(0.5f);
 		Engine.PressWidget("BtnAnachronism");
-		Engine.Run(1f);
-		MainController.get.SendSignal("Chrono_Ready");
-		Engine.Run(1f);
+		Engine.Run(2f);
 		Assert.Contains("s_Chrono_Fail", signals);
 		Assert.Equal(score - 5f, Var("Stat_Score"));
 
@@ -335,9 +333,7 @@ public class ExplorationTests : GameTest
 		ClickAt(4f, 1f, 4f);
 		Engine.Run(0.5f);
 		Engine.PressWidget("BtnAnachronism");
-		Engine.Run(1f);
-		MainController.get.SendSignal("Chrono_Ready");
-		Engine.Run(1f);
+		Engine.Run(2f);
 		Assert.Equal(score - 5f, Var("Stat_Score"));
 	}
 

@@ -48,6 +48,13 @@ public class FightingTests : GameTest
 		return GameObject.Find("FightText").GetComponent<TextMesh>().text;
 	}
 
+	// Runs a round's blows, stopping once the fight is decided (its end soon loads the next level).
+	static void RunRound()
+	{
+		for (float t = 0f; t < 3f && FightText() == "FIGHT!"; t += 0.5f)
+			Engine.Run(0.5f);
+	}
+
 	[Fact]
 	public void TheFightGoesRoundByRoundThroughBothOpponentsToTheWinAndItsSignal()
 	{
@@ -66,7 +73,7 @@ public class FightingTests : GameTest
 		{
 			Assert.True(Press("Pass"));
 			Assert.True(Press(controller.player.getEnergy() >= 25 ? "Quick" : "Rest"));
-			Engine.Run(3f);
+			RunRound();
 		}
 		Assert.True(rounds > 5);
 		Assert.Equal("You win!", FightText());
@@ -76,6 +83,7 @@ public class FightingTests : GameTest
 		Assert.True(InfoController.get.IsVariableSet("Fighting_BeatLothar"));
 		Assert.Equal(30 + Mathf.Round(controller.player.getLife() / 10f), InfoController.get.GetVariable<float>("Stat_Score"));
 		Assert.Contains("s_Load_PrisonBreakFromFighting", signals);
+		Assert.Equal("Prison_Break", Application.loadedLevelName);
 		Assert.DoesNotContain(Errors(), e => e.Contains("Fight") || e.Contains("AbsCharacter"));
 	}
 
@@ -89,10 +97,11 @@ public class FightingTests : GameTest
 		// Tjorvi's heavy blow falls on Erik with one life left.
 		controller.player.reduceLife(-79);
 		controller.player.applyDamage(Constants.Actions.Heavy);
-		Engine.Run(3f);
+		RunRound();
 		Assert.Equal("You lose!", FightText());
 		Engine.Run(2f);
 		Assert.Contains("s_Load_VillageFromTraining", signals);
+		Assert.Equal("Village", Application.loadedLevelName);
 		Assert.False(InfoController.get.IsVariableSet("Fighting_BeatTjorvi"));
 		Assert.Equal(0f, InfoController.get.GetVariable<float>("Stat_Score"));
 	}

@@ -340,8 +340,7 @@ public class InterfaceTests : GameTest
 	[Fact]
 	public void TheDebugMenuOpensOnlyWithItsCodeAndRunsItsPages()
 	{
-		Engine.RegisterLevel("Debug", () => { Levels.Common(); new GameObject("DebugMenu").AddComponent<DebugMenu>(); });
-		Engine.LoadLevel("Debug");
+		Engine.LoadLevel("Lindisfarne_Church");
 		Engine.Run(0.2f);
 		MainController.get.signalEvent += s => signals.Add(s);
 		PlayerPrefs.SetString("DebugMenu_States_Cheats", "Intro_Part1");
@@ -457,8 +456,11 @@ public class InterfaceTests : GameTest
 			Assert.Contains(text, Engine.WidgetText);
 		Assert.Contains("Achievement_Story_2", signals);
 		Engine.PressWidget("Continue");
-		Engine.PressWidget("Continue");
+		Engine.Run(0.5f);
 		Assert.Single(signals, "s_Load_VillageNight");
+		Assert.Equal("VillageNight", Application.loadedLevelName);
+		Engine.LoadLevel("Ending_Chapter_2");
+		Engine.Run(0.5f);
 		Engine.PressWidget("Exit");
 		Engine.Run(0.5f);
 		Assert.Equal("Menu", Application.loadedLevelName);

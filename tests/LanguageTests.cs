@@ -19,22 +19,18 @@ public class LanguageTests : GameTest
 	}
 
 	[Fact]
-	public void TheSteamLanguageSelectorTakesSteamsLanguageThenLoadsTheNextLevel()
+	public void OnSteamTheLanguageLevelTakesSteamsLanguageThenOpensTheMenu()
 	{
 		System.Environment.SetEnvironmentVariable("STEAM_LANGUAGE", "danish");
 		try
 		{
-			Engine.RegisterLevel("SteamLanguage", () =>
-			{
-				new GameObject("SteamManager").AddComponent<SteamManager>();
-				new GameObject("SteamLanguageSelector").AddComponent<SteamLanguageSelector>();
-			});
-			Engine.RegisterLevel("Next", () => { });
-			Engine.LoadLevel("SteamLanguage");
-			Engine.Run(3f);
+			Engine.LoadLevel("Language");
+			Engine.Run(0.5f);
+			Assert.DoesNotContain("[flagNormal]", Engine.ScreenText);
+			Engine.Run(2.5f);
 			Assert.Equal("Danish", LocalizationController.currentLanguage);
 			Assert.Equal("Afslut", Local.STR["Exit"]);
-			Assert.Equal("Next", Application.loadedLevelName);
+			Assert.Equal("Menu", Application.loadedLevelName);
 		}
 		finally
 		{

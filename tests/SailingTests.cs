@@ -103,10 +103,10 @@ public class SailingTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(new string[0], 0f, 0f, 1f, 72f, "s_Load_DannevirkeFromSailing", "FirstSailingGameDone")]
-	[InlineData(new[] { "FirstSailingGameDone" }, 100f, 1f, 0f, 76f, "s_Load_EnglishBeachFromSailing", "SecondSailingGameDone")]
-	[InlineData(new[] { "FirstSailingGameDone", "SecondSailingGameDone" }, 0f, 0f, -1f, 80f, "s_Load_VillageWinterFromSailing", null)]
-	public void TheRouteFollowsTheRoutesDoneAndProceedsToItsLevel(string[] done, float startX, float headingX, float headingZ, float questState, string signal, string flagSet)
+	[InlineData(new string[0], 0f, 0f, 1f, 72f, "s_Load_DannevirkeFromSailing", "FirstSailingGameDone", "Dannevirke")]
+	[InlineData(new[] { "FirstSailingGameDone" }, 100f, 1f, 0f, 76f, "s_Load_EnglishBeachFromSailing", "SecondSailingGameDone", "English_Beach")]
+	[InlineData(new[] { "FirstSailingGameDone", "SecondSailingGameDone" }, 0f, 0f, -1f, 80f, "s_Load_VillageWinterFromSailing", null, "VillageWinter")]
+	public void TheRouteFollowsTheRoutesDoneAndProceedsToItsLevel(string[] done, float startX, float headingX, float headingZ, float questState, string signal, string flagSet, string level)
 	{
 		List<string> signals = new List<string>();
 		StartRoute("Sailing_Mini_Game", done);
@@ -116,7 +116,8 @@ public class SailingTests : GameTest
 		Assert.Contains(Local.STR["GUI_SailingGame_Outro_" + (done.Length + 1)], Engine.WidgetText);
 		MainController.get.signalEvent += signals.Add;
 		Engine.PressWidget(Local.STR["GUI_SailingGame_Proceed"]);
-		Assert.Equal(new[] { signal }, signals);
+		Assert.Equal(new[] { signal, "s_Sailing_Mini_GameExit" }, signals.Take(2));
+		Assert.Equal(level, Application.loadedLevelName);
 		if (flagSet != null)
 			Assert.True(InfoController.get.IsVariableSet(flagSet));
 		Assert.Empty(SailingErrors());

@@ -85,6 +85,7 @@ public class TradingTests : GameTest
 		Assert.Contains("Your final score is " + score + " points.", Screen());
 		Assert.True(Engine.PressWidget("OK"));
 		Assert.Contains("s_Load_EnglishBeachFromTrading", signals);
+		Assert.Equal("English_Beach", Application.loadedLevelName);
 		Assert.DoesNotContain(Errors(), e => e.Contains("Trading"));
 	}
 
