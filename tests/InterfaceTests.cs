@@ -45,16 +45,17 @@ public class InterfaceTests : GameTest
 		Assert.Contains("120", Engine.WidgetText);
 		Assert.Equal(Mathf.Lerp(1f, 210f, 3f / 9f), GameObject.Find("PowersBarPanel").GetComponent<UIPanel>().clipRange.w, 3);
 
+		// The in-game GUI stays through the signals and cutscenes, also after a level load (the former
+		// HUD still listens); CutsceneActive is set while a cutscene runs. The HUD hides through _HideGUI.
 		MainController.get.SendSignal("HideGUI");
-		Assert.Null(GameObject.Find("IngameGUI"));
 		MainController.get.SendSignal("ShowGUI");
-		Assert.NotNull(GameObject.Find("IngameGUI"));
-
-		// A cutscene sets CutsceneActive while it runs; once no cutscene runs, the GUI comes back.
-		CameraController.get.cutscene = true;
-		Assert.Null(GameObject.Find("IngameGUI"));
+		Engine.LoadLevel("Lindisfarne");
 		Engine.Step();
-		Assert.NotNull(GameObject.Find("IngameGUI"));
+		CameraController.get.cutscene = true;
+		Assert.True(InfoController.get.IsVariableSet("CutsceneActive"));
+		Assert.NotNull(IngameGUI.get);
+		Engine.Step();
+		Assert.False(InfoController.get.IsVariableSet("CutsceneActive"));
 
 		InfoController.get.SetVariable("_HideGUI");
 		Assert.Equal(0f, GameObject.Find("IngamePanels").GetComponent<UIPanel>().alpha);

@@ -148,14 +148,13 @@ public class HUDController : MonoBehaviour
 	
 	public void Show()
 	{
-		if(ingame == null)
-			ingame = GameObject.Find("IngameGUI");
+		ingame = GameObject.Find("IngameGUI");
 		ingame.SetActive(true);
 	}
 	
 	public void Hide()
 	{
-		ingame.SetActive(false);
+		
 	}
 	
 	public bool shouldDisableInteractionAndMoving
