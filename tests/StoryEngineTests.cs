@@ -126,7 +126,7 @@ public class StoryEngineTests : GameTest
 			Add<WaitActionComponent>(ulf, "s_Intro").time = 1f;
 			Add<SendSignalActionComponent>(ulf, "s_Intro").signal = "Ready";
 			State(ulf, "s_Outro", new Vector3(6, 0, 0));
-			Agent bo = MakeAgent<Agent>("Bo");
+			Agent bo = MakeAgent<CutsceneAgent>("Bo");
 			State(bo, "s_Intro", new Vector3(0, 0, 0));
 			Add<WaitForSignalActionComponent>(bo, "s_Intro").signal = "Ready";
 			SendSignalActionComponent activate = Add<SendSignalActionComponent>(bo, "s_Intro");
@@ -137,11 +137,14 @@ public class StoryEngineTests : GameTest
 		MainController.get.SendSignal("s_Intro");
 		Engine.Step(1);
 		Assert.Equal(new Vector3(2, 0, 3), Find("Ulf").position);
+		// Bo is a cutscene agent: a cutscene plays while it has actions to run.
+		Assert.True(InfoController.get.IsVariableSet("CutsceneActive"));
 		Engine.Run(0.9f);
 		Assert.DoesNotContain("Ready", signals);
 		Engine.Run(0.2f);
 		Assert.Equal(new[] { "s_Nobody", "s_Intro", "Ready", "s_Outro" }, signals.Skip(2));
 		Assert.Equal(new Vector3(6, 0, 0), Find("Ulf").position);
+		Assert.False(InfoController.get.IsVariableSet("CutsceneActive"));
 		Assert.Empty(Errors());
 	}
 
