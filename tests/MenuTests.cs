@@ -118,6 +118,8 @@ public class MenuTests : GameTest
 		Engine.LoadLevel("Village");
 		Engine.Step();
 		InfoController.get.SetVariable("Stat_Score", 30f);
+		MainController.get.SendSignal("AttachPlayerCam");
+		Engine.Step();
 		SaveController.get.Save("Home again");
 		Engine.LoadLevel("Menu");
 		Engine.Run(0.5f);
@@ -135,6 +137,10 @@ public class MenuTests : GameTest
 		Assert.Equal(30f, InfoController.get.GetVariable<float>("Stat_Score"));
 		Assert.Equal("Vikings", MainController.get.currentMissionName);
 		Assert.False(MainController.get.isLoading);
+		// The camera behind the player comes back with it, following the player's puppet.
+		Transform puppet = Player.get.puppet;
+		Assert.IsType<ThirdPerson>(CameraController.get.PeekBehaviour());
+		Assert.True(Vector3.Distance(puppet.position - puppet.forward * 4 + Vector3.up * 2, CameraController.get.position) < 0.01f);
 		Assert.Empty(OwnErrors());
 	}
 

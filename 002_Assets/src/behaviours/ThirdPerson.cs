@@ -9,6 +9,7 @@ public class ThirdPerson:CameraBehaviour {
 	public float distance=4;
 	public float height=2;
 	public float fov=47;
+	public ThirdPerson():this(Player.get.puppet){}
 	public ThirdPerson(Transform target) {
 		this.target=target;
 		}

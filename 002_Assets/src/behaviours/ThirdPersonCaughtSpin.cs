@@ -6,6 +6,7 @@ using System.Collections;
  */
 public class ThirdPersonCaughtSpin:ThirdPerson {
 	public float degreesPerSecond=45;
+	public ThirdPersonCaughtSpin(){}
 	public ThirdPersonCaughtSpin(Transform target):base(target){}
 	public override void Execute(CameraController camera) {
 		if(target!=null){
