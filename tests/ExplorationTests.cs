@@ -342,7 +342,7 @@ public class ExplorationTests : GameTest
 	}
 
 	[Fact]
-	public void FinishingTjorvisFightOffersFightSkills()
+	public void FinishingTjorvisAndBjornsFightsOfferFightSkills()
 	{
 		MainController.get.SendSignal("s_FinishedTjorviFight");
 		Engine.Run(0.5f);
@@ -352,6 +352,17 @@ public class ExplorationTests : GameTest
 		Engine.Run(0.5f);
 		Assert.True(FightSkillsController.get.HasFightSkill(FightSkill.Njord));
 		Assert.Equal((float)FightSkill.Njord, Var("FightSkill_0"));
+
+		// After Bjorn's fight, Freya's or Thor's skill: the chosen one is set, and no other.
+		MainController.get.SendSignal("s_FinishedBjorn1Fight");
+		Engine.Run(0.5f);
+		Assert.Contains("Strike like the hammer.", Screen());
+		Engine.PressWidget("Skill2Button");
+		Engine.PressWidget("YesButton");
+		Engine.Run(0.5f);
+		Assert.True(FightSkillsController.get.HasFightSkill(FightSkill.Thor));
+		Assert.False(FightSkillsController.get.HasFightSkill(FightSkill.Frigg));
+		Assert.Equal((float)FightSkill.Thor, Var("FightSkill_1"));
 	}
 
 	[Fact]

@@ -131,6 +131,7 @@ public class FightingTests : GameTest
 	[Fact]
 	public void SkillsAndGodsChangeTheActionsAndTheirDamage()
 	{
+		FightSkillsController.get.SetFightSkill(FightSkill.Heavy);
 		FightSkillsController.get.SetFightSkill(FightSkill.Heavy2);
 		InfoController.get.SetVariable("God_Tyr_Selected");
 		Load("Fighting_Mini_Game_Training_Olaf");

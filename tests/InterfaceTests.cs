@@ -87,6 +87,7 @@ public class InterfaceTests : GameTest
 		UIPanel popup = GameObject.Find("CharacterSheetInfoPopup").GetComponent<UIPanel>();
 		Assert.True(popup.enabled);
 		Assert.Equal("God_Thor", GameObject.Find("CharacterSheetInfoPopup").transform.FindChild("Image").GetComponent<UISprite>().spriteName);
+		Assert.Contains("Stronger blows and a faster ship.", Engine.WidgetText);
 		Engine.Run(1.2f);
 		Engine.Click(10f, 10f);
 		Assert.False(popup.enabled);
