@@ -355,9 +355,11 @@ public class CharacterTests : GameTest
 	{
 		using (VoiceServer server = new VoiceServer("One", "Two"))
 		{
+			// The voice server's address is the setting VOICE_URL.
+			Environment.SetEnvironmentVariable("VOICE_URL", server.url);
 			Engine.LoadLevel("Lindisfarne_Church");
 			VoiceController voice = VoiceController.get;
-			voice.webURL = server.url;
+			Environment.SetEnvironmentVariable("VOICE_URL", null);
 			voice.PlaySequence(true, "One", "Two");
 			Func<string> playing = () => AudioController.get.GetComponent<AudioSource>() != null ? AudioController.get.GetComponent<AudioSource>().clip.name : null;
 			Assert.True(WaitFor(() => playing() == "One"));

@@ -47,7 +47,8 @@ public class VoiceController : MonoBehaviour
     
     public AudioClip temp;
     
-    public string webURL = string.Empty;
+    // The voice server's address; the environment variable VOICE_URL (or this field) points it elsewhere.
+    public string webURL = System.Environment.GetEnvironmentVariable("VOICE_URL") ?? string.Empty;
     
     protected Dictionary<string, AudioClip> unlocalizedAudioTable = new Dictionary<string, AudioClip>();
     protected Dictionary<string, Dictionary<string, AudioClip>> localizedAudioTable = new Dictionary<string, Dictionary<string, AudioClip>>();
