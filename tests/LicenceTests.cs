@@ -4,17 +4,21 @@ using Xunit;
 
 public class LicenceTests : GameTest
 {
-	[Fact]
-	public void AWrongKeyTypedInTheLicenceWindowIsRefusedAndTheLevelStays()
+	// The second key passes the checksum with a date that can't be read.
+	[Theory]
+	[InlineData("ABCDE-FGHJK-LMNP")]
+	[InlineData("AAAAAAAAAAAAAA")]
+	public void AWrongKeyTypedInTheLicenceWindowIsRefusedAndTheLevelStays(string key)
 	{
 		Engine.LoadLevel("License");
 		Engine.Run(0.5f);
-		Engine.Type("ABCDE-FGHJK-LMNP");
+		Engine.Type(key);
 		Engine.Run(0.2f);
 		Engine.PressGUI("OK");
 		Engine.Run(0.5f);
 		Assert.Equal("License", Application.loadedLevelName);
 		Assert.Contains("The licence key is not valid.", Engine.ScreenText);
+		Assert.Contains("Exit", Engine.ScreenText);
 		Assert.Equal(string.Empty, PlayerPrefs.GetString("ThePlagueLicense"));
 	}
 
