@@ -1,4 +1,4 @@
-// The builders of the sailing game (J34-J35) levels.
+// The builders of the sailing game (J34) and the sailing prototype (J35) levels.
 using UnityEngine;
 
 public static partial class Levels
@@ -91,6 +91,96 @@ public static partial class Levels
 		land.layer = 22;
 		land.transform.position = position;
 		land.AddComponent<BoxCollider>().size = size;
+	}
+
+	// The sailing prototype: its config (even odds of a storm each second), three maps (start,
+	// pickups, land, destination), the game logic, input, storms, the ocean and the ship; the HUD's
+	// facade with its partner.
+	static void SailingPrototype()
+	{
+		Common();
+		HUD();
+		GameObject route = new GameObject("Route");
+		new GameObject("Start").transform.parent = route.transform;
+		route.SetActive(false);
+		new GameObject("SailingGameController").AddComponent<SailingGameController>().SailingRoutes = new[] { route, route, route };
+		new GameObject("SailingGameGUIControllerFacade").AddComponent<SailingGameGUIControllerFacade>();
+		Config config = new GameObject("Config").AddComponent<Config>();
+		config.shipMovementSpeed = 0.1f;
+		config.shipMovementAcceleration = 0.1f;
+		config.shipRotationAcceleration = 0.05f;
+		config.cameraDistance = 21;
+		config.cameraZenith = 0.5236f;
+		config.cameraAzimuth = Mathf.PI;
+		config.speedModiferBoost = 0.5f;
+		config.speedModiferExpiration = 3f;
+		config.timeModiferSlowdown = 0.5f;
+		config.timeModiferExpiration = 3f;
+		config.minTimeBeforeChangeInWinDirection = 5f;
+		config.chanceOfNewStormPrSecond = 0.5f;
+		config.stormDistanceToShipAtSpawnMin = 2f;
+		config.stormDistanceToShipAtSpawnMax = 6f;
+		config.stormSpeedVarianceMin = 0.5f;
+		config.stormSpeedVarianceMax = 1.5f;
+		config.windSpeedMin = 5f;
+		config.windSpeedMax = 10f;
+		config.seelandToJutland = SailingMap("SeelandToJutland", Vector3.zero);
+		config.jutlandToEngland = SailingMap("JutlandToEngland", new Vector3(100f, 0f, 0f));
+		config.englandToSeeland = SailingMap("EnglandToSeeland", new Vector3(0f, 0f, 100f));
+		new GameObject("GameLogic").AddComponent<GameLogic>();
+		new GameObject("IO").AddComponent<IO>();
+		new GameObject("StormController").AddComponent<StormController>().stormPrototype = (GameObject)Resources.Load("Sail/Thunderstorm");
+		GameObject sea = new GameObject("Sea");
+		sea.layer = 4;
+		sea.transform.localScale = new Vector3(400f, 1f, 400f);
+		sea.AddComponent<BoxCollider>().size = new Vector3(1f, 0.01f, 1f);
+		sea.AddComponent<MeshRenderer>();
+		OceanShaderController ocean = sea.AddComponent<OceanShaderController>();
+		ocean.objectSpaceVertexDistance = 1f;
+		ocean.frequencyB = 1f;
+		ocean.amplitudeB = 0.1f;
+		new GameObject("Dummy");
+		GameObject ship = new GameObject("ShipController");
+		ship.AddComponent<CapsuleCollider>().direction = 2;
+		ship.AddComponent<Rigidbody>().useGravity = false;
+		GameObject model = new GameObject("ShipModel");
+		model.transform.parent = ship.transform;
+		GameObject wake = new GameObject("Wake");
+		wake.transform.parent = ship.transform;
+		wake.AddComponent<ParticleSystem>();
+		wake.AddComponent<ShipWakeController>();
+		ShipController controller = ship.AddComponent<ShipController>();
+		controller.ship = model;
+		controller.ocean = sea;
+		new GameObject("SailingMiniGameController").AddComponent<SailingMiniGameController>();
+	}
+
+	static GameObject SailingMap(string name, Vector3 origin)
+	{
+		GameObject map = new GameObject(name);
+		SailingProp(map, "Start", PropController.Type.Start, origin, Vector3.zero, false, 0);
+		SailingProp(map, "SpeedPickup", PropController.Type.SpeedPickup, origin + new Vector3(0f, 0f, 6f), Vector3.one * 2f, true, 0);
+		SailingProp(map, "TimePickup", PropController.Type.TimePickup, origin + new Vector3(0f, 0f, 12f), Vector3.one * 2f, true, 0);
+		SailingProp(map, "Land", PropController.Type.Land, origin + new Vector3(8f, 0f, 10f), new Vector3(6f, 2f, 8f), false, 21);
+		SailingProp(map, "Destination", PropController.Type.Destination, origin + new Vector3(0f, 0f, 30f), new Vector3(8f, 2f, 2f), true, 0);
+		map.SetActive(false);
+		return map;
+	}
+
+	static void SailingProp(GameObject map, string name, PropController.Type type, Vector3 position, Vector3 size, bool trigger, int layer)
+	{
+		GameObject go = new GameObject(name);
+		go.layer = layer;
+		go.transform.parent = map.transform;
+		go.transform.position = position;
+		if (size != Vector3.zero)
+		{
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.size = size;
+			box.isTrigger = trigger;
+			go.AddComponent<MeshRenderer>();
+		}
+		go.AddComponent<PropController>().type = type;
 	}
 
 	// The sailing HUD: the time and bread panel with its map button, and the route modal with

@@ -34,6 +34,7 @@ public static partial class Levels
 		Engine.RegisterLevel("Ending_Aesir", Ending);
 		Engine.RegisterLevel("Ending_Christianity", Ending);
 		Engine.RegisterLevel("Credits", Credits);
+		Engine.RegisterLevel("Sailing_Prototype", SailingPrototype);
 	}
 
 	// What every scene holds: the main controller and the camera rig.

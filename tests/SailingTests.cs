@@ -1,4 +1,4 @@
-// J34 the sailing game (level Sailing_Mini_Game) and J35 the sailing prototype (its own test level).
+// J34 the sailing game (level Sailing_Mini_Game) and J35 the sailing prototype (level Sailing_Prototype).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -201,99 +201,10 @@ public class SailingTests : GameTest
 		Assert.Empty(SailingErrors());
 	}
 
-	// The prototype's scene: its config and three maps (start, pickups, land, destination),
-	// the game logic, input, storms, the ocean and the ship; the HUD's facade with its partner.
-	static void Prototype(float stormChance)
-	{
-		Levels.Common();
-		Levels.HUD();
-		GameObject route = new GameObject("Route");
-		new GameObject("Start").transform.parent = route.transform;
-		route.SetActive(false);
-		new GameObject("SailingGameController").AddComponent<SailingGameController>().SailingRoutes = new[] { route, route, route };
-		new GameObject("SailingGameGUIControllerFacade").AddComponent<SailingGameGUIControllerFacade>();
-		Config config = new GameObject("Config").AddComponent<Config>();
-		config.shipMovementSpeed = 0.1f;
-		config.shipMovementAcceleration = 0.1f;
-		config.shipRotationAcceleration = 0.05f;
-		config.cameraDistance = 21;
-		config.cameraZenith = 0.5236f;
-		config.cameraAzimuth = Mathf.PI;
-		config.speedModiferBoost = 0.5f;
-		config.speedModiferExpiration = 3f;
-		config.timeModiferSlowdown = 0.5f;
-		config.timeModiferExpiration = 3f;
-		config.minTimeBeforeChangeInWinDirection = 5f;
-		config.chanceOfNewStormPrSecond = stormChance;
-		config.stormDistanceToShipAtSpawnMin = 2f;
-		config.stormDistanceToShipAtSpawnMax = 6f;
-		config.stormSpeedVarianceMin = 0.5f;
-		config.stormSpeedVarianceMax = 1.5f;
-		config.windSpeedMin = 5f;
-		config.windSpeedMax = 10f;
-		config.seelandToJutland = Map("SeelandToJutland", Vector3.zero);
-		config.jutlandToEngland = Map("JutlandToEngland", new Vector3(100f, 0f, 0f));
-		config.englandToSeeland = Map("EnglandToSeeland", new Vector3(0f, 0f, 100f));
-		new GameObject("GameLogic").AddComponent<GameLogic>();
-		new GameObject("IO").AddComponent<IO>();
-		new GameObject("StormController").AddComponent<StormController>().stormPrototype = (GameObject)Resources.Load("Sail/Thunderstorm");
-		GameObject sea = new GameObject("Sea");
-		sea.layer = 4;
-		sea.transform.localScale = new Vector3(400f, 1f, 400f);
-		sea.AddComponent<BoxCollider>().size = new Vector3(1f, 0.01f, 1f);
-		sea.AddComponent<MeshRenderer>();
-		OceanShaderController ocean = sea.AddComponent<OceanShaderController>();
-		ocean.objectSpaceVertexDistance = 1f;
-		ocean.frequencyB = 1f;
-		ocean.amplitudeB = 0.1f;
-		new GameObject("Dummy");
-		GameObject ship = new GameObject("ShipController");
-		ship.AddComponent<CapsuleCollider>().direction = 2;
-		ship.AddComponent<Rigidbody>().useGravity = false;
-		GameObject model = new GameObject("ShipModel");
-		model.transform.parent = ship.transform;
-		GameObject wake = new GameObject("Wake");
-		wake.transform.parent = ship.transform;
-		wake.AddComponent<ParticleSystem>();
-		wake.AddComponent<ShipWakeController>();
-		ShipController controller = ship.AddComponent<ShipController>();
-		controller.ship = model;
-		controller.ocean = sea;
-		new GameObject("SailingMiniGameController").AddComponent<SailingMiniGameController>();
-	}
-
-	static GameObject Map(string name, Vector3 origin)
-	{
-		GameObject map = new GameObject(name);
-		Prop(map, "Start", PropController.Type.Start, origin, Vector3.zero, false, 0);
-		Prop(map, "SpeedPickup", PropController.Type.SpeedPickup, origin + new Vector3(0f, 0f, 6f), Vector3.one * 2f, true, 0);
-		Prop(map, "TimePickup", PropController.Type.TimePickup, origin + new Vector3(0f, 0f, 12f), Vector3.one * 2f, true, 0);
-		Prop(map, "Land", PropController.Type.Land, origin + new Vector3(8f, 0f, 10f), new Vector3(6f, 2f, 8f), false, 21);
-		Prop(map, "Destination", PropController.Type.Destination, origin + new Vector3(0f, 0f, 30f), new Vector3(8f, 2f, 2f), true, 0);
-		map.SetActive(false);
-		return map;
-	}
-
-	static void Prop(GameObject map, string name, PropController.Type type, Vector3 position, Vector3 size, bool trigger, int layer)
-	{
-		GameObject go = new GameObject(name);
-		go.layer = layer;
-		go.transform.parent = map.transform;
-		go.transform.position = position;
-		if (size != Vector3.zero)
-		{
-			BoxCollider box = go.AddComponent<BoxCollider>();
-			box.size = size;
-			box.isTrigger = trigger;
-			go.AddComponent<MeshRenderer>();
-		}
-		go.AddComponent<PropController>().type = type;
-	}
-
 	static GameState StartPrototype(float stormChance)
 	{
-		Engine.RegisterLevel("SailingPrototype", () => Prototype(stormChance));
-		Engine.LoadLevel("SailingPrototype");
+		Engine.LoadLevel("Sailing_Prototype");
+		Config.singleton.chanceOfNewStormPrSecond = stormChance;
 		Engine.Run(0.5f);
 		return GameLogic.singleton.state;
 	}
