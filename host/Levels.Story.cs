@@ -59,6 +59,16 @@ public static partial class Levels
 	{
 		Common();
 		StoryScene();
+
+		// Sigrid, by the well, and her conversation (conditions, variables, goto and once).
+		Agent sigrid = Character("Sigrid", TemplateID.Sigrid);
+		sigrid.scene = Scene.Village;
+		sigrid.AddState("s__VillageLoad");
+		((TimelineInitComponent)sigrid.GetState("s__VillageLoad").actions[0]).position = new Vector3(-4f, 0f, 6f);
+		sigrid.conversationScript = new TextAsset() { name = "Sigrid_Conversation" };
+		sigrid.startConversationState = "SigridTalk";
+		sigrid.stopConversationState = "SigridDone";
+
 		Coin(new GameObject("Coins Village"), "Coin_Village_1", new Vector3(-3f, 0f, 2f));
 		GameObject hammers = new GameObject("Hammers Village");
 		Hammer(hammers, "Hammer_Village_1", new Vector3(3f, 0f, -3f));

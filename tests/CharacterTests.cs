@@ -1,5 +1,6 @@
 // Characters, conversations, localization, audio and voice (J15-J18): Sigrid and Erik in a test
-// level, Sigrid's conversation script, the string tables, sounds and a voice server on 127.0.0.1.
+// level, Sigrid in the Village with her conversation script, the string tables, sounds and a voice
+// server on 127.0.0.1.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -192,14 +193,15 @@ public class CharacterTests : GameTest
 	{
 		using (VoiceServer server = new VoiceServer("Sigrid_Market"))
 		{
-			LoadLevelWithSigrid();
+			Engine.LoadLevel("Village");
+			Engine.Run(0.5f);
 			VoiceController.get.webURL = server.url;
 			InfoController.get.SetVariable("Coins", 3f);
 			List<string> signals = new List<string>();
 			MainController.get.signalEvent += signals.Add;
 
 			Player.get.TalkTo("Sigrid", false);
-			Engine.Run(3f);
+			Engine.Run(8f);
 			Assert.Equal(new[] { "Welcome to the village, stranger.\n", "\t\tI have come to trade.", "Sigrid" }, Engine.ScreenText);
 			Assert.Contains("s_SigridTalk", signals);
 
