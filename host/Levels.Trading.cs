@@ -36,6 +36,9 @@ public static partial class Levels
 		trader.name = "Trader";
 		trader.scene = Scene.Trading_Mini_Game;
 		trader.conversationScript = new TextAsset { name = "TradingGame_Trader" };
+		// Its timeline places the player where the trader is talked to, so the greeting starts at once.
+		player.AddState("s__Trading_Mini_GameLoad");
+		((TimelineInitComponent)player.GetState("s__Trading_Mini_GameLoad").actions[0]).position = trader.GetTalkPosition();
 
 		Cursors(new GameObject("MouseController").AddComponent<TradingGameMouseController>());
 

@@ -173,7 +173,8 @@ public class TradingTests : GameTest
 	{
 		GodsController.get.SetGod(God.Njord);
 		Load();
-		// 60 + 20 seconds less the greeting and the first second or so, at two days a second.
-		Assert.Contains("Season 1: 152 days left", Screen());
+		// 60 + 20 seconds less the second or so since the greeting closed (the days stand still
+		// while it is open), at two days a second.
+		Assert.Contains("Season 1: 158 days left", Screen());
 	}
 }
