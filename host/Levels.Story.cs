@@ -107,9 +107,9 @@ public static partial class Levels
 	// with its cursors, the ground and the player; the camera looks down on the ground.
 	static void StoryScene()
 	{
-		Transform cam = Camera.main.transform;
-		cam.position = new Vector3(0f, 12f, -12f);
-		cam.rotation = Quaternion.Euler(45f, 0f, 0f);
+		Transform rig = GameObject.Find("CameraController").transform;
+		rig.position = new Vector3(0f, 12f, -12f);
+		rig.rotation = Quaternion.Euler(45f, 0f, 0f);
 
 		if (!SteamManager.Initialized)
 			new GameObject("SteamManager").AddComponent<SteamManager>();

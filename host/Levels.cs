@@ -47,6 +47,8 @@ public static partial class Levels
 		cam.transform.parent = rig.transform;
 		Camera camera = cam.AddComponent<Camera>();
 		cam.AddComponent<AudioListener>();
+		// Once the camera has rendered, the rig takes back its pose from before the effects.
+		cam.AddComponent<PostRenderForward>();
 		GameObject black = new GameObject("BlackCamera");
 		black.transform.parent = rig.transform;
 		Camera blackCamera = black.AddComponent<Camera>();

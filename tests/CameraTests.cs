@@ -2,7 +2,8 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-// J38: the camera rig of Levels.Common() with a player and two camera areas, as a scene holds them.
+// J38: the camera rig of Levels.Common() with a player and two camera areas, as a scene holds them;
+// its effects in a story level.
 public class CameraTests : GameTest
 {
 	public CameraTests()
@@ -190,23 +191,32 @@ public class CameraTests : GameTest
 	[Fact]
 	public void EffectsAreAddedWithTheirSettingsAndRemovedWhenTheyExpire()
 	{
-		CameraController camera = Scene();
+		// A story level, where the rig itself looks down on the ground and no behaviour moves it.
+		Engine.LoadLevel("Lindisfarne");
+		Engine.Run(0.5f);
+		CameraController camera = CameraController.get;
+		Assert.Equal(new Vector3(0f, 12f, -12f), camera.position);
 		Camera view = camera.perspectiveCameras[0];
 		Vector3 still = camera.position;
+		Quaternion level = camera.rotation;
+		RenderedPose rendered = new GameObject("RenderedPose").AddComponent<RenderedPose>();
 		new CameraEffectAction(CameraEffectType.GLOW, new float[] { 2, 4, 0.9f, 1, 1, 1, 1 }, new string[0], 0.5f, false).Init(null);
 		camera.AddEffect(new BlurCamera(2, 0.4f), 0.5f);
 		camera.AddEffect(new ShakeCamera(new Vector3(0.5f, 0.5f, 0), 3), 1f);
+		camera.AddEffect(new TwistCamera(new Vector3(0, 0, 5), 3), 1f);
 		Engine.Run(0.3f);
 		GlowEffect glow = view.GetComponent<GlowEffect>();
 		Assert.Equal(4, glow.blurIterations);
 		Assert.Equal(0.9f, glow.blurSpread);
 		Assert.Equal(0.4f, view.GetComponent<BlurEffect>().blurSpread);
-		Assert.NotEqual(still, camera.position);
+		Assert.NotEqual(still, rendered.position);
 		Engine.Run(0.3f);
 		Assert.Null(view.GetComponent<GlowEffect>());
 		Assert.Null(view.GetComponent<BlurEffect>());
+		// Each frame's render gives the rig back its pose from before the effects.
 		Engine.Run(0.5f);
-		Near(still, camera.position);
+		Assert.Equal(still, camera.position);
+		Assert.Equal(level, camera.rotation);
 	}
 
 	[Fact]

@@ -469,6 +469,7 @@ public class StoryEngineTests : GameTest
 			shake.waitForEffect = true;
 			Add<SendSignalActionComponent>(ulf, "s_Cutscene").signal = "CutsceneOver";
 		});
+		RenderedPose rendered = new GameObject("RenderedPose").AddComponent<RenderedPose>();
 		MainController.get.SendSignal("s_Cutscene");
 		Engine.Run(0.5f);
 		Assert.InRange(CameraController.get.fadeColor.a, 0.4f, 0.6f);
@@ -481,7 +482,7 @@ public class StoryEngineTests : GameTest
 		Assert.Equal(50f, CameraController.get.fieldOfView);
 		Vector3 end = CameraController.get.position;
 		Engine.Run(0.2f);
-		Assert.NotEqual(end, CameraController.get.position);
+		Assert.NotEqual(end, rendered.position);
 		Assert.DoesNotContain("CutsceneOver", signals);
 		Engine.Run(0.4f);
 		Assert.Contains("CutsceneOver", signals);
