@@ -58,6 +58,16 @@ public static partial class Levels
 	{
 		Common();
 		StoryScene();
+
+		// Sigrid, by the well, and her conversation (conditions, variables, goto and once).
+		Agent sigrid = Character("Sigrid", TemplateID.Sigrid);
+		sigrid.scene = Scene.Village;
+		sigrid.AddState("s__VillageLoad");
+		((TimelineInitComponent)sigrid.GetState("s__VillageLoad").actions[0]).position = new Vector3(-4f, 0f, 6f);
+		sigrid.conversationScript = new TextAsset() { name = "Sigrid_Conversation" };
+		sigrid.startConversationState = "SigridTalk";
+		sigrid.stopConversationState = "SigridDone";
+
 		Coin(new GameObject("Coins Village"), "Coin_Village_1", new Vector3(-3f, 0f, 2f));
 		GameObject hammers = new GameObject("Hammers Village");
 		Hammer(hammers, "Hammer_Village_1", new Vector3(3f, 0f, -3f));
@@ -96,9 +106,9 @@ public static partial class Levels
 	// with its cursors, the ground and the player; the camera looks down on the ground.
 	static void StoryScene()
 	{
-		Transform cam = Camera.main.transform;
-		cam.position = new Vector3(0f, 12f, -12f);
-		cam.rotation = Quaternion.Euler(45f, 0f, 0f);
+		Transform rig = GameObject.Find("CameraController").transform;
+		rig.position = new Vector3(0f, 12f, -12f);
+		rig.rotation = Quaternion.Euler(45f, 0f, 0f);
 
 		if (!SteamManager.Initialized)
 			new GameObject("SteamManager").AddComponent<SteamManager>();

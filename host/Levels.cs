@@ -34,6 +34,7 @@ public static partial class Levels
 		Engine.RegisterLevel("Ending_Aesir", Ending);
 		Engine.RegisterLevel("Ending_Christianity", Ending);
 		Engine.RegisterLevel("Credits", Credits);
+		Engine.RegisterLevel("Sailing_Prototype", SailingPrototype);
 	}
 
 	// What every scene holds: the main controller and the camera rig.
@@ -48,6 +49,8 @@ public static partial class Levels
 		cam.transform.parent = rig.transform;
 		Camera camera = cam.AddComponent<Camera>();
 		cam.AddComponent<AudioListener>();
+		// Once the camera has rendered, the rig takes back its pose from before the effects.
+		cam.AddComponent<PostRenderForward>();
 		GameObject black = new GameObject("BlackCamera");
 		black.transform.parent = rig.transform;
 		Camera blackCamera = black.AddComponent<Camera>();
