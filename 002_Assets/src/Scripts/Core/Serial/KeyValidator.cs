@@ -98,7 +98,7 @@ public static class KeyValidator
 			
 			
 			// A date that can't be read makes the key invalid
-			DateTime.ParseExact(clearString.Substring(3, 6).Insert(4, "20"), "ddMMyyyy", System.Globalization.DateTimeFormatInfo.InvariantInfo);
+			LicenseInformation.ToExpirationDate(clearString.Substring(3, 6));
 			
 			// Cut out new data and set the values to license
 			license.SetProduct(clearString.Substring(0, 3));

@@ -180,7 +180,15 @@ public class LicenseInformation : MonoBehaviour, IStorable
 	/// </returns>	
 	public DateTime GetExpirationDate()
 	{
-		return DateTime.ParseExact(GetExpiration().Insert(4, "20"), "ddMMyyyy",
+		return ToExpirationDate(GetExpiration());
+	}
+	
+	/// <summary>
+	/// Read a 6 digit expiration date (ddMMyy) as a DateTime object
+	/// </summary>
+	public static DateTime ToExpirationDate(string expiration)
+	{
+		return DateTime.ParseExact(expiration.Insert(4, "20"), "ddMMyyyy",
 			System.Globalization.DateTimeFormatInfo.InvariantInfo);
 	}
 	
