@@ -36,6 +36,13 @@ public static partial class Levels
 		trader.name = "Trader";
 		trader.scene = Scene.Trading_Mini_Game;
 		trader.conversationScript = new TextAsset { name = "TradingGame_Trader" };
+		// His timeline turns him to face the camera (which looks along +z), as his conversation
+		// leaves him, so his talk point is the same in every season.
+		trader.AddState("s__Trading_Mini_GameLoad");
+		TimelineInitComponent facing = (TimelineInitComponent)trader.GetState("s__Trading_Mini_GameLoad").actions[0];
+		facing.forceRotation = facing.snapToRotation = true;
+		facing.rotation = Mathf.PI;
+		trader.rotation = Quaternion.LookRotation(Vector3.back, Vector3.up);
 		// Its timeline places the player where the trader is talked to, so the greeting starts at once.
 		player.AddState("s__Trading_Mini_GameLoad");
 		((TimelineInitComponent)player.GetState("s__Trading_Mini_GameLoad").actions[0]).position = trader.GetTalkPosition();

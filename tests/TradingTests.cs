@@ -70,8 +70,11 @@ public class TradingTests : GameTest
 			Assert.True(Engine.PressWidget("OK"));
 			Engine.Run(3f);
 			Assert.Contains("A new season has come", Screen());
+			// The trader greets at once in every season, and its days (120 a season) wait for the greeting.
+			Assert.DoesNotContain("Season " + (season + 1) + ":", Screen());
 			Engine.PressGUI("[Close]");
 			Engine.Run(1.5f);
+			Assert.Matches("Season " + (season + 1) + ": 9[0-9] days left", Screen());
 			ClickCity(season == 1 ? "Kaupang" : "York");
 			Assert.True(Engine.PressWidget("Yes"));
 			Engine.Run(5f);
