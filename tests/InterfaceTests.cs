@@ -345,7 +345,6 @@ public class InterfaceTests : GameTest
 		Engine.LoadLevel("Lindisfarne_Church");
 		Engine.Run(0.2f);
 		MainController.get.signalEvent += s => signals.Add(s);
-		PlayerPrefs.SetString("DebugMenu_States_Cheats", "Intro_Part1");
 		Action toggle = () => { Engine.KeyDown(KeyCode.LeftControl); Engine.TapKey(KeyCode.Alpha0); Engine.KeyUp(KeyCode.LeftControl); Engine.Step(); };
 		Engine.Type("serious1983");
 		Engine.Step();
@@ -363,6 +362,13 @@ public class InterfaceTests : GameTest
 		Assert.Equal("Cheats", PlayerPrefs.GetString("DebugMenu_Categories"));
 		Engine.PressGUI("Cheats");
 		Engine.Step();
+		// Tab takes the typing on to the state's field.
+		Engine.TapKey(KeyCode.Tab);
+		Engine.Type("Intro_Part1");
+		Engine.Step();
+		Engine.PressGUI("+#2");
+		Engine.Step();
+		Assert.Equal("Intro_Part1", PlayerPrefs.GetString("DebugMenu_States_Cheats"));
 		Engine.PressGUI("Intro_Part1");
 		Engine.Step();
 		Assert.Contains("s_Intro_Part1", signals);
@@ -390,9 +396,17 @@ public class InterfaceTests : GameTest
 		InfoController.get.SetVariable("Stat_Score", 50f);
 		Engine.PressGUI("Variables");
 		Engine.Step();
-		Engine.PressGUI("Stat_Score");
-		Engine.Step();
 		Assert.Contains("50", Engine.ScreenText);
+		// The filter, then with Tab the variable's name and its value.
+		Engine.TapKey(KeyCode.Tab);
+		Engine.Type("Stat_Score");
+		Engine.Step();
+		Engine.TapKey(KeyCode.Tab);
+		Engine.Type("70");
+		Engine.Step();
+		Engine.PressGUI("Assign variable");
+		Engine.Step();
+		Assert.Equal(70f, InfoController.get.GetVariable<float>("Stat_Score"));
 
 		Engine.PressGUI("Speed");
 		Engine.Step();

@@ -547,6 +547,15 @@ public class UtilityTests : GameTest
 		Timer.Stop();
 	}
 
+	// Started after some work in one frame, stopped three frames later.
+	static void OverFrames()
+	{
+		Thread.Sleep(50);
+		Timer.Start();
+		Engine.Step(3);
+		Timer.Stop();
+	}
+
 	[Fact]
 	public void TimersNestByMethodAndTheirResultListsTimesByName()
 	{
@@ -571,5 +580,10 @@ public class UtilityTests : GameTest
 		Assert.Contains("  UtilityTests.Inner", lines[1]);
 		Unmatched();
 		Assert.Contains(Engine.Log, l => l.StartsWith("Error: Unmatched Timer.Stop()"));
+		// Real time never goes back: a timer over frames measures at least their steps.
+		typeof(Timer).GetField("timerTable", flags).SetValue(null, null);
+		OverFrames();
+		root = ((Hashtable)typeof(Timer).GetField("timerTable", flags).GetValue(null)).Values.Cast<object>().Single();
+		Assert.True((float)root.GetType().GetMethod("GetTotalTime").Invoke(root, null) >= 3 * Engine.frameTime);
 	}
 }

@@ -58,7 +58,8 @@ public abstract class UITweener : MonoBehaviour
 
 	float Now
 	{
-		get { return ignoreTimeScale ? Time.realtimeSinceStartup : Time.time; }
+		// NGUI reads the real time once a frame.
+		get { return ignoreTimeScale ? Time.frameRealtime : Time.time; }
 	}
 
 	void OnEnable()

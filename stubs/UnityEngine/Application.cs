@@ -14,9 +14,11 @@ namespace UnityEngine
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float fixedDeltaTime = 0.02f;
-		// Real time: the frames' steps, plus the wall-clock time since this frame started.
+		// Real time: the frames' steps and the wall-clock time spent in them, plus the wall-clock
+		// time since this frame started; it never goes back.
 		public static float realtimeSinceStartup { get { return frameRealtime + (float)frameClock.Elapsed.TotalSeconds; } }
-		static float frameRealtime;
+		// The real time when this frame started.
+		internal static float frameRealtime;
 		static readonly System.Diagnostics.Stopwatch frameClock = System.Diagnostics.Stopwatch.StartNew();
 		public static float timeSinceLevelLoad { get; private set; }
 		public static int frameCount { get; private set; }
@@ -42,7 +44,7 @@ namespace UnityEngine
 			deltaTime = step * scale;
 			time += deltaTime;
 			timeSinceLevelLoad += deltaTime;
-			frameRealtime += step;
+			frameRealtime = realtimeSinceStartup + step;
 			frameClock.Restart();
 		}
 

@@ -4,7 +4,8 @@
 // mouse down, mouse up), then the Repaint pass, which records the text shown (labels, buttons,
 // boxes, window titles, text fields, toggles, grid cells). A button is hit by the mouse inside
 // its rectangle, or by the host naming its text (Engine.PressGUI): it takes the mouse-down event
-// and returns true in the mouse-up pass. Typed text goes into the first text field drawn.
+// and returns true in the mouse-up pass. Typed text goes into the text field with the keyboard
+// focus: the first one drawn, or after each Tab the next one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -327,6 +328,10 @@ namespace UnityEngine
 		static int pressedOrdinal;
 		static int seenOrdinal;
 		static bool textTaken;
+		static int focusedField;
+		static int fieldsSeen;
+		static int fieldsDrawn;
+		static bool tabbed;
 
 		public static GUISkin skin
 		{
@@ -382,12 +387,20 @@ namespace UnityEngine
 			{
 				pressedText = click;
 				seenOrdinal = 0;
-				textTaken = false;
+				textTaken = tabbed = false;
+				fieldsSeen = 0;
 				Pass(scripts, e);
+				if (tabbed)
+					focusedField = (focusedField + 1) % fieldsSeen;
 			}
 			pressedText = null;
 			recording.Clear();
+			fieldsSeen = 0;
 			Pass(scripts, new Event { type = EventType.Repaint, mousePosition = mouse });
+			// When the GUI draws other fields (another page), the focus goes back to the first.
+			if (fieldsSeen != fieldsDrawn)
+				focusedField = 0;
+			fieldsDrawn = fieldsSeen;
 			shownText.Clear();
 			shownText.AddRange(recording);
 		}
@@ -433,6 +446,7 @@ namespace UnityEngine
 			recording.Clear();
 			queuedClicks.Clear();
 			pressedText = null;
+			focusedField = fieldsDrawn = 0;
 			defaultSkin = null;
 			currentSkin = null;
 			tooltip = string.Empty;
@@ -484,14 +498,20 @@ namespace UnityEngine
 			return up;
 		}
 
-		// The first text field of a pass takes the typed text and Backspace.
+		// The text field with the keyboard focus takes the typed text and Backspace; a Tab moves
+		// the focus to the next text field of the pass, and from the last to the first.
 		internal static string EditText(string text, int maxLength)
 		{
 			Event e = Event.current;
-			if (e == null || !enabled || e.type != EventType.KeyDown || textTaken)
+			if (e == null || !enabled)
+				return text;
+			int field = fieldsSeen++;
+			if (e.type != EventType.KeyDown || textTaken || field != focusedField)
 				return text;
 			text = text ?? string.Empty;
-			if (e.keyCode == KeyCode.Backspace)
+			if (e.keyCode == KeyCode.Tab)
+				tabbed = true;
+			else if (e.keyCode == KeyCode.Backspace)
 				text = text.Length > 0 ? text.Substring(0, text.Length - 1) : text;
 			else if (e.typed != null)
 				text += e.typed;
