@@ -42,7 +42,7 @@ public static partial class Levels
 		TimelineInitComponent facing = (TimelineInitComponent)trader.GetState("s__Trading_Mini_GameLoad").actions[0];
 		facing.forceRotation = facing.snapToRotation = true;
 		facing.rotation = Mathf.PI;
-		trader.rotation = Quaternion.LookRotation(Vector3.back, Vector3.up);
+		trader.rotation = Quaternion.LookRotation(Utilities.RadToVector3(facing.rotation), Vector3.up);
 		// Its timeline places the player where the trader is talked to, so the greeting starts at once.
 		player.AddState("s__Trading_Mini_GameLoad");
 		((TimelineInitComponent)player.GetState("s__Trading_Mini_GameLoad").actions[0]).position = trader.GetTalkPosition();

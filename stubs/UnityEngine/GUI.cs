@@ -327,11 +327,9 @@ namespace UnityEngine
 		static string pressedText;
 		static int pressedOrdinal;
 		static int seenOrdinal;
-		static bool textTaken;
 		static int focusedField;
 		static int fieldsSeen;
 		static int fieldsDrawn;
-		static bool tabbed;
 
 		public static GUISkin skin
 		{
@@ -387,11 +385,11 @@ namespace UnityEngine
 			{
 				pressedText = click;
 				seenOrdinal = 0;
-				textTaken = tabbed = false;
 				fieldsSeen = 0;
 				Pass(scripts, e);
-				if (tabbed)
-					focusedField = (focusedField + 1) % fieldsSeen;
+				// A Tab from the last field goes back to the first.
+				if (focusedField >= fieldsSeen)
+					focusedField = 0;
 			}
 			pressedText = null;
 			recording.Clear();
@@ -506,18 +504,17 @@ namespace UnityEngine
 			if (e == null || !enabled)
 				return text;
 			int field = fieldsSeen++;
-			if (e.type != EventType.KeyDown || textTaken || field != focusedField)
+			if (e.type != EventType.KeyDown || field != focusedField)
 				return text;
 			text = text ?? string.Empty;
 			if (e.keyCode == KeyCode.Tab)
-				tabbed = true;
+				focusedField++;
 			else if (e.keyCode == KeyCode.Backspace)
 				text = text.Length > 0 ? text.Substring(0, text.Length - 1) : text;
 			else if (e.typed != null)
 				text += e.typed;
 			else
 				return text;
-			textTaken = true;
 			e.Use();
 			if (maxLength > 0 && text.Length > maxLength)
 				text = text.Substring(0, maxLength);
