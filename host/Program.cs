@@ -25,7 +25,17 @@ public static class Program
 			if (line.Length == 0 || line.StartsWith("#"))
 				continue;
 			Console.WriteLine("> " + line);
-			if (!Execute(line))
+			bool more;
+			try
+			{
+				more = Execute(line);
+			}
+			catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+			{
+				Console.WriteLine("(cannot read " + line + ": " + e.Message + ")");
+				continue;
+			}
+			if (!more)
 				break;
 			PrintScreen();
 		}

@@ -56,6 +56,15 @@ public class UtilityTests : GameTest
 	}
 
 	[Fact]
+	public void SineInOutStartsSlowAndEndsSlow()
+	{
+		List<float> values = RunTween(Host(), Tweening.Type.SineEaseInOut, null, 1.2f);
+		// a third of the way through it is behind the straight line, two thirds ahead of it
+		Assert.InRange(values[10], 2.3f, 2.7f);
+		Assert.InRange(values[20], 7.3f, 7.7f);
+	}
+
+	[Fact]
 	public void TweenConfigDelaysRepeatsYoyosReversesAndAborts()
 	{
 		MonoBehaviour mb = Host();
@@ -76,6 +85,38 @@ public class UtilityTests : GameTest
 		int count = values.Count;
 		Engine.Run(0.5f);
 		Assert.Equal(count, values.Count);
+	}
+
+	[Fact]
+	public void KillAllTweensStopsTheTweensOfItsBehaviourOnly()
+	{
+		MonoBehaviour mb = Host();
+		MonoBehaviour other = GameObject.Find("MainController").GetComponent<MainController>();
+		List<float> killed = new List<float>(), kept = new List<float>();
+		bool completed = false;
+		mb.Tween(2f, Tweening.Type.Linear, s => killed.Add(s.FromTo(0f, 10f)), new TweenConfig { onComplete = () => completed = true });
+		mb.Tween(1f, Tweening.Type.Linear, s => killed.Add(s.FromTo(0f, 10f)), new TweenConfig { repeatForever = true });
+		other.Tween(2f, Tweening.Type.Linear, s => kept.Add(s.FromTo(0f, 10f)));
+		Engine.Run(1.3f);
+		mb.KillAllTweens();
+		int count = killed.Count;
+		Engine.Run(1.5f);
+		Assert.Equal(count, killed.Count);
+		Assert.False(completed);
+		Assert.Equal(10f, kept[kept.Count - 1]);
+	}
+
+	[Fact]
+	public void ADelayedTweenStateStaysAtItsStartUntilItsDelayHasPassed()
+	{
+		Host();
+		TweenState state = TweenState.Factory(Tweening.Linear, 1f, 0.8f);
+		Engine.Run(0.5f);
+		state.Update();
+		Assert.Equal(0f, state.FromTo(0f, 10f));
+		Engine.Run(0.8f);
+		state.Update();
+		Assert.InRange(state.FromTo(0f, 10f), 4f, 6f);
 	}
 
 	static Material Lamp(string name, out ColorAnimator animator, ColorAnimator.SelectionMode mode, bool light)
@@ -177,6 +218,17 @@ public class UtilityTests : GameTest
 		Assert.False(square.LineCrosses(new Vector2(1, 1), new Vector2(3, 3)));
 		Assert.Equal(5f, square.Distance(new Vector2(7, 8)), 4);
 		Assert.Equal(4f, square.SqrDistance(new Vector2(6, 2)), 4);
+	}
+
+	[Fact]
+	public void APointInAConcavePolygonIsInsideOnlyWithinIt()
+	{
+		// a U open at the top: its arms at x 0-2 and 4-6 above y 2, the notch between them
+		Polygon u = new Polygon(new[] { new Vector2(4, 4), new Vector2(4, 2), new Vector2(2, 2), new Vector2(2, 4), new Vector2(0, 4), new Vector2(0, 0), new Vector2(6, 0), new Vector2(6, 4) });
+		Assert.True(u.IsPointInside(new Vector2(1, 3)));
+		Assert.True(u.IsPointInside(new Vector2(5, 3)));
+		Assert.True(u.IsPointInside(new Vector2(3, 1)));
+		Assert.False(u.IsPointInside(new Vector2(3, 3)));
 	}
 
 	[Fact]

@@ -61,7 +61,7 @@ public class TweenState
 
 	public void Update ()
 	{
-		float time = Time.time - startTime;
+		float time = Mathf.Max (0, Time.time - startTime);
 
 		_t = time % (d);
 		_t = Mathf.Min( d, _t );

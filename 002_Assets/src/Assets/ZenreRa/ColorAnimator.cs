@@ -67,7 +67,7 @@ public class ColorAnimator : MonoBehaviour
 		{
 			yield return new WaitForSeconds(GetRandomValue(timeBetweenSequences, randomSequenceTimeModifier));
 
-			int t_nrOfEffects = (int) Mathf.Clamp(numberOfEffects + Random.Range(-randomEffectsNumberModifier, randomEffectsNumberModifier), 1, Mathf.Infinity);
+			int t_nrOfEffects = (int) Mathf.Clamp(numberOfEffects + Random.Range(-randomEffectsNumberModifier, randomEffectsNumberModifier + 1), 1, Mathf.Infinity);
 			int t_currentEffect = 1;
 
 			while(t_currentEffect <= t_nrOfEffects)
@@ -81,7 +81,7 @@ public class ColorAnimator : MonoBehaviour
 						break;
 					
 					case SelectionMode.RANDOM:
-						t_colorIndex = (int) Mathf.Repeat(t_previousColorIndex + Random.Range(1, colors.Length - 1), colors.Length);
+						t_colorIndex = (int) Mathf.Repeat(t_previousColorIndex + Random.Range(1, colors.Length), colors.Length);
 						break;
 						
 					case SelectionMode.SEQUENCE:

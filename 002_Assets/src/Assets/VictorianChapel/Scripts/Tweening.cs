@@ -1,7 +1,11 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 public static class Tweening {
+
+    // The running tweens and the behaviour each runs on
+    static readonly Dictionary<TweenState, MonoBehaviour> running = new Dictionary<TweenState, MonoBehaviour>();
 
     public static TweenState Tween(
         this MonoBehaviour mb,
@@ -29,6 +33,7 @@ public static class Tweening {
         onUpdate(state);
 
         // Do the tween
+        running[state] = mb;
         mb.StartCoroutine(DoTween(mb, state, onUpdate, config));
 
         // Return state
@@ -37,7 +42,9 @@ public static class Tweening {
     }
 
     public static void KillAllTweens(this MonoBehaviour mb) {
-        mb.StopCoroutine("DoTween");
+        foreach (KeyValuePair<TweenState, MonoBehaviour> tween in running)
+            if (tween.Value == mb)
+                tween.Key.Abort();
         Debug.Log("Killed ?");
     }
 
@@ -48,8 +55,10 @@ public static class Tweening {
         while (!t.Complete()) {
 
             // Abort
-            if (t.aborted)
+            if (t.aborted) {
+                running.Remove(t);
                 yield break;
+            }
 
             // Update
             t.Update();
@@ -80,6 +89,7 @@ public static class Tweening {
         } else {
 
             // Completed
+            running.Remove(t);
             config.onComplete();
 
         }
@@ -143,9 +153,9 @@ public static class Tweening {
 
     public static float SineEaseInOut(float t, float b, float c, float d) {
         if ((t /= d / 2) < 1) {
-            return c / 2 * Mathf.Sin(Mathf.PI * t / 2) + b;
+            return -c / 2 * (Mathf.Cos(Mathf.PI * t / 2) - 1) + b;
         }
-        return -c / 2 * (Mathf.Cos(Mathf.PI * --t / 2) - 2) + b;
+        return c / 2 * (Mathf.Sin(Mathf.PI * --t / 2) + 1) + b;
     }
 
     public static float Linear(float t, float b, float c, float d) {

@@ -126,7 +126,6 @@ public class Polygon: List<Vector2> {
 		i = nvert - 1;
 		oneCheck = this[i].y >= testy;
 		j = 0;
-		bool second = false;
 		for(; max > 1; --max) {
 			bool twoCheck = this[j].y >= testy;
 			if(oneCheck != twoCheck) {
@@ -137,9 +136,6 @@ public class Polygon: List<Vector2> {
 				}else if(this[j].x - ((this[j].y - testy) * (this[i].x - this[j].x) / (this[i].y - this[j].y)) >= testx) {
 					result = !result;
 				}
-				if(second)
-					break;
-				second = true;
 			}
 			oneCheck = twoCheck;
 			i = j;
@@ -158,9 +154,9 @@ public class Polygon: List<Vector2> {
 			descriptor += this[i] + ", ";
 		}
 		if(Count > 0){
-			descriptor += this[Count - 1] + ")";
+			descriptor += this[Count - 1];
 		}
-		return descriptor;
+		return descriptor + ")";
 	}
 	
 	/// <summary>
