@@ -423,6 +423,14 @@ public class ExplorationTests : GameTest
 		Assert.True(dust.enableEmission);
 	}
 
+	[Fact]
+	public void TheDustOfASurfaceWithoutFootstepsIsNoneAndReported()
+	{
+		Assert.Null(FootstepsController.get.GetParticlesForSurface(SurfaceType.Sand));
+		Assert.Equal("Dust", FootstepsController.get.GetParticlesForSurface(SurfaceType.Dirt).name);
+		Assert.Equal(new[] { "Error: Couldn't find surface type Sand" }, Errors());
+	}
+
 	// What other parts of the game build, made here only while they are absent: the character
 	// templates of the player and the monk, and the interface's modals and metrics under the HUD.
 	static void Templates()

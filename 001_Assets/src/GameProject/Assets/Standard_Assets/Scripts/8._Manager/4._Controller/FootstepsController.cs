@@ -36,7 +36,7 @@ public class FootstepsController : MonoBehaviour
     {
         SurfaceData data = GetSurfaceData(type);
 
-        return data.particleEffect;
+        return data != null ? data.particleEffect : null;
     }
 
 
