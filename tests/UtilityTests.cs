@@ -525,6 +525,20 @@ public class UtilityTests : GameTest
 		Assert.Equal(new Vector3(20, 21, 20), chest.transform.Find("Lid").position);
 	}
 
+	[Fact]
+	public void TheCoinPickupStaysOneUnitTowardTheCamera()
+	{
+		Engine.RegisterLevel("Props", () =>
+		{
+			Levels.Common();
+			new GameObject("CoinPickup").AddComponent<CoinPickupController>().transform.position = new Vector3(0, 0, 5);
+		});
+		Engine.LoadLevel("Props");
+		CameraController.get.CutTo(new Vector3(0, 0, -10), Quaternion.identity, 47);
+		Engine.Run(1f);
+		Assert.Equal(new Vector3(0, 0, 4), GameObject.Find("CoinPickup").transform.position);
+	}
+
 	// J43
 
 	static void Outer()
