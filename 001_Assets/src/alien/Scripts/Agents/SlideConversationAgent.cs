@@ -298,7 +298,7 @@ public class SlideConversationAgent : Agent
 		Rect nameRect;
 		if(isWeb)
 		{
-			nameRect = new Rect(conversationArea.width * 5/6 - texture.width/2,Screen.height-conversationArea.height-yOffset-texture.height/2,texture.width,texture.height);
+			nameRect = new Rect(conversationArea.xMin + conversationArea.width * 5/6 - texture.width/2,Screen.height-conversationArea.height-yOffset-texture.height/2,texture.width,texture.height);
 		}
 		else
 		{

@@ -672,9 +672,9 @@ public class GameGUI : IngameGUI
                     if (renderers[i].materials[j].HasProperty("_Color"))
                     {
                         renderers[i].materials[j].color = new Color(
-                            renderers[i].material.color.r,
-                            renderers[i].material.color.g,
-                            renderers[i].material.color.b,
+                            renderers[i].materials[j].color.r,
+                            renderers[i].materials[j].color.g,
+                            renderers[i].materials[j].color.b,
                             alpha);
                     }
                 }
@@ -712,9 +712,9 @@ public class GameGUI : IngameGUI
                 for (int j = 0; j < renderers[i].materials.Length; j++)
                 {
                     renderers[i].materials[j].color = new Color(
-                        renderers[i].material.color.r,
-                        renderers[i].material.color.g,
-                        renderers[i].material.color.b,
+                        renderers[i].materials[j].color.r,
+                        renderers[i].materials[j].color.g,
+                        renderers[i].materials[j].color.b,
                         alpha);
                 }
             }
