@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+[ExecuteInEditMode]
 public class CoinPickupEffect : MonoBehaviour {
     public float coinRotationSpeed;         // The speed of rotation. Larger is faster
 
@@ -90,7 +91,6 @@ public class CoinPickupEffect : MonoBehaviour {
         activeTweens.Add(glowTween);
     }
 
-    [ExecuteInEditMode]
     void OnRenderObject() {
         Vector3 direction = Camera.main.transform.position - transform.position;
         direction.y = 0f;
