@@ -172,6 +172,32 @@ public class FightingTests : GameTest
 	}
 
 	[Fact]
+	public void EriksBlockSkillRaisesHisBlock()
+	{
+		FightSkillsController.get.SetFightSkill(FightSkill.Block3);
+		Load("Fighting_Mini_Game_Training_Olaf");
+		AbsCharacter erik = controller.player;
+		// A heavy blow of 40 against a block of 45.
+		erik.isBlocking = true;
+		erik.applyDamage(Constants.Actions.Heavy);
+		Assert.Equal(80f, erik.getLife());
+		Assert.Equal("Blocked", erik.damageText.text);
+	}
+
+	[Fact]
+	public void TheTauntStarsTurnSteadilyWhenTheFrameTimeChanges()
+	{
+		Load("Fighting_Mini_Game_Training_Olaf");
+		Transform stars = controller.opponent.transform.Find("Particles");
+		controller.opponent.turnOnParticles();
+		Engine.Step();
+		float before = stars.eulerAngles.y;
+		Time.timeScale = 0.5f;
+		Engine.Step();
+		Assert.Equal(400f * Time.deltaTime, Mathf.DeltaAngle(before, stars.eulerAngles.y), 1);
+	}
+
+	[Fact]
 	public void TheOpponentsChooseByTheirEnergyAndDistance()
 	{
 		Load("Fighting_Mini_Game_Training_Olaf");

@@ -373,7 +373,7 @@ public abstract class AbsCharacter : MonoBehaviour
 				if ( this.gameObject.name == "Erik" && FightSkillsController.get.HasFightSkill( FightSkill.Block2 ) ) {
 					block = Constants.Actions.Block2.Cost;
 				}
-				else if ( this.gameObject.name == "Erik" && FightSkillsController.get.HasFightSkill( FightSkill.Block3 ) ) {
+				if ( this.gameObject.name == "Erik" && FightSkillsController.get.HasFightSkill( FightSkill.Block3 ) ) {
 					block = Constants.Actions.Block3.Cost;
 				}
 				if ( action.Init <= opponentAction.Init && !opponentAction.Name.Equals( Constants.Actions.Block.Name ) ) {
@@ -746,13 +746,13 @@ public abstract class AbsCharacter : MonoBehaviour
 			if ( a.Name == "Charge" && FightSkillsController.get.HasFightSkill( FightSkill.Charge2 ) ) {
 				damage = Constants.Actions.Charge2.Damage;
 			}
-			// higher block
-			if ( a.Name == "Block" && FightSkillsController.get.HasFightSkill( FightSkill.Block2 ) ) {
-				block = Constants.Actions.Block2.BlockAmount;
-			}
-			if ( a.Name == "Block" && FightSkillsController.get.HasFightSkill( FightSkill.Block3 ) ) {
-				block = Constants.Actions.Block3.BlockAmount;
-			}
+		}
+		// higher block
+		if ( this.gameObject.name == "Erik" && FightSkillsController.get.HasFightSkill( FightSkill.Block2 ) ) {
+			block = Constants.Actions.Block2.BlockAmount;
+		}
+		if ( this.gameObject.name == "Erik" && FightSkillsController.get.HasFightSkill( FightSkill.Block3 ) ) {
+			block = Constants.Actions.Block3.BlockAmount;
 		}
 	}
 

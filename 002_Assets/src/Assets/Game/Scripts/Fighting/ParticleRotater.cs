@@ -25,7 +25,7 @@ public class ParticleRotater : MonoBehaviour {
 	
 	void Update() {
 		if(isActive) {
-			float angle =  Time.frameCount * 400*Time.deltaTime;
+			float angle =  transform.eulerAngles.y + 400*Time.deltaTime;
 			transform.eulerAngles = new Vector3(0f, angle, 0);
 		}
 	}
