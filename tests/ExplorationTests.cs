@@ -403,6 +403,16 @@ public class ExplorationTests : GameTest
 	}
 
 	[Fact]
+	public void ATextSetOnTheQuestBarWhileItGrowsBackStays()
+	{
+		InfoController.get.SetVariable("QuestState", 2);
+		Engine.Run(0.5f);
+		HUDController.singleton.questbar.ShowInstant(string.Empty);
+		Engine.Run(1.5f);
+		Assert.DoesNotContain("Take the golden cross.", Screen());
+	}
+
+	[Fact]
 	public void WalkingOntoTheDirtPathPlaysItsFootstepsAndDustAndSandWithoutFootstepsIsReported()
 	{
 		ClickAt(-10f, 0f, -8f);

@@ -40,7 +40,7 @@ public class QuestbarPanelController : MonoBehaviour
 	/// </summary>
 	/// <param name="callback">Callback to call when the animation is done.</param>
     public void Hide(Callback callback = null){
-        scaleTween.onFinished = delegate(UITweener tween) { if (callback != null) { callback(); } };
+        scaleTween.onFinished = delegate(UITweener tween) { scaleTween.onFinished = null; if (callback != null) { callback(); } };
 
         scaleTween.Play(false);
     }
