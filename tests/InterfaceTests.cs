@@ -99,6 +99,28 @@ public class InterfaceTests : GameTest
 	}
 
 	[Fact]
+	public void TheInfoPopupTellsItsListenersWhenItCloses()
+	{
+		LoadHUD();
+		Player player = new GameObject("Player").AddComponent<Player>();
+		player.templateID = TemplateID.ErikAdult;
+		player.enabled = false;
+		InfoController.get.SetVariable("HasGodPower_0");
+		InfoController.get.SetVariable("GodPower_0", (float)God.Thor);
+		CharacterSheetInfoPopup popup = GameObject.Find("CharacterSheetInfoPopup").GetComponent<CharacterSheetInfoPopup>();
+		bool closed = false;
+		popup.onHide += sender => closed = true;
+
+		Engine.PressWidget("CharacterSheetButton");
+		Engine.Run(0.5f);
+		Engine.PressWidget("GodPower1");
+		Engine.Run(1.2f);
+		Assert.False(closed);
+		Engine.Click(10f, 10f);
+		Assert.True(closed);
+	}
+
+	[Fact]
 	public void TheIntroTitleFadesInOnItsSignalAndGoesAway()
 	{
 		LoadHUD();

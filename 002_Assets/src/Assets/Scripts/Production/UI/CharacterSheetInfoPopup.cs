@@ -49,6 +49,7 @@ public class CharacterSheetInfoPopup : MonoBehaviour, IUIModal {
 	}
 	public void Hide() {
 		StopCoroutine("HideOnInput");
+		this.onHide(this);
 		_panel.enabled = false;
 		_collider.enabled = false;
 	}
