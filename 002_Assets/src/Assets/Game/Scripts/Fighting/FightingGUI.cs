@@ -155,11 +155,9 @@ public class FightingGUI : MonoBehaviour {
 			} else {
 				GUI.color = Constants.GuiColors.Invisible;
 			}
-			if(GUILayout.Button(smallStyle.normal.background, smallStyle, GUILayout.Width(attack_Background_Small.width / 2), GUILayout.Height(attack_Background_Small.height/2)) 
-			   && GUI.color != Constants.GuiColors.Invisible) {
-				if(fad.MustBeClose == true) {
-					GUI.DrawTexture(new Rect(offsetX, 0, attack_Background_Small.width / 2, attack_Background_Small.height / 2), attack_Near_Small);
-				}
+			GUILayout.Button(smallStyle.normal.background, smallStyle, GUILayout.Width(attack_Background_Small.width / 2), GUILayout.Height(attack_Background_Small.height/2));
+			if(fad.MustBeClose == true) {
+				GUI.DrawTexture(new Rect(offsetX, 0, attack_Background_Small.width / 2, attack_Background_Small.height / 2), attack_Near_Small);
 			}
 			if(fad.MustBeClose == false) {
 				GUI.DrawTexture(new Rect(offsetX,0,attack_Background_Small.width / 2, attack_Background_Small.height/2), attack_Far_Small);
@@ -200,19 +198,17 @@ public class FightingGUI : MonoBehaviour {
 				GUI.color = Constants.GuiColors.Invisible;				
 			}
 			if(m.Cost != 0) {
-				if(GUILayout.Button(bigStyle.normal.background, bigStyle, GUILayout.Width(attack_Background_Large.width / 2), GUILayout.Height(attack_Background_Large.height/2)) && GUI.color != Constants.GuiColors.Invisible) {
-					if(m.Name.Equals(Constants.Movements.MoveAway.Name)) {
-						GUI.DrawTexture(new Rect(0,0,attack_Background_Large.width / 2, attack_Background_Large.height / 2), attack_Far_Large);
-						GUI.DrawTexture(new Rect(20, -5, moveIcons[m.Name].width / 2.5f, moveIcons[m.Name].height / 2.5f), moveIcons[m.Name]);				
-					} else {					
-						GUI.DrawTexture(new Rect((attack_Background_Large.width + attack_Background_Small.width) / 2, 0, attack_Background_Large.width / 2, attack_Background_Large.height / 2), attack_Near_Large);
-						GUI.DrawTexture(new Rect((attack_Background_Large.width + attack_Background_Small.width) / 2 + 20, -5, moveIcons[m.Name].width / 2.5f, moveIcons[m.Name].height / 2.5f), moveIcons[m.Name]);				
-					}						
-				}
+				GUILayout.Button(bigStyle.normal.background, bigStyle, GUILayout.Width(attack_Background_Large.width / 2), GUILayout.Height(attack_Background_Large.height/2));
+				if(m.Name.Equals(Constants.Movements.MoveAway.Name)) {
+					GUI.DrawTexture(new Rect(0,0,attack_Background_Large.width / 2, attack_Background_Large.height / 2), attack_Far_Large);
+					GUI.DrawTexture(new Rect(20, -5, moveIcons[m.Name].width / 2.5f, moveIcons[m.Name].height / 2.5f), moveIcons[m.Name]);				
+				} else {					
+					GUI.DrawTexture(new Rect((attack_Background_Large.width + attack_Background_Small.width) / 2, 0, attack_Background_Large.width / 2, attack_Background_Large.height / 2), attack_Near_Large);
+					GUI.DrawTexture(new Rect((attack_Background_Large.width + attack_Background_Small.width) / 2 + 20, -5, moveIcons[m.Name].width / 2.5f, moveIcons[m.Name].height / 2.5f), moveIcons[m.Name]);				
+				}						
 			} else {
-				if(GUILayout.Button(smallStyle.normal.background, smallStyle, GUILayout.Width(attack_Background_Small.width / 2), GUILayout.Height(attack_Background_Small.height/2)) && GUI.color != Constants.GuiColors.Invisible) {
-					GUI.DrawTexture(new Rect(attack_Background_Large.width / 2, -5, moveIcons[m.Name].width / 2.5f, moveIcons[m.Name].height / 2.5f), moveIcons[m.Name]);
-				}
+				GUILayout.Button(smallStyle.normal.background, smallStyle, GUILayout.Width(attack_Background_Small.width / 2), GUILayout.Height(attack_Background_Small.height/2));
+				GUI.DrawTexture(new Rect(attack_Background_Large.width / 2, -5, moveIcons[m.Name].width / 2.5f, moveIcons[m.Name].height / 2.5f), moveIcons[m.Name]);
 			}
 		}		
 		GUILayout.EndHorizontal();
