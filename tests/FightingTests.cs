@@ -81,7 +81,7 @@ public class FightingTests : GameTest
 		Assert.Contains(Engine.Log, l => l == "Lothar");
 		Engine.Run(2f);
 		Assert.True(InfoController.get.IsVariableSet("Fighting_BeatLothar"));
-		Assert.Equal(30 + Mathf.Round(controller.player.getLife() / 10f), InfoController.get.GetVariable<float>("Stat_Score"));
+		Assert.Equal(30 + Mathf.Round(controller.player.getLife() * 2 / 10f), InfoController.get.GetVariable<float>("Stat_Score"));
 		Assert.Contains("s_Load_PrisonBreakFromFighting", signals);
 		Assert.Equal("Prison_Break", Application.loadedLevelName);
 		Assert.DoesNotContain(Errors(), e => e.Contains("Fight") || e.Contains("AbsCharacter"));

@@ -104,6 +104,7 @@ public class FightingController : MonoBehaviour
         {
             // If the instance has already been assigned and is not this instance we destroy this instance.
             Destroy(gameObject);
+            return;
         }
         // We assign the static instance variable.
         Instance = this;
@@ -204,7 +205,7 @@ public class FightingController : MonoBehaviour
                      staminaLevel,
                      chargeLevel);
 
-        numTotalOpponents = Opponents.Count;
+        numTotalOpponents = Opponents.Count + 1;
     }
 
     void Update()
@@ -423,7 +424,7 @@ public class FightingController : MonoBehaviour
                 else if (!handledEnding)
                 {
 
-                    if (player.dead())
+                    if (player.dead() && !opponent.dead())
                         PlayErikDiesSound();
                     else if (player.dead() && opponent.dead())
                         InfoController.@get.ModifyVariable("Stat_Score", 30.0f);
