@@ -48,6 +48,9 @@ public class SailingGameModalController : MonoBehaviour
 		Transform startButton = buttonConfigB.transform.FindChild ("BtnStart");
 		
 		startButton.GetComponent<UIButton>().onPress = (down) => {
+			if (!down) {
+				return;
+			}
 			if (!InfoController.get.IsVariableSet("FirstSailingGameDone")) {
 				InfoController.get.SetVariable("QuestState", 71);
 			} else if (!InfoController.get.IsVariableSet("SecondSailingGameDone")) {
@@ -63,7 +66,9 @@ public class SailingGameModalController : MonoBehaviour
 		
 		Transform retryButton = buttonConfigA.transform.FindChild ("BtnRetry");
 		retryButton.GetComponent<UIButton>().onPress = (down) => {
-			onRetry ();
+			if (down) {
+				onRetry ();
+			}
 		};
 		retryButton.GetComponentInChildren<UILabel>().text = Local.STR["GUI_SailingGame_Retry"];
 		
@@ -77,8 +82,10 @@ public class SailingGameModalController : MonoBehaviour
 		
 		Transform failure = buttonConfigFailure.transform.FindChild ("BtnRetry");
 		failure.GetComponent<UIButton>().onPress = (down) => {
-			gameStarted = false;
-			onRetry ();
+			if (down) {
+				gameStarted = false;
+				onRetry ();
+			}
 		};
 		failure.GetComponentInChildren<UILabel>().text = Local.STR["GUI_SailingGame_FailureRetry"];
 		
@@ -110,6 +117,9 @@ public class SailingGameModalController : MonoBehaviour
 	{
 		maps.SetActive (true);
 		messageModal.SetActive (false);
+		seelandToJutland.SetActive (false);
+		jutlandToEngland.SetActive (false);
+		englandToSeeland.SetActive (false);
 
 		if (map == Config.Map.SeelandToJutland) {
 			seelandToJutland.SetActive (true);
