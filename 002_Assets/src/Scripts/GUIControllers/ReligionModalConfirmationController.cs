@@ -30,14 +30,20 @@ public class ReligionModalConfirmationController : MonoBehaviour, IUIModal
 
         yesButton.onPress = delegate(bool pressed)
         {
-			InfoController.get.SetVariable("GodPowerChoice", godInt);
-			religionModalController.Hide();
-			Hide();
+			if(pressed)
+			{
+				InfoController.get.SetVariable("GodPowerChoice", godInt);
+				religionModalController.Hide();
+				Hide();
+			}
         };
 
         noButton.onPress = delegate(bool pressed)
         {
-			Hide();
+			if(pressed)
+			{
+				Hide();
+			}
         };
 
 		_collider = GetComponentInChildren<BoxCollider>();

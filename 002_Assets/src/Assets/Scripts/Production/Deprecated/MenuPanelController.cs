@@ -28,7 +28,7 @@ public class MenuPanelController : MonoBehaviour {
 		isVisible = !isVisible;
 		toggleAnimation.enabled = true;
 		toggleAnimation.delay = 0.1f;
-		toggleAnimation.Play(true);
+		toggleAnimation.Play(isVisible);
 		toggleBtnRotation.Play(isVisible);
 	}
 }

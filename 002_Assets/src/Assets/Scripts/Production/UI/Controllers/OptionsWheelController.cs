@@ -57,7 +57,7 @@ public class OptionsWheelController : MonoBehaviour {
                 break;
         }
 
-		Quaternion startRotation = this.transform.localRotation;
+		Vector3 startRotation = this.transform.localRotation.eulerAngles;
 		tween = Tweening.Tween(this, 
 						   duration, 
 						   Tweening.Type.Linear, 
