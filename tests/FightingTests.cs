@@ -81,7 +81,7 @@ public class FightingTests : GameTest
 		Assert.Contains(Engine.Log, l => l == "Lothar");
 		Engine.Run(2f);
 		Assert.True(InfoController.get.IsVariableSet("Fighting_BeatLothar"));
-		Assert.Equal(30 + Mathf.Round(controller.player.getLife() / 10f), InfoController.get.GetVariable<float>("Stat_Score"));
+		Assert.Equal(30 + Mathf.Round(controller.player.getLife() * 2 / 10f), InfoController.get.GetVariable<float>("Stat_Score"));
 		Assert.Contains("s_Load_PrisonBreakFromFighting", signals);
 		Assert.Equal("Prison_Break", Application.loadedLevelName);
 		Assert.DoesNotContain(Errors(), e => e.Contains("Fight") || e.Contains("AbsCharacter"));
@@ -169,6 +169,32 @@ public class FightingTests : GameTest
 		Assert.Equal(75f, olaf.getLife());
 		olaf.applyDamage(Constants.Actions.Quick);
 		Assert.Equal(59f, olaf.getLife());
+	}
+
+	[Fact]
+	public void EriksBlockSkillRaisesHisBlock()
+	{
+		FightSkillsController.get.SetFightSkill(FightSkill.Block3);
+		Load("Fighting_Mini_Game_Training_Olaf");
+		AbsCharacter erik = controller.player;
+		// A heavy blow of 40 against a block of 45.
+		erik.isBlocking = true;
+		erik.applyDamage(Constants.Actions.Heavy);
+		Assert.Equal(80f, erik.getLife());
+		Assert.Equal("Blocked", erik.damageText.text);
+	}
+
+	[Fact]
+	public void TheTauntStarsTurnSteadilyWhenTheFrameTimeChanges()
+	{
+		Load("Fighting_Mini_Game_Training_Olaf");
+		Transform stars = controller.opponent.transform.Find("Particles");
+		controller.opponent.turnOnParticles();
+		Engine.Step();
+		float before = stars.eulerAngles.y;
+		Time.timeScale = 0.5f;
+		Engine.Step();
+		Assert.Equal(400f * Time.deltaTime, Mathf.DeltaAngle(before, stars.eulerAngles.y), 1);
 	}
 
 	[Fact]
