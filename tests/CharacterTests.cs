@@ -189,6 +189,45 @@ public class CharacterTests : GameTest
 	}
 
 	[Fact]
+	public void APropSlotLeftEmptyIsSkippedWhenThePropsArePickedAndLookedUp()
+	{
+		AgentTemplate.PropSet hand = TemplateController.get.GetTemplate(TemplateID.Sigrid).propSets[0];
+		hand.props = hand.props.Concat(new[] { new AgentTemplate.PropInformation { probability = 100 } }).ToArray();
+		Agent sigrid = LoadLevelWithSigrid();
+		Assert.Contains(Engine.Log, l => l.Contains("Missing prop in locator R_Hand_Loc (Sigrid)"));
+		Assert.DoesNotContain(sigrid.puppet.Find("Root/R_Hand_Loc").Cast<Transform>(), p => p.gameObject.activeSelf);
+		sigrid.SetPropVisibility("Axe", true);
+		Assert.Contains(Engine.Log, l => l.Contains("Sigrid didn't have a prop named Axe"));
+		Assert.Empty(Errors());
+	}
+
+	// A controller set up by hand, without a template: it plays, blends at a position, and leaves
+	// out the mixing transforms its collection names but its model lacks.
+	[Fact]
+	public void AnAnimationControllerWithoutATemplatePlaysAndBlendsAtAPosition()
+	{
+		RigInformation rig = TemplateController.get.GetRigInformation(RigID.Human);
+		GameObject face = new GameObject("Face");
+		Animation animation = face.AddComponent<Animation>();
+		new GameObject("Face_MouthGroup").transform.parent = face.transform;
+		AnimationController controller = face.AddComponent<AnimationController>();
+		controller.AddAnimations(rig.bodyAnimations);
+		controller.AddAnimations(new AnimationCollection(WrapMode.ClampForever, 1f, 0f, Layer.HEAD, AnimationBlendMode.Blend) { animations = rig.facialAnimations.headAnimations.animations });
+		controller.AddAnimations(new AnimationCollection(WrapMode.ClampForever, 1f, 0f, Layer.MOUTH, AnimationBlendMode.Additive, "Face_MouthGroup", " ", "Nose") { animations = rig.facialAnimations.mouthAnimations.animations });
+		controller.Init();
+		Assert.True(animation["BaseFace"].enabled);
+		controller.Play("Idle", true);
+		Engine.Run(0.5f);
+		// Blending into the looping Idle it plays moves that Idle to the position.
+		controller.BlendAt("Idle", 0.2f, true, 0.75f);
+		Assert.Equal(0.75f, animation["Idle"].normalizedTime, 2);
+		controller.Play("Mouth");
+		Assert.True(animation["Mouth"].enabled);
+		Assert.Contains(Engine.Log, l => l.Contains("Could not find transform named: Nose"));
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
 	public void TalkingToSigridShowsHerCardsAndTheRepliesRunTheirActionsAndVoices()
 	{
 		using (VoiceServer server = new VoiceServer("Sigrid_Market"))

@@ -167,7 +167,7 @@ public class AgentTemplate : MonoBehaviour
 		foreach (PropSet set in propSets)
 		{
 			PropInformation info = set.props.GetRandomObject ();
-			if (info != null)
+			if (info != null && info.model)
 			{
 				returnList.Add (info.model.name);	
 			}
@@ -182,7 +182,7 @@ public class AgentTemplate : MonoBehaviour
 		{
 			foreach (PropInformation info in set.props)
 			{
-				if (info.model.name == propName) { return true; }
+				if (info.model && info.model.name == propName) { return true; }
 			}
 		}
 		
@@ -258,6 +258,7 @@ public class AgentTemplate : MonoBehaviour
 		copy.rigID = rigID;
 		copy.useFacialAnimations = useFacialAnimations;
 		copy.obstacleSize = obstacleSize;
+		copy.positionOffset = positionOffset;
 		copy.movement.speed.normal = movement.speed.normal;
 		copy.movement.speed.fast = movement.speed.fast;
 		copy.movement.animation.normal = movement.animation.normal;

@@ -199,7 +199,7 @@ public class AnimationController : MonoBehaviour
 	{
 		if (animation)
 		{
-			bool duplicatePlay = IsPlaying(animationName);
+			bool duplicatePlay = IsPlaying(animationName) && !(this.animation[animationName].wrapMode == WrapMode.Loop);
 			string animationAppendix = duplicatePlay ? "_COPY" : string.Empty;
 			
 			Blend(animationName, blendTime, loopAnimation);
@@ -244,9 +244,9 @@ public class AnimationController : MonoBehaviour
 		
 		string sound = string.Empty;
 
-		if(AssetController.get.HasAudioClip(template.templateID + "@" + state.name))
+		if(template != null && AssetController.get.HasAudioClip(template.templateID + "@" + state.name))
 			sound = template.templateID + "@" + state.name;
-		else if(AssetController.get.HasAudioClip(template.rigID + "@" + state.name))
+		else if(template != null && AssetController.get.HasAudioClip(template.rigID + "@" + state.name))
 			sound = template.rigID + "@" + state.name;
 		else if(AssetController.get.HasAudioClip(state.name))
 			sound = state.name;
@@ -516,6 +516,7 @@ public class AnimationController : MonoBehaviour
 			}
 			transforms [i] = cachedMixingTransforms [s] as Transform;
 		}
+		transforms = System.Array.FindAll (transforms, t => t != null);
 		
 		foreach (AnimationClip anim in c.animations)
 		{

@@ -78,6 +78,9 @@ namespace UnityEngine
 
 		public void AddMixingTransform(Transform mix, bool recursive)
 		{
+			// Unity's binding refuses a missing transform.
+			if (mix == null)
+				throw new NullReferenceException("mix");
 			mixingTransforms.Add(mix);
 		}
 
