@@ -335,6 +335,27 @@ public class StoryEngineTests : GameTest
 	}
 
 	[Fact]
+	public void AMoveWithNoValidPathIsGivenUpAndTheQueueGoesOn()
+	{
+		Level(() =>
+		{
+			Agent ulf = MakeAgent<Agent>("Ulf");
+			State(ulf, "s_Walk", Vector3.zero);
+			Add<MoveActionComponent>(ulf, "s_Walk").target = new Vector3(4, 0, 5);
+			Add<SendSignalActionComponent>(ulf, "s_Walk").signal = "Arrived";
+		});
+		Agent agent = Find("Ulf");
+		// no area of the mesh is walkable for him
+		agent.navAgent.walkableMask = 0;
+		MainController.get.SendSignal("s_Walk");
+		Engine.Run(1f);
+		Assert.Contains(Engine.Log, l => l.Contains("Path for Ulf towards (4.0, 0.0, 5.0) is invalid!"));
+		Assert.Equal(Vector3.zero, agent.position);
+		Assert.Contains("Arrived", signals);
+		Assert.False(agent.HasAction());
+	}
+
+	[Fact]
 	public void StartConversationRunsToTheAgentAndStartsItsConversation()
 	{
 		Level(() =>

@@ -91,6 +91,7 @@ public class MoveAction : AgentAction {
 			
 			if (path.status == NavMeshPathStatus.PathInvalid) {
 				Debug.LogWarning("Path for " + agent.name + " towards " + target + " is invalid!");
+				abort = true;
 			}
 			else {
 				agent.MoveTowards(target, movementType, customSpeed, customAnimation);

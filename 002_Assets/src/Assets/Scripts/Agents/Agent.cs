@@ -191,7 +191,7 @@ public class Agent : Timeline, IStorable
     {
         // depending on how far we move the nav agent sample its position to keep it on the mesh!
         NavMeshHit hit;
-        if(NavMesh.SamplePosition(position, out hit, 50.0f, 0))
+        if(NavMesh.SamplePosition(position, out hit, 50.0f, -1))
         {
             position = hit.position;
         }
