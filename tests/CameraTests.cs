@@ -239,6 +239,41 @@ public class CameraTests : GameTest
 	}
 
 	[Fact]
+	public void AStoredBehaviourThatCannotBeMadeAgainIsLeftOutOfTheRestoredStack()
+	{
+		CameraController camera = Scene();
+		camera.SetBehaviour(new ShowAngle(new Vector3(0, 10, 0), Quaternion.Euler(90, 0, 0), 30));
+		camera.SetBehaviour(new MorphToShowAngle(new Vector3(10, 10, 0), Quaternion.Euler(45, 0, 0), 60, 1f));
+		Engine.Step(1);
+		Hashtable saved = camera.storageData;
+		camera.Clear();
+		camera.storageData = saved;
+		Assert.Contains(Engine.Log, l => l.Contains("Could not instantiate camera behaviour MorphToShowAngle"));
+		Assert.Equal(2, camera.behaviourCount);
+		Assert.IsType<ShowAngle>(camera.PeekBehaviour());
+		Engine.Step(1);
+		Near(new Vector3(0, 10, 0), camera.position);
+		camera.Clear();
+		Assert.Equal(0, camera.behaviourCount);
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void AGlowOnARigOfOnlyOrthographicCamerasAddsNothingAndExpires()
+	{
+		CameraController camera = Scene();
+		Camera view = camera.perspectiveCameras[0];
+		view.orthographic = true;
+		camera._orthographicCameras = new[] { view };
+		camera._perspectiveCameras = new Camera[0];
+		camera.AddEffect(new GlowCamera(), 0.5f);
+		Engine.Run(0.3f);
+		Assert.Null(view.GetComponent<GlowEffect>());
+		Engine.Run(0.3f);
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
 	public void AspectModesLetterboxTheCamerasForTheResolution()
 	{
 		CameraController camera = Scene();

@@ -61,7 +61,7 @@ public class CameraEffectAction : AgentAction
 			break;
 		case CameraEffectType.GLOW:
 			if(fValues.Length >= 7)
-				CameraController.get.AddEffect(new GlowCamera(fValues[0], (int) fValues[1], fValues[2], Color.white)
+				CameraController.get.AddEffect(new GlowCamera(fValues[0], (int) fValues[1], fValues[2], new Color(fValues[3], fValues[4], fValues[5], fValues[6]))
 					, time);
 			break;
         case CameraEffectType.SMOOTH:

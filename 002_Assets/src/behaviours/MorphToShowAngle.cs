@@ -55,6 +55,7 @@ public class MorphToShowAngle:CameraBehaviour,IStorable {
 			ht["position"]=position;
 			ht["rotation"]=rotation;
 			ht["fov"]=fov;
+			ht["time"]=time;
 			return ht;
 			}
 		set {
@@ -62,6 +63,7 @@ public class MorphToShowAngle:CameraBehaviour,IStorable {
 			position=(Vector3)value["position"];
 			rotation=(Quaternion)value["rotation"];
 			fov=(float)value["fov"];
+			time=(float)value["time"];
 			}
 		}
 	public override Hashtable storageDataDefaults{
@@ -70,6 +72,7 @@ public class MorphToShowAngle:CameraBehaviour,IStorable {
 			ht["position"]=Vector3.zero;
 			ht["rotation"]=Quaternion.identity;
 			ht["fov"]=47;
+			ht["time"]=1f;
 			return ht;
 			}
 		}

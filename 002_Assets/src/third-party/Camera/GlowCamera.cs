@@ -49,6 +49,7 @@ public class GlowCamera : CameraEffect {
 	
 	public override void Apply(CameraController cameraController) {
 		base.Apply(cameraController);
+		if (glow == null) return;
 		glow.glowIntensity = glowIntensity;
 		glow.blurIterations = blurIterations;
 		glow.blurSpread = blurSpread;

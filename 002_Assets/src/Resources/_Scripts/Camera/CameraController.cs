@@ -625,6 +625,7 @@ public class CameraController : MonoBehaviour, IStorable {
 	
 	private void Init() {
 		cachedTransform = transform;
+		cachedAudioListener = GetComponentInChildren(typeof(AudioListener)) as AudioListener;
 		if (!Application.isEditor) {
 			blackCamera.backgroundColor = Color.black;
 		}
@@ -707,7 +708,9 @@ public class CameraController : MonoBehaviour, IStorable {
 			int behavioursCount = (int) value["CameraController.cameraBehaviours.Count"];
 			for (int i = 0; i < behavioursCount; i++) {
 				CameraBehaviour behaviour = LoadBehaviour("CameraBehaviour " + i, value);
-				cameraBehaviours.Push(behaviour);
+				if (behaviour != null) {
+					cameraBehaviours.Push(behaviour);
+				}
 			}
 		}
 	}
