@@ -14,7 +14,7 @@ public class AnimationValuePair
         {
             if (x == null || x.animation == string.Empty)
             {
-                return 1;
+                return (y == null || y.animation == string.Empty) ? 0 : 1;
             }
 
             if (y == null || y.animation == string.Empty)

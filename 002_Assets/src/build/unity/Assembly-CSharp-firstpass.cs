@@ -28,7 +28,7 @@ public class AnimationContainer
         {
             if (x == null || x.name == string.Empty)
             {
-                return 1;
+                return (y == null || y.name == string.Empty) ? 0 : 1;
             }
         
             if (y == null || y.name == string.Empty)
@@ -300,10 +300,13 @@ public class ScreenshotUtility : MonoBehaviour
     }
 
     /// <summary>
-    /// Removes the temporary camera.
+    /// Removes the temporary camera and releases its render texture.
     /// </summary>
     public void Disassemble()
     {
+        ScreenshotCamera.targetTexture = null;
+        RenderTexture.active = null;
+        ScreenshotRenderTexture.Release();
         Destroy(ScreenshotCamera.gameObject);
     }
 
@@ -346,7 +349,10 @@ public class ScreenshotUtility : MonoBehaviour
     /// </summary>
     public void SetToolCamera()
     {
-        ScreenshotRenderTexture = new RenderTexture(Screen.width, Screen.height, 6);
+        if (ScreenshotRenderTexture == null)
+        {
+            ScreenshotRenderTexture = new RenderTexture(Screen.width, Screen.height, 6);
+        }
         ScreenshotCamera.targetTexture = ScreenshotRenderTexture;
         RenderTexture.active = ScreenshotRenderTexture;
 

@@ -46,6 +46,10 @@ public class TemplateController : MonoBehaviour {
 		RigInformation[] rigInformation = GetComponents<RigInformation>();
 		foreach(RigInformation v in rigInformation) {
 			if(v.rigID != RigID.None) {
+				if(rigs.ContainsKey(v.rigID)) {
+					Debug.LogWarning(v.rigID + " exists more than once in TemplateController!", this);
+					continue;
+				}
 				rigs.Add(v.rigID, v);
 			}
 		}
