@@ -11,7 +11,7 @@ public class RigInformation : MonoBehaviour
         public int Compare(AnimationClip x, AnimationClip y)
         {
             if (x == null || x.name == string.Empty)
-                return 1;
+                return (y == null || y.name == string.Empty) ? 0 : 1;
             else if (y == null || y.name == string.Empty)
                 return -1;
             else
