@@ -95,6 +95,20 @@ public class StoryEngineTests : GameTest
 	}
 
 	[Fact]
+	public void APartialSubscriberThatUnsubscribedIsNotToldAndTheVariableIsSet()
+	{
+		Level(() => { });
+		InfoController info = InfoController.get;
+		List<string> told = new List<string>();
+		PartialVariableChanged god = (name, before, after) => told.Add(name);
+		info.SubscribeToPartialVariable("God_", god);
+		info.UnsubscribeFromVariable("God_", god);
+		info.SetVariable("God_Odin_Selected");
+		Assert.Empty(told);
+		Assert.True(info.IsVariableSet("God_Odin_Selected"));
+	}
+
+	[Fact]
 	public void VariableConditionsCompareTheVariableWithTheirValue()
 	{
 		Level(() => { });

@@ -136,7 +136,7 @@ public class InfoController: MonoBehaviour, IStorable
 			variableSubscriptions[variable](before, after);
 		}
 		foreach (var subscription in partialVariableSubscriptions) {
-			if(variable.Contains(subscription.Key)) {
+			if(variable.Contains(subscription.Key) && subscription.Value != null) {
 				subscription.Value(variable, before, after);
 			}
 		}
@@ -266,7 +266,7 @@ public class InfoController: MonoBehaviour, IStorable
 			}
 			else if(variable is int) {
 				int newValue = Mathf.Clamp((int)variable + (int)value, Mathf.RoundToInt(min), Mathf.RoundToInt(max));
-				NotifySubscribers(var, value, newValue);
+				NotifySubscribers(var, (int)variable, newValue);
 				variables[@var] = Mathf.Clamp((int)variable + (int)value, Mathf.RoundToInt(min), Mathf.RoundToInt(max));
 			}
 		}
