@@ -1,6 +1,7 @@
 // The interface (J29-J33): the HUD and its panels, the options wheel, the windows and modals, the
 // debug menu, the endings and the credits.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -207,6 +208,33 @@ public class InterfaceTests : GameTest
 		Assert.True(Options.softwareCursor);
 		Options.ResetShadow();
 		Assert.False(Options.hasChanges);
+	}
+
+	[Fact]
+	public void TheSoftwareCursorOptionTurnsOffAndStoredKeyBindingsAreLoaded()
+	{
+		Engine.RegisterLevel("ConversationTest", () =>
+		{
+			Levels.Common();
+			MouseController mouse = new GameObject("MouseController").AddComponent<MouseController>();
+			mouse.normalCursor = mouse.talkCursor = mouse.walkCursor = mouse.unavailableCursor = mouse.loadingCursor = mouse.gameObject.AddComponent<BRASANOMouseCursor>();
+		});
+		Engine.LoadLevel("ConversationTest");
+		Engine.Step();
+		Assert.False(UnityEngine.Screen.showCursor);
+		Options.softwareCursor = false;
+		Engine.Step();
+		Assert.True(UnityEngine.Screen.showCursor);
+		Options.softwareCursor = true;
+
+		Hashtable stored = Options.get.storageData;
+		stored["keyBindings"] = new KeyBindingSet(new[] { new KeyBindingSet.KeyBinding { name = "Map", binding = "m" } }).storageData;
+		Options.get.storageData = stored;
+		Engine.KeyDown(KeyCode.M);
+		Assert.True(Options.GetKey("Map"));
+		Engine.KeyUp(KeyCode.M);
+		Options.ResetKeyBindings();
+		Options.ResetShadow();
 	}
 
 	[Fact]

@@ -59,7 +59,7 @@ public class Options : MonoBehaviour, IStorable {
 			return current.softwareCursor;
 		}
 		set {
-			current.softwareCursor = true;
+			current.softwareCursor = value;
 		} 
 	}	
 
@@ -192,8 +192,7 @@ public class Options : MonoBehaviour, IStorable {
 			res.refreshRate = (int)value["resolution.refreshRate"];
 			shadow.resolution = res;
 			shadow.softwareCursor = (bool)value["softwareCursor"];
-			// apply to current
-			current.keyBindings.storageData = (Hashtable)value["keyBindings"];
+			shadow.keyBindings.storageData = (Hashtable)value["keyBindings"];
 			Options.Apply(shadow);
 		}
 	}
