@@ -289,6 +289,39 @@ public class StoryEngineTests : GameTest
 		Assert.DoesNotContain(Engine.Log, l => l.Contains("Could not instantiate"));
 	}
 
+	[Fact]
+	public void ARestoredQueueRunsItsFogWithItsSettingsAndItsNotificationSendsItsSignal()
+	{
+		Level(() =>
+		{
+			Levels.HUD();
+			Agent ulf = MakeAgent<Agent>("Ulf");
+			State(ulf, "s_Night", Vector3.zero);
+			Add<WaitActionComponent>(ulf, "s_Night").time = 1f;
+			FogActionComponent fog = Add<FogActionComponent>(ulf, "s_Night");
+			fog.fog = true;
+			fog.fogDensity = 0.05f;
+			fog.fogColor = Color.black;
+			NotificationActionComponent notice = Add<NotificationActionComponent>(ulf, "s_Night");
+			notice.headerID = "StoryNoticeHeader";
+			notice.notificationID = "StoryNotice";
+			notice.signal = "NoticeRead";
+		});
+		MainController.get.SendSignal("s_Night");
+		Engine.Step(1);
+		Agent agent = Find("Ulf");
+		Hashtable saved = agent.storageData;
+		agent.ClearQueue();
+		agent.storageData = saved;
+		Engine.Run(1.5f);
+		Assert.True(RenderSettings.fog);
+		Assert.Equal(0.05f, RenderSettings.fogDensity);
+		Assert.Equal(Color.black, RenderSettings.fogColor);
+		Assert.True(Engine.PressWidget("OK"));
+		Engine.Run(0.5f);
+		Assert.Contains("NoticeRead", signals);
+	}
+
 	// J13
 
 	[Fact]

@@ -41,6 +41,7 @@ public class NotificationAction : AgentAction {
 			returnHash["headerID"] = headerID;
 			returnHash["notificationID"] = notificationID;
 			returnHash["freezeTime"] = freezeTime;
+			returnHash["signal"] = signal;
 			return returnHash;
 		}
 		set {
@@ -48,6 +49,7 @@ public class NotificationAction : AgentAction {
 			headerID = (string)value["headerID"];
 			notificationID = (string)value["notificationID"];
 			freezeTime = (bool)value["freezeTime"];
+			signal = (string)value["signal"];
 		}
 	}
 	
@@ -57,6 +59,7 @@ public class NotificationAction : AgentAction {
 			returnHash["headerID"] = string.Empty;
 			returnHash["notificationID"] = string.Empty;
 			returnHash["freezeTime"] = false;
+			returnHash["signal"] = string.Empty;
 			return returnHash;
 		}
 	}

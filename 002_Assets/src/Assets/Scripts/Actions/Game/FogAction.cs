@@ -67,10 +67,26 @@ public class FogAction : AgentAction
     {
         get {
             Hashtable table = base.storageData;
+            table["fog"] = fog;
+            table["fogColor"] = fogColor;
+            table["fogMode"] = fogMode;
+            table["fogDensity"] = fogDensity;
+            table["ambientLight"] = ambientLight;
+            table["haloStrength"] = haloStrength;
+            table["flareStrength"] = flareStrength;
+            table["skybox"] = skybox;
             return table;
         }
         set {
             base.storageData = value;
+            fog = (bool)value["fog"];
+            fogColor = (Color)value["fogColor"];
+            fogMode = (FogMode)value["fogMode"];
+            fogDensity = (float)value["fogDensity"];
+            ambientLight = (Color)value["ambientLight"];
+            haloStrength = (float)value["haloStrength"];
+            flareStrength = (float)value["flareStrength"];
+            skybox = (Material)value["skybox"];
         }
     }
 
@@ -78,6 +94,14 @@ public class FogAction : AgentAction
     {
         get {
             Hashtable table = base.storageDataDefaults;
+            table["fog"] = false;
+            table["fogColor"] = Color.white;
+            table["fogMode"] = FogMode.Linear;
+            table["fogDensity"] = 0.01f;
+            table["ambientLight"] = Color.grey;
+            table["haloStrength"] = 0.5f;
+            table["flareStrength"] = 0.5f;
+            table["skybox"] = null;
             return table;
         }
     }
