@@ -163,6 +163,32 @@ public class StoryEngineTests : GameTest
 	}
 
 	[Fact]
+	public void AnActionAddedAfterOneThatIsNotInTheStateGoesAtItsEndAndRuns()
+	{
+		TimelineState intro = null;
+		WaitActionComponent wait = null;
+		SendSignalActionComponent ready = null;
+		Level(() =>
+		{
+			Agent ulf = MakeAgent<Agent>("Ulf");
+			State(ulf, "s_Intro", Vector3.zero);
+			State(ulf, "s_Outro", Vector3.zero);
+			WaitActionComponent elsewhere = Add<WaitActionComponent>(ulf, "s_Outro");
+			wait = Add<WaitActionComponent>(ulf, "s_Intro");
+			ready = ulf.gameObject.AddComponent<SendSignalActionComponent>();
+			ready.signal = "Ready";
+			intro = ulf.GetState("s_Intro");
+			intro.AddAction(ready, elsewhere);
+		});
+		Assert.Contains(Engine.Log, l => l.Contains("Couldn't find action"));
+		Assert.IsType<TimelineInitComponent>(intro.actions[0]);
+		Assert.Equal(new TimelineComponent[] { wait, ready }, intro.actions.Skip(1));
+		MainController.get.SendSignal("s_Intro");
+		Engine.Step(2);
+		Assert.Contains("Ready", signals);
+	}
+
+	[Fact]
 	public void ATriggerWhoseStateIsAVariableSendsTheStateTheVariableHolds()
 	{
 		Level(() =>

@@ -26,6 +26,10 @@ public class TimelineState {
 				actions[i] = actions[i-1];
 			}
 			
+			Array.Copy(actions, 1, actions, 0, actions.Length-1);
+			actions[actions.Length-1] = action;
+			action.state = name;
+			TimelineComponent.SetAllDirty();
 			Debug.LogError(string.Format("Couldn't find action ({0}) in state {1}. Inserting at end instead", action, name));
 		}
 		else {
