@@ -246,6 +246,21 @@ public class MenuTests : GameTest
 		Assert.Contains("Warning: No mission with name Crusaders found", Engine.Log);
 	}
 
+	[Fact]
+	public void AMissionIsSpawnedByTheNameListedWhenSeveralStandOnOneObject()
+	{
+		Engine.LoadLevel("Village");
+		GameObject holder = new GameObject("Missions");
+		Mission raid = holder.AddComponent<Mission>();
+		raid.missionName = "Raid";
+		Mission feast = holder.AddComponent<Mission>();
+		feast.missionName = "Feast";
+		MissionController.get.missions = new[] { raid, feast };
+		string listed = MissionController.get.GetMissionNames()[1];
+		MissionController.get.SpawnMission(listed);
+		Assert.Equal("Feast", MissionController.get.currentMission.missionName);
+	}
+
 	// J08
 	[Fact]
 	public void TheLeftPanelSavesTwoSlotsAndLoadingOneBringsBackItsLevelVariablesAndAgents()

@@ -43,7 +43,7 @@ public class MissionController : MonoBehaviour
         {
             if(mis)
             {
-                if(mis.name == missionName) return true;
+                if(mis.missionName == missionName) return true;
             }
         }
         return false;
@@ -53,13 +53,13 @@ public class MissionController : MonoBehaviour
     {
         foreach(Mission mis in missions)
         {
-            if(mis && mis.name == missionName)
+            if(mis && mis.missionName == missionName)
             {
                 return mis;
             }
         }
         Debug.LogWarning(string.Format("No mission named {0} found in mission controller",missionName));
-        return new Mission();
+        return null;
     }
     
     public void SpawnMission (string missionName)
@@ -84,7 +84,7 @@ public class MissionController : MonoBehaviour
         string[] names = new string[missions.Length];
         for(int i = 0; i < missions.Length; i++)
         {
-            names[i] = missions[i].missionName;
+            names[i] = missions[i] ? missions[i].missionName : string.Empty;
         }
         return names;
     }
