@@ -2,6 +2,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -340,6 +342,32 @@ public class MenuTests : GameTest
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(new[] { true, true }, sources.Select(s => s.isPlaying));
 		Assert.Equal((1, 1), (pauses, unpauses));
+	}
+
+	[Fact]
+	public void PauseAndUnpauseReachTheSoundsWhileAPauseableOneStillLoads()
+	{
+		Engine.RegisterLevel("Hall", Hall);
+		Engine.LoadLevel("Hall");
+		Engine.Step();
+		TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+		silent.Start();
+		try
+		{
+			AudioClip chant = new WWW("http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/chant.ogg").audioClip;
+			AudioController.get.PlaySound("chant", chant, AudioController.Pauseable(true));
+			AudioController.get.PlaySound("wind", new AudioClip { name = "wind", length = 10f }, AudioController.Pauseable(true));
+			Engine.Step();
+			AudioSource wind = AudioController.get.GetComponent<AudioSource>();
+			MainController.get.PauseGame();
+			Assert.False(wind.isPlaying);
+			MainController.get.UnpauseGame();
+			Assert.True(wind.isPlaying);
+		}
+		finally
+		{
+			silent.Stop();
+		}
 	}
 
 	[Fact]

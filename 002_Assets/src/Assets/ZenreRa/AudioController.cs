@@ -281,12 +281,12 @@ public class AudioController : MonoBehaviour, IStorable				// Class declaration,
 		{
 			soundClip = new SoundClip();
 			soundClip.Init(gameObject);
+			sounds.Add(soundClip);
 		}
 		
 		if (soundClip != null)
 		{
 			soundClip.Play(clipName);
-			sounds.Add(soundClip);
 		}
 	}
 	
@@ -644,7 +644,7 @@ public class AudioController : MonoBehaviour, IStorable				// Class declaration,
 	{
 		foreach(SourceInfo info in autonomousSources)
 		{
-			if(info != null && info.pauseable)
+			if(info != null && info.pauseable && info.source)
 			{
 				info.source.Pause();
 			}
@@ -658,7 +658,7 @@ public class AudioController : MonoBehaviour, IStorable				// Class declaration,
 	{
 		foreach(SourceInfo info in autonomousSources)
 		{
-			if(info != null && info.pauseable)
+			if(info != null && info.pauseable && info.source)
 			{
 				info.source.Play();
 			}
