@@ -57,12 +57,13 @@ public class CharacterTests : GameTest
 		return played;
 	}
 
-	// A voice server on this machine: serves the ids it is given, 404 for the rest.
+	// A voice server on this machine: serves the ids it is given, 404 for the rest; the slow id comes late.
 	sealed class VoiceServer : IDisposable
 	{
 		readonly HttpListener listener = new HttpListener();
 		public readonly List<string> requests = new List<string>();
 		public readonly string url;
+		public string slow;
 
 		public VoiceServer(params string[] ids)
 		{
@@ -83,6 +84,8 @@ public class CharacterTests : GameTest
 						string path = c.Request.Url.AbsolutePath;
 						lock (requests)
 							requests.Add(path);
+						if (path.EndsWith("/" + slow + ".ogg"))
+							Thread.Sleep(300);
 						c.Response.StatusCode = ids.Any(id => path.EndsWith("/" + id + ".ogg")) ? 200 : 404;
 						c.Response.OutputStream.Write(new byte[] { 79, 103, 103, 83 });
 						c.Response.Close();
@@ -374,6 +377,32 @@ public class CharacterTests : GameTest
 			Assert.True(WaitFor(() => Engine.Log.Any(l => l.Contains("couldn't load Missing (language: English)"))));
 			Engine.Run(0.5f);
 			Assert.False(AudioController.get.IsPlaying("VoiceController"));
+		}
+	}
+
+	[Fact]
+	public void AVoiceLinePlayedWhileAnEarlierOneIsStillComingReplacesIt()
+	{
+		using (VoiceServer server = new VoiceServer("Slow", "One") { slow = "Slow" })
+		{
+			Engine.LoadLevel("Lindisfarne_Church");
+			VoiceController voice = VoiceController.get;
+			voice.webURL = server.url;
+			voice.Play("Slow", true);
+			Engine.Step(2);
+			voice.Play("One", true);
+			List<string> heard = new List<string>();
+			Func<string> playing = () => AudioController.get.GetComponent<AudioSource>() != null ? AudioController.get.GetComponent<AudioSource>().clip.name : null;
+			Func<bool> oneEnded = () =>
+			{
+				if (playing() != null && !heard.Contains(playing()))
+					heard.Add(playing());
+				return heard.Contains("One") && playing() == null;
+			};
+			Assert.True(WaitFor(oneEnded));
+			Engine.Run(1.5f);
+			oneEnded();
+			Assert.Equal(new[] { "One" }, heard);
 		}
 	}
 

@@ -102,12 +102,13 @@ public class VoiceController : MonoBehaviour
     public void Stop()
     {
 		AudioController.get.StopSound("VoiceController");
+        StopCoroutine("DoPlayWhenReady");
         stopSequence = true;
     }
     
     protected void PlayWhenReady(params AudioClip[] clips)
     {
-        StartCoroutine(DoPlayWhenReady(clips));
+        StartCoroutine("DoPlayWhenReady", clips);
     }
     
     protected IEnumerator DoPlayWhenReady(params AudioClip[] clips)
