@@ -301,6 +301,20 @@ public class CharacterTests : GameTest
 	}
 
 	[Fact]
+	public void AComparisonOfANameWithAnUnsetVariableOrANumberHoldsOnlyWhenTheyMatch()
+	{
+		Engine.LoadLevel("Lindisfarne_Church");
+		Dialogue.Conversation c = Parse("<name>A</name><question>Q</question>"
+			+ "<response>@IF EQ Hero, #Ulf: Ulf</response><response>@IF NE Hero, #Ulf: Stranger</response>"
+			+ "<response>@IF EQ Age, 5: Five</response><response>@IF NE Age, 5: Other</response>");
+		InfoController.get.SetVariable("Age", "old");
+		Assert.Equal(new[] { "Stranger", "Other" }, c.currentCard.validReplies.Select(r => r.nakedText.Trim()));
+		InfoController.get.SetVariable("Hero", "Ulf");
+		InfoController.get.SetVariable("Age", "5");
+		Assert.Equal(new[] { "Ulf", "Five" }, c.currentCard.validReplies.Select(r => r.nakedText.Trim()));
+	}
+
+	[Fact]
 	public void ChangingLanguageSwitchesTablesAndVoiceAndFallsBackToEnglish()
 	{
 		Engine.LoadLevel("Lindisfarne_Church");

@@ -203,8 +203,8 @@ public class P_CMP_base {
 			}
 		}
 		catch(ArgumentException) {
-			Debug.LogError("THREW!");
-			return !negate;
+			Debug.LogWarning(string.Format("Comparing {0} with {1}, values of different types, as text", val1, val2));
+			c=val1.ToString().CompareTo(val2.ToString());
 		}
 		
 		return Math.Sign(c)==compareType ? !negate : negate;

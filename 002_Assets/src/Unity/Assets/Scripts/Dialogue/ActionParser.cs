@@ -96,7 +96,7 @@ public class ActionParser : IScriptCommand
 
     // Regular expressions used to tokenize the program text
 
-    static private Regex reSpace = new Regex(@"\G(\s+|//.*\n)+", RegexOptions.IgnoreCase | RegexOptions.ExplicitCapture);
+    static private Regex reSpace = new Regex(@"\G(\s+|//.*)+", RegexOptions.IgnoreCase | RegexOptions.ExplicitCapture);
     static private Regex reNonSpace = new Regex(@"\G((?<name>[A-Z_]\w*\b)|(?<pct>\d+)\s*%|#\s*(?<card>\w+\b)|(?<number>[\-\+]?\d+(\.\d+)?)|(?<number2>[\-\+]?\.\d+)|(?<comma>,)(?:\s*,)*|(?<error>\S+))", RegexOptions.IgnoreCase | RegexOptions.ExplicitCapture);
 
     // Execution
