@@ -57,6 +57,7 @@ public class ExternalController : MonoBehaviour {
 			response.status = false;
 			response.message = www.error;
 		}
+		www.Dispose();
 		
 		callback(response);
 	}
@@ -94,6 +95,7 @@ public class ExternalController : MonoBehaviour {
 			response.status = false;
 			response.message = www.error;
 		}
+		www.Dispose();
 		
 		callback(response);
 	} 
