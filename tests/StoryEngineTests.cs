@@ -95,6 +95,20 @@ public class StoryEngineTests : GameTest
 	}
 
 	[Fact]
+	public void APartialSubscriberThatUnsubscribedIsNotToldAndTheVariableIsSet()
+	{
+		Level(() => { });
+		InfoController info = InfoController.get;
+		List<string> told = new List<string>();
+		PartialVariableChanged god = (name, before, after) => told.Add(name);
+		info.SubscribeToPartialVariable("God_", god);
+		info.UnsubscribeFromVariable("God_", god);
+		info.SetVariable("God_Odin_Selected");
+		Assert.Empty(told);
+		Assert.True(info.IsVariableSet("God_Odin_Selected"));
+	}
+
+	[Fact]
 	public void VariableConditionsCompareTheVariableWithTheirValue()
 	{
 		Level(() => { });
@@ -146,6 +160,32 @@ public class StoryEngineTests : GameTest
 		Assert.Equal(new Vector3(6, 0, 0), Find("Ulf").position);
 		Assert.False(InfoController.get.IsVariableSet("CutsceneActive"));
 		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void AnActionAddedAfterOneThatIsNotInTheStateGoesAtItsEndAndRuns()
+	{
+		TimelineState intro = null;
+		WaitActionComponent wait = null;
+		SendSignalActionComponent ready = null;
+		Level(() =>
+		{
+			Agent ulf = MakeAgent<Agent>("Ulf");
+			State(ulf, "s_Intro", Vector3.zero);
+			State(ulf, "s_Outro", Vector3.zero);
+			WaitActionComponent elsewhere = Add<WaitActionComponent>(ulf, "s_Outro");
+			wait = Add<WaitActionComponent>(ulf, "s_Intro");
+			ready = ulf.gameObject.AddComponent<SendSignalActionComponent>();
+			ready.signal = "Ready";
+			intro = ulf.GetState("s_Intro");
+			intro.AddAction(ready, elsewhere);
+		});
+		Assert.Contains(Engine.Log, l => l.Contains("Couldn't find action"));
+		Assert.IsType<TimelineInitComponent>(intro.actions[0]);
+		Assert.Equal(new TimelineComponent[] { wait, ready }, intro.actions.Skip(1));
+		MainController.get.SendSignal("s_Intro");
+		Engine.Step(2);
+		Assert.Contains("Ready", signals);
 	}
 
 	[Fact]
@@ -273,6 +313,39 @@ public class StoryEngineTests : GameTest
 		Assert.Equal("FogAction", restored["actionQueue[1].type"]);
 		Assert.Equal("StoryNotice", ((Hashtable)restored["actionQueue[2].data"])["notificationID"]);
 		Assert.DoesNotContain(Engine.Log, l => l.Contains("Could not instantiate"));
+	}
+
+	[Fact]
+	public void ARestoredQueueRunsItsFogWithItsSettingsAndItsNotificationSendsItsSignal()
+	{
+		Level(() =>
+		{
+			Levels.HUD();
+			Agent ulf = MakeAgent<Agent>("Ulf");
+			State(ulf, "s_Night", Vector3.zero);
+			Add<WaitActionComponent>(ulf, "s_Night").time = 1f;
+			FogActionComponent fog = Add<FogActionComponent>(ulf, "s_Night");
+			fog.fog = true;
+			fog.fogDensity = 0.05f;
+			fog.fogColor = Color.black;
+			NotificationActionComponent notice = Add<NotificationActionComponent>(ulf, "s_Night");
+			notice.headerID = "StoryNoticeHeader";
+			notice.notificationID = "StoryNotice";
+			notice.signal = "NoticeRead";
+		});
+		MainController.get.SendSignal("s_Night");
+		Engine.Step(1);
+		Agent agent = Find("Ulf");
+		Hashtable saved = agent.storageData;
+		agent.ClearQueue();
+		agent.storageData = saved;
+		Engine.Run(1.5f);
+		Assert.True(RenderSettings.fog);
+		Assert.Equal(0.05f, RenderSettings.fogDensity);
+		Assert.Equal(Color.black, RenderSettings.fogColor);
+		Assert.True(Engine.PressWidget("OK"));
+		Engine.Run(0.5f);
+		Assert.Contains("NoticeRead", signals);
 	}
 
 	// J13
