@@ -112,9 +112,9 @@ public static partial class Levels
 		new GameObject("SailingGameController").AddComponent<SailingGameController>().SailingRoutes = new[] { route, route, route };
 		new GameObject("SailingGameGUIControllerFacade").AddComponent<SailingGameGUIControllerFacade>();
 		Config config = new GameObject("Config").AddComponent<Config>();
-		config.shipMovementSpeed = 0.1f;
-		config.shipMovementAcceleration = 0.1f;
-		config.shipRotationAcceleration = 0.05f;
+		config.shipMovementSpeed = 3f;
+		config.shipMovementAcceleration = 3f;
+		config.shipRotationAcceleration = 1.5f;
 		config.cameraDistance = 21;
 		config.cameraZenith = 0.5236f;
 		config.cameraAzimuth = Mathf.PI;

@@ -241,6 +241,32 @@ public class SailingTests : GameTest
 		Assert.Empty(SailingErrors());
 	}
 
+	// Steered toward a point ahead on its left, the ship turns as fast and sails as far at 60
+	// frames a second as at 30.
+	[Theory]
+	[InlineData(30)]
+	[InlineData(60)]
+	public void ThePrototypeShipSailsAndTurnsAlikeAtAnyFrameRate(int framesASecond)
+	{
+		GameState state = StartPrototype(0f);
+		Engine.PressWidget("Start");
+		Engine.Run(0.5f);
+		Engine.PressWidget("CloseButton");
+		Engine.Run(0.5f);
+		Engine.frameTime = 1f / framesASecond;
+		try
+		{
+			SailToward(new Vector3(-10f, 0f, 10f), 0.3f);
+			Assert.InRange(state.ship.direction.x, -0.5f, -0.37f);
+			SailToward(new Vector3(-10f, 0f, 10f), 2f);
+		}
+		finally
+		{
+			Engine.frameTime = 1f / 30f;
+		}
+		Assert.InRange(Vector3.Distance(new Vector3(-2.93f, 0f, 3.07f), state.ship.position), 0f, 0.1f);
+	}
+
 	[Fact]
 	public void PickupsStackModifiersThatChangeSpeedAndTimeThenExpire()
 	{
@@ -254,7 +280,7 @@ public class SailingTests : GameTest
 		CommandInterpreter.GotSpeedPickup();
 		CommandInterpreter.GotSpeedPickup();
 		CommandInterpreter.GotTimePickup();
-		Assert.Equal(0.2f, state.shipSpeedAfterModifiers(), 4);
+		Assert.Equal(6f, state.shipSpeedAfterModifiers(), 4);
 		Assert.Equal(0.5f, state.timeIncrementFactor);
 		float elapsed = state.elapsed;
 		Engine.Run(1f);
@@ -264,7 +290,7 @@ public class SailingTests : GameTest
 		Engine.Run(2.5f);
 		Assert.Equal(3, expired.Count);
 		Assert.Empty(state.modifiers);
-		Assert.Equal(0.1f, state.shipSpeedAfterModifiers(), 4);
+		Assert.Equal(3f, state.shipSpeedAfterModifiers(), 4);
 		Assert.DoesNotContain("SpeedModifier active !\n", Engine.WidgetText);
 	}
 

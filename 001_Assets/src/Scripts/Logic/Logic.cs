@@ -169,13 +169,13 @@ public class Ship {
         // Direction
         // http://docs.unity3d.com/ScriptReference/Vector3.RotateTowards.html
         var dir = Vector3.Normalize(directionTarget + Vector3.Normalize(windSpeed) * factor);
-        direction = Vector3.RotateTowards(direction, dir, Config.singleton.shipRotationAcceleration, 0f);
+        direction = Vector3.RotateTowards(direction, dir, Config.singleton.shipRotationAcceleration * Time.smoothDeltaTime, 0f);
 
         // Velocity
         float acceleration = VelocityAcceleration();
         velocity += acceleration * Time.smoothDeltaTime;
 
-        Vector3 nextPostion = direction * velocity;
+        Vector3 nextPostion = direction * velocity * Time.smoothDeltaTime;
         position += nextPostion;
     }
 
