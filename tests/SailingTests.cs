@@ -169,6 +169,19 @@ public class SailingTests : GameTest
 		Assert.Equal(4.8f, Vector3.Distance(from, ShipObject.position), 1);
 	}
 
+	// The wake foams while the ship sails and stops once it has drifted to a halt.
+	[Fact]
+	public void TheWakeFoamPlaysWhileTheShipSails()
+	{
+		StartRoute("Sailing_Mini_Game");
+		ParticleSystem wake = ShipObject.Find("WakeFoam").GetComponent<ParticleSystem>();
+		Assert.False(wake.isPlaying);
+		SailToward(new Vector3(0f, 0f, 5f), 2f);
+		Assert.True(wake.isPlaying);
+		Engine.Run(5f);
+		Assert.False(wake.isPlaying);
+	}
+
 	[Fact]
 	public void HittingLandBouncesTheShipBackAndTheMouseIsIgnoredWhileTheIntroShows()
 	{

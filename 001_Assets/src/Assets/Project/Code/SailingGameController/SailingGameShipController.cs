@@ -112,7 +112,7 @@ public class SailingGameShipController : MonoBehaviour
 		}
 
 		// Check if wake foam should be on or off, for effects.
-		if (currentSpeed > 1f)
+		if (currentSpeed > 0.01f)
 		{
 			wakeParticleSystem.Play();
 		}
