@@ -195,7 +195,7 @@ public class SailingGameShipController : MonoBehaviour
 		}
 
 		shipModel.transform.localPosition = new Vector3(0, startY, 0);
-		shipModelMirrored.transform.localPosition = new Vector3(0, startY, 0);
+		shipModelMirrored.transform.localPosition = new Vector3(0, -startY, 0);
 
 		bouncing = false;
 	}
