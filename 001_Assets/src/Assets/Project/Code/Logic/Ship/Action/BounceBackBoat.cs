@@ -97,7 +97,7 @@ public class BounceBackBoat : IShipAction
 		float complete = t / duration;
 		float y = Mathf.Sin(Mathf.PI * Mathf.Lerp(0, 1, complete));
 		
-		_position = Vector3.Slerp(startPosition, target, complete);
+		_position = Vector3.Lerp(startPosition, target, complete);
 		_position.y = height * y;
 
 		_rotationY = startRotation + Mathf.Lerp(0, 1, complete) * totalRotation;
