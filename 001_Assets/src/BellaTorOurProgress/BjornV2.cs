@@ -168,7 +168,7 @@ public class BjornV2 : AbsCharacter
             {
 
                 float r = UnityEngine.Random.value;
-                if (r > 60)
+                if (r > .6)
                 {
                     return global::Constants.Actions.Taunt.Name;
                 }
