@@ -80,7 +80,7 @@ public class FightingPlayer : AbsCharacter
     public override void reduceNumberOfAxes(int value)
     {
         int v = this.getNumberOfAxes();
-        this.setNumberOfAxes(v - 1);
+        this.setNumberOfAxes(v + value);
     }
 
     public override Dictionary<string, FightingActionData> getKnownActions()
