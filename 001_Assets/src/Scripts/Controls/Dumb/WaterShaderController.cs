@@ -33,7 +33,7 @@ public class WaterShaderController : MonoBehaviour {
         Vector3 buoyancyObjectPosition = go.transform.position;
         buoyancyObjectPosition.y = ocean.transform.position.y;
         buoyancyObjectPosition.y += DisplacementAtWorldPosition(go.transform.position);
-        go.transform.localPosition = buoyancyObjectPosition;
+        go.transform.position = buoyancyObjectPosition;
     }
 
     void Update() {
