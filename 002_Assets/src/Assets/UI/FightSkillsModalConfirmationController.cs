@@ -34,14 +34,20 @@ public class FightSkillsModalConfirmationController : MonoBehaviour, IUIModal
 
         yesButton.onPress = (pressed) =>
         {
-            InfoController.get.SetVariable("FightSkillChoice", skillInt);
-            fightSkillsModalController.Hide();
-            Hide();
+            if (pressed)
+            {
+                InfoController.get.SetVariable("FightSkillChoice", skillInt);
+                fightSkillsModalController.Hide();
+                Hide();
+            }
         };
 
         noButton.onPress = (pressed) =>
         {
-            Hide();
+            if (pressed)
+            {
+                Hide();
+            }
         };
 
         _collider = GetComponentInChildren<BoxCollider>();
