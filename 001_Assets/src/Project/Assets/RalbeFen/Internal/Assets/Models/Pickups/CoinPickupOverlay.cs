@@ -1,5 +1,6 @@
 using UnityEngine;
 
+[ExecuteInEditMode]
 public class CoinPickupOverlay : MonoBehaviour {
     public GameObject hookUp;
 
@@ -8,7 +9,6 @@ public class CoinPickupOverlay : MonoBehaviour {
 	}
 	
 	// Update is called once per frame
-    [ExecuteInEditMode]
 	void Update () {
             Vector3 worldPosToCam = Camera.main.transform.position - transform.position;
             transform.position = worldPosToCam.normalized + hookUp.transform.position;
