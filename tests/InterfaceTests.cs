@@ -235,13 +235,7 @@ public class InterfaceTests : GameTest
 	[Fact]
 	public void TheSoftwareCursorOptionTurnsOffAndStoredKeyBindingsAreLoaded()
 	{
-		Engine.RegisterLevel("ConversationTest", () =>
-		{
-			Levels.Common();
-			MouseController mouse = new GameObject("MouseController").AddComponent<MouseController>();
-			mouse.normalCursor = mouse.talkCursor = mouse.walkCursor = mouse.unavailableCursor = mouse.loadingCursor = mouse.gameObject.AddComponent<BRASANOMouseCursor>();
-		});
-		Engine.LoadLevel("ConversationTest");
+		Engine.LoadLevel("Village");
 		Engine.Step();
 		Assert.False(UnityEngine.Screen.showCursor);
 		Options.softwareCursor = false;
