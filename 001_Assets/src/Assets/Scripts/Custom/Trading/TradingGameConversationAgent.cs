@@ -30,7 +30,7 @@ public class TradingGameConversationAgent : SlideConversationAgent
         this.puppet.position = worldPosition;
     }
 
-    #region DALDABEX
+    #region Overrides
     protected override void DoStartConversation()
     {
         isTalkingToPlayer = true;

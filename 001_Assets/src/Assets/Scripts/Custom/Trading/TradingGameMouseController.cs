@@ -11,7 +11,7 @@ public class TradingGameMouseController : PHMouseController
         return go.GetComponentInChildren<TradingGameCity>() != null;
     }
 
-    #region DALDABEX
+    #region Overrides
     protected override bool ProcessHit(RaycastHit hit, MouseController.Click click)
     {
         if (gui == null) gui = UnityEngine.Object.FindObjectOfType(typeof(TradingGameGUIController)) as TradingGameGUIController;

@@ -10,7 +10,7 @@ public class CoinTriggerBox : TriggerBox
 
     public string soundName = "_coins_CoinFlipTossRing_S08FO";
 
-    #region DALDABEX
+    #region Overrides
     public override bool canFire
     {
         get

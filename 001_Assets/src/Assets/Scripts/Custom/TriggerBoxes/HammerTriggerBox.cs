@@ -10,7 +10,7 @@ public class HammerTriggerBox : TriggerBox
     public InspectionID inspectionID;
     public bool isAnachronistic;
 
-    #region DALDABEX
+    #region Overrides
     public override bool canFire
     {
         get

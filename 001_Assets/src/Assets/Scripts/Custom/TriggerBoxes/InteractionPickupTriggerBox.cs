@@ -12,7 +12,7 @@ public class InteractionPickupTriggerBox : ProximityTriggerBox
     public int chronoSuccessValue = 0;
     public AudioClip sound;
 
-    #region DALDABEX
+    #region Overrides
     public override void Start()
     {
         base.Start();

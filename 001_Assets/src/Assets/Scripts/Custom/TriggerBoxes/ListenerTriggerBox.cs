@@ -5,7 +5,7 @@ public class ListenerTriggerBox : TriggerBox
 {
     public int variableValue = 1;
 
-    #region DALDABEX
+    #region Overrides
     public override void Start()
     {
         base.Start();
