@@ -32,7 +32,7 @@ public class ShipController : MonoBehaviour {
     // Convert rotation from a unity view into a model. See unity vs model
     // rotation comment.
     private float ViewRotationToModel(float rotation) {
-        return 0.017453292f * (rotation - 90);
+        return Mathf.Deg2Rad * (rotation - 90);
     }
 
     void Awake() {
