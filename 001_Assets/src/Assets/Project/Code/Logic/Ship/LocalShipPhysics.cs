@@ -22,11 +22,11 @@ public class LocalShipPhysics
     /// <returns>The rotation.</returns>
     public static Quaternion GetRotation()
     {
-        float toRad = 57.295776f;
+        float toDeg = 57.295776f;
         Vector3 res = Vector3.zero;
-        res.x = Mathf.Sin(Time.timeSinceLevelLoad * xFrequency  + instanceShift) * toRad * xAmplitude;
-        res.y = Mathf.Sin(Time.timeSinceLevelLoad * yFrequency  + instanceShift) * toRad * yAmplitude;
-        res.z = Mathf.Sin(Time.timeSinceLevelLoad * zFrequency  + instanceShift) * toRad * zAmplitude;
+        res.x = Mathf.Sin(Time.timeSinceLevelLoad * xFrequency  + instanceShift) * toDeg * xAmplitude;
+        res.y = Mathf.Sin(Time.timeSinceLevelLoad * yFrequency  + instanceShift) * toDeg * yAmplitude;
+        res.z = Mathf.Sin(Time.timeSinceLevelLoad * zFrequency  + instanceShift) * toDeg * zAmplitude;
 
         return Quaternion.Euler(res);
     }
