@@ -96,7 +96,7 @@ public class GameGUI : IngameGUI
     {
         if (s == "s_PickedUpHammer")
         {
-            int hammerIdx = 9;
+            int maxHammerCount = 9;
             int gatheredHammerCount = Mathf.RoundToInt(InfoController.get.GetVariable<float>("TotalGatheredHammerCount"));
             int gatheredHammerCountNew = gatheredHammerCount + 1;
 			
@@ -126,7 +126,7 @@ public class GameGUI : IngameGUI
                     
             InfoController.get.SetVariable("HammerCount", hammerCountNew);
             InfoController.get.SetVariable("TotalGatheredHammerCount", gatheredHammerCountNew);
-			HUDController.singleton.statsPanel.SetItem(gatheredHammerCountNew, hammerIdx, true);
+			HUDController.singleton.statsPanel.SetItem(gatheredHammerCountNew, maxHammerCount, true);
         }
     }
 	
