@@ -23,7 +23,7 @@ public class IO : MonoBehaviour {
         _singleton = this;
     }
 
-    void ProceesMouseLeftDown() {
+    void ProcessMouseLeftDown() {
         RaycastHit hit;
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         Physics.Raycast(ray, out hit, 1000);
@@ -43,7 +43,7 @@ public class IO : MonoBehaviour {
         }
     }
 
-    void ProceesMouseLeftUp() {
+    void ProcessMouseLeftUp() {
         onMouseUp(Input.mousePosition);
     }
 
@@ -53,11 +53,11 @@ public class IO : MonoBehaviour {
         }
 
         if (Input.GetMouseButton(0)) {
-            ProceesMouseLeftDown();
+            ProcessMouseLeftDown();
         }
 
         if (Input.GetMouseButtonUp(0)) {
-            ProceesMouseLeftUp();
+            ProcessMouseLeftUp();
         }
     }
 }
