@@ -24,8 +24,8 @@ public class ShipController : MonoBehaviour {
     // map
     private float modelRotationToView {
         get {
-            float offsetDitance = 90;
-            return (model.rotation * Mathf.Rad2Deg) + offsetDitance;
+            float offsetDistance = 90;
+            return (model.rotation * Mathf.Rad2Deg) + offsetDistance;
         }
     }
 

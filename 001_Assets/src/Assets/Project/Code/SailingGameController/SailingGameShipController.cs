@@ -228,8 +228,8 @@ public class SailingGameShipController : MonoBehaviour
 		while (true)
 		{
 			float deg = counter * (360f / numSteps);
-			float addedLenght = (spiralRadius + counter * (spiralRadiusRange / numSteps));
-			Vector3 point = origin + Vector3.forward * addedLenght - origin;
+			float addedLength = (spiralRadius + counter * (spiralRadiusRange / numSteps));
+			Vector3 point = origin + Vector3.forward * addedLength - origin;
 			point = Quaternion.AngleAxis(deg, Vector3.up) * point;
 			targetPosition = origin + point;
 

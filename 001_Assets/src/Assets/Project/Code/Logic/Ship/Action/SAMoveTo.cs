@@ -76,8 +76,8 @@ public class SAMoveTo
     /// <param name="targetObject">Target object.</param>
     private IEnumerator MoveTo(Vector3 target, GameObject targetObject)
     {
-        float targetTreshold = 0.5f;
-		while (Vector3.Distance(targetObject.transform.position, target) > targetTreshold)
+        float targetThreshold = 0.5f;
+		while (Vector3.Distance(targetObject.transform.position, target) > targetThreshold)
 		{
             targetObject.transform.position += targetObject.transform.forward.normalized * GameLogic.singleton.state.shipSpeedAfterModifiers() * Time.smoothDeltaTime;
 			yield return null;
