@@ -38,11 +38,11 @@ public class ChapterEndingSetLabels : MonoBehaviour
         hammersValue.text = Mathf.RoundToInt(InfoController.get.GetVariable<float>("TotalGatheredHammerCount")).ToString();
         coinsValue.text = GetCollectedChapterCoins(chapter).ToString()+"/"+GetTotalChapterCoins(chapter).ToString();
   		
-        bool hasAesir = GodsController.get.HasGod(God.Christian);
+        bool hasChristian = GodsController.get.HasGod(God.Christian);
   		
-        religionAesir.enabled = !hasAesir;
-        religionChristianity.enabled = hasAesir;
-        religionValue.text = hasAesir ? Local.STR["Religion_Christianity"] : Local.STR["Religion_Aesir"];
+        religionAesir.enabled = !hasChristian;
+        religionChristianity.enabled = hasChristian;
+        religionValue.text = hasChristian ? Local.STR["Religion_Christianity"] : Local.STR["Religion_Aesir"];
         MainController.get.SendSignal("Achievement_Story_"+chapter);
     }
 	

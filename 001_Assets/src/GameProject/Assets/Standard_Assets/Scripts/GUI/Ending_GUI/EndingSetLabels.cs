@@ -28,11 +28,11 @@ public class EndingSetLabels : MonoBehaviour
         hammersValue.text = Mathf.RoundToInt(InfoController.get.GetVariable<float>("TotalGatheredHammerCount")).ToString()+"/9";
         coinsValue.text = GetTotalCoinsOverAllScenes().ToString()+"/"+180.ToString();
 		
-        bool hasAesir = GodsController.get.HasGod(God.Christian);
+        bool hasChristian = GodsController.get.HasGod(God.Christian);
 		
-        religionAesir.enabled = !hasAesir;
-        religionChristianity.enabled = hasAesir;
-        religionValue.text = hasAesir ? Local.STR["Religion_Christianity"] : Local.STR["Religion_Aesir"];
+        religionAesir.enabled = !hasChristian;
+        religionChristianity.enabled = hasChristian;
+        religionValue.text = hasChristian ? Local.STR["Religion_Christianity"] : Local.STR["Religion_Aesir"];
         MainController.get.SendSignal("Achievement_Story_5");
     }
 	
