@@ -221,9 +221,9 @@ public class PHMouseController : MouseController
             }
             else
             {
-                const int mask3 = 1 << 2 | 1 << 10 | 1 << 13 | 1 << 14; //Layers ignored by the cursor raycast
+                const int layerMask = 1 << 2 | 1 << 10 | 1 << 13 | 1 << 14; //Layers ignored by the cursor raycast
 
-                RaycastHit[] hits = Physics.RaycastAll (ray, Mathf.Infinity, ~mask3);
+                RaycastHit[] hits = Physics.RaycastAll (ray, Mathf.Infinity, ~layerMask);
 
                 System.Array.Sort (hits, new RaycastHitDistanceComparer ());
 
