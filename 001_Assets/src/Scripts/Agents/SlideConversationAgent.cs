@@ -207,7 +207,7 @@ public class SlideConversationAgent : Agent
 			
 			Rect baseSize = new Rect(0,0,2048,1536);
  			heightScalar = Screen.height / baseSize.height;
-			reverseHeightScalar = (float) baseSize.height / Screen.height;
+			reverseHeightScalar = baseSize.height / Screen.height;
 			
 			// hack because web wants to always be at desktop res 
 			if(!isWeb)
@@ -264,15 +264,15 @@ public class SlideConversationAgent : Agent
 
 		for(int i = 0; i < card.validReplies.Count; i++)
 		{
-			if(((ConditionalText)card.validReplies[i]).text != string.Empty)
+			if(card.validReplies[i].text != string.Empty)
 			{
-				var replyText = "\t\t" + ((ConditionalText)card.validReplies[i]).nakedText;
+				var replyText = "\t\t" + card.validReplies[i].nakedText;
 				var replyRect = GUILayoutUtility.GetRect(new GUIContent(replyText),question);
 				DrawBlackText(replyRect,replyText,question);
 				
 				if(GUI.Button(replyRect,replyText,question))
 				{	
-					ReplySelected(card.question.text,((ConditionalText)card.replies[i]).text);
+					ReplySelected(card.question.text,card.replies[i].text);
 					card.SelectReply(i);
 					if(GetConversation<Dialogue.Conversation>().currentCard != null)
 						Speak(GetConversation<Dialogue.Conversation>().currentCard.question.text,GetConversation<Dialogue.Conversation>().currentCard.question.guid);
