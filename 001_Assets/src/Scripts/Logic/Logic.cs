@@ -60,8 +60,8 @@ public class Ship {
     }
 
     Vector3 DirectionFromRotation(float rotation) {
-        // 3.1415927f aka PI is needed as a phase shift, since the degrees start from the pole instead of the equator
-        Vector3 dir = new Vector3(Mathf.Cos(rotation), 0, Mathf.Sin(rotation + 3.1415927f));
+        // PI is needed as a phase shift, since the degrees start from the pole instead of the equator
+        Vector3 dir = new Vector3(Mathf.Cos(rotation), 0, Mathf.Sin(rotation + Mathf.PI));
         return dir;
     }
 
