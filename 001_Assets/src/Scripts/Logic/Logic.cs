@@ -175,8 +175,8 @@ public class Ship {
         float acceleration = VelocityAcceleration();
         velocity += acceleration * Time.smoothDeltaTime;
 
-        Vector3 nextPostion = direction * velocity * Time.smoothDeltaTime;
-        position += nextPostion;
+        Vector3 nextPosition = direction * velocity * Time.smoothDeltaTime;
+        position += nextPosition;
     }
 
     public void Update() {
