@@ -16,11 +16,11 @@ public class Modifier {
     }
 
     // Factory methods
-    public static Modifier SpeedModifer() {
+    public static Modifier SpeedModifier() {
         return new Modifier(Type.Speed, Config.singleton.speedModiferExpiration);
     }
 
-    public static Modifier TimeModifer() {
+    public static Modifier TimeModifier() {
         return new Modifier(Modifier.Type.Time, Config.singleton.timeModiferExpiration);
     }
 }

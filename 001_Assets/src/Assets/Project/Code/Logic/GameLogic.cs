@@ -114,7 +114,7 @@ public class GameLogic : MonoBehaviour
     /// </summary>
     public void GotSpeedPickup()
     {
-        Modifier mod = Modifier.SpeedModifer();
+        Modifier mod = Modifier.SpeedModifier();
         state.modifiers.Add(mod);
 
         GameEvents.modifierPickedUp(state, mod);
@@ -127,7 +127,7 @@ public class GameLogic : MonoBehaviour
     /// </summary>
 	public void GotTimePickup()
 	{
-        Modifier mod = Modifier.TimeModifer();
+        Modifier mod = Modifier.TimeModifier();
         state.modifiers.Add(mod);
 
         GameEvents.modifierPickedUp(state, mod);
