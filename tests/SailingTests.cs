@@ -15,7 +15,7 @@ public class SailingTests : GameTest
 		GameEvents.gameEnded = s => { };
 		GameEvents.modifierPickedUp = (s, m) => { };
 		GameEvents.modifierExpired = (s, m) => { };
-		GameEvents.modifierExperationChanged = (s, m) => { };
+		GameEvents.modifierExpirationChanged = (s, m) => { };
 		GameEvents.StormSpawned = s => { };
 		GameEvents.StormDestroyed = s => { };
 		GameEvents.windDirectionChanged = s => { };

@@ -6,7 +6,7 @@ public class GameEvents {
     public delegate void ModifierEvent(GameState state, Modifier modifier);
     public static ModifierEvent modifierPickedUp = (GameState state, Modifier modifier) => {};
     public static ModifierEvent modifierExpired = (GameState state, Modifier modifier) => {};
-    public static ModifierEvent modifierExperationChanged = (GameState state, Modifier modifier) => {};
+    public static ModifierEvent modifierExpirationChanged = (GameState state, Modifier modifier) => {};
 
     public delegate void StormEvent(Storm storm);
     public static StormEvent StormSpawned = (Storm storm) => {};

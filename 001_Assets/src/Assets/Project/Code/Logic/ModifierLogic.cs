@@ -29,7 +29,7 @@ public class ModifierLogic
             }
             else
             {
-				GameEvents.modifierExperationChanged(state, mod);
+				GameEvents.modifierExpirationChanged(state, mod);
             }
         }
 	}
