@@ -16,11 +16,11 @@ public class Modifier {
     }
 
     // Factory methods
-    public static Modifier SpeedModifer() {
+    public static Modifier SpeedModifier() {
         return new Modifier(Type.Speed, Config.singleton.speedModiferExpiration);
     }
 
-    public static Modifier TimeModifer() {
+    public static Modifier TimeModifier() {
         return new Modifier(Modifier.Type.Time, Config.singleton.timeModiferExpiration);
     }
 }
@@ -60,8 +60,8 @@ public class Ship {
     }
 
     Vector3 DirectionFromRotation(float rotation) {
-        // 3.1415927f aka PI is needed as a phase shift, since the degrees start from the pole instead of the equator
-        Vector3 dir = new Vector3(Mathf.Cos(rotation), 0, Mathf.Sin(rotation + 3.1415927f));
+        // PI is needed as a phase shift, since the degrees start from the pole instead of the equator
+        Vector3 dir = new Vector3(Mathf.Cos(rotation), 0, Mathf.Sin(rotation + Mathf.PI));
         return dir;
     }
 
@@ -175,8 +175,8 @@ public class Ship {
         float acceleration = VelocityAcceleration();
         velocity += acceleration * Time.smoothDeltaTime;
 
-        Vector3 nextPostion = direction * velocity * Time.smoothDeltaTime;
-        position += nextPostion;
+        Vector3 nextPosition = direction * velocity * Time.smoothDeltaTime;
+        position += nextPosition;
     }
 
     public void Update() {
