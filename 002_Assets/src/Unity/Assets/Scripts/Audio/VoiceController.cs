@@ -67,12 +67,12 @@ public class VoiceController : MonoBehaviour
     {
         Stop();
         
-        if (!GetStoreageTable(language).ContainsKey(audioID))
+        if (!GetStorageTable(language).ContainsKey(audioID))
         {
             CacheAudio(audioID, language);
         }
         
-        PlayWhenReady(GetStoreageTable(language)[audioID]);
+        PlayWhenReady(GetStorageTable(language)[audioID]);
     }
     
     public void PlaySequence(bool localized, params string[] audioIDs)
@@ -88,12 +88,12 @@ public class VoiceController : MonoBehaviour
         
         for (int i = 0; i < audioIDs.Length; i++)
         {
-            if (!GetStoreageTable(language).ContainsKey(audioIDs[i]))
+            if (!GetStorageTable(language).ContainsKey(audioIDs[i]))
             {
                 CacheAudio(audioIDs[i], language);
             }
             
-            clipList.Add(GetStoreageTable(language)[audioIDs[i]]);
+            clipList.Add(GetStorageTable(language)[audioIDs[i]]);
         }
         
         PlayWhenReady(clipList.ToArray());
@@ -167,12 +167,12 @@ public class VoiceController : MonoBehaviour
 
         for (int i = 0; i < audioIDs.Length; i++)
         {
-            if (!GetStoreageTable(language).ContainsKey(audioIDs[i]))
+            if (!GetStorageTable(language).ContainsKey(audioIDs[i]))
             {
                 CacheAudio(audioIDs[i], language);
             }
 
-            clipList.Add(GetStoreageTable(language)[audioIDs[i]]);
+            clipList.Add(GetStorageTable(language)[audioIDs[i]]);
         }
         
         for (int i = 0; i < clipList.Count; i++)
@@ -189,7 +189,7 @@ public class VoiceController : MonoBehaviour
     {
         string path = webURL.ToLower() + (language != string.Empty ? "/" + language.ToLower() : string.Empty) + "/" + audioID + ".ogg"; // Ensure that the localization manager uses the same naming convention for languages names.
         
-        Dictionary<string, AudioClip> storageTable = GetStoreageTable(language);
+        Dictionary<string, AudioClip> storageTable = GetStorageTable(language);
         
         if (!storageTable.ContainsKey(audioID))
         {
@@ -221,7 +221,7 @@ public class VoiceController : MonoBehaviour
         }
     }
     
-    protected Dictionary<string, AudioClip> GetStoreageTable(string language)
+    protected Dictionary<string, AudioClip> GetStorageTable(string language)
     {
         if (language == string.Empty)
         {
