@@ -281,7 +281,7 @@ public class AnimationController : MonoBehaviour
 				AUXAnimationState state = animations[animationName];
 				animation.AddClip (state.clip, state.clip.name + (copy ? "_COPY" : string.Empty));
 				AnimationState newState = animation [state.clip.name + (copy ? "_COPY" : string.Empty)];
-				newState.layer = (int) state.layer;
+				newState.layer = state.layer;
 				newState.speed = state.speed;
 				newState.normalizedTime = state.normalizedTime;
 				newState.blendMode = state.blendMode;
