@@ -125,8 +125,7 @@ public class P_PCT : IScriptCommand {
 		modifier=m;
 	}
 	public bool Run(Conversation state) {
-		var chanceMod=chance;
-		return UnityEngine.Random.value*100<=chanceMod;
+		return UnityEngine.Random.value*100<=chance;
 	}
 	public override string ToString() {
 		return string.Format("{0}%{1}\n", chance, modifier);
