@@ -231,21 +231,21 @@ public class AgentTemplate : MonoBehaviour
 
 	public string GetAnimationFromContainer (string name)
 	{
-		RigInformation roc = TemplateController.get.GetRigInformation (rigID);
-		return roc.GetRandomAnimationNameFromContainer (name);
+		RigInformation rig = TemplateController.get.GetRigInformation (rigID);
+		return rig.GetRandomAnimationNameFromContainer (name);
 	}
 	
 	public AnimationClip GetAnimationClipFromContainer (string name)
 	{
-		RigInformation roc = TemplateController.get.GetRigInformation (rigID);
-		string nameOfAnim = roc.GetRandomAnimationNameFromContainer (name);
+		RigInformation rig = TemplateController.get.GetRigInformation (rigID);
+		string nameOfAnim = rig.GetRandomAnimationNameFromContainer (name);
 		return GetAnimation (nameOfAnim);
 	}
 	
 	public float GetAnimationBlendTimeForContainer (string name)
 	{
-		RigInformation roc = TemplateController.get.GetRigInformation (rigID);
-		return roc.GetAnimationBlendTimeForContainer (name);
+		RigInformation rig = TemplateController.get.GetRigInformation (rigID);
+		return rig.GetAnimationBlendTimeForContainer (name);
 	}
 	
 	[ContextMenu ("Duplicate")]
