@@ -37,7 +37,7 @@ public class SaveController : MonoBehaviour
 		}
 	}
 
-	private BaseStorageApdater storage = new IPhoneStorageAdapter();
+	private BaseStorageAdapter storage = new IPhoneStorageAdapter();
 
 	/// <summary>
 	/// Gets the saved games: save name -> DateTime it was saved.

@@ -694,7 +694,7 @@ public class PreventFullscreen : MonoBehaviour
 /// <summary>
 /// This class abstracts way the saving/loading from local or cloud storage device.
 /// </summary>
-public abstract class BaseStorageApdater
+public abstract class BaseStorageAdapter
 {
     /// <summary>
     /// Saves the specified data into the specified file.
@@ -724,7 +724,7 @@ public abstract class BaseStorageApdater
 /// <summary>
 /// This class abstracts way the saving/loading from iPhone PlayerPrefs.
 /// </summary>
-public class IPhoneStorageAdapter : BaseStorageApdater
+public class IPhoneStorageAdapter : BaseStorageAdapter
 {
 
     public override void Save(string name, string data)
