@@ -21,8 +21,7 @@ public abstract class CameraEffect {
 	
 	public bool isExpired {
 		get {
-			bool isDone = time < 0.0f;
-			return isDone;
+			return time < 0.0f;
 		}
 	}
 
