@@ -21,8 +21,6 @@ public class TweenConfig
 
 	public static TweenConfig Factory ()
 	{
-		TweenConfig config = new TweenConfig ();
-
-		return config;
+		return new TweenConfig ();
 	}
 }
