@@ -624,10 +624,10 @@ public class ChangeMainColor : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Renderer r;
-		Component[] zs = this.GetComponentsInChildren(typeof(Renderer));
+		Component[] renderers = this.GetComponentsInChildren(typeof(Renderer));
 		{
-			for (int i=0;i<zs.Length;i++) {
-				r = (Renderer)zs[i];
+			for (int i=0;i<renderers.Length;i++) {
+				r = (Renderer)renderers[i];
 				foreach(var mat in r.materials) {
 					materialStartColor[mat] = mat.color;
 					materialTargetColor[mat] = targetColor;
