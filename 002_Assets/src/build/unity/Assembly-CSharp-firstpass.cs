@@ -624,10 +624,10 @@ public class ChangeMainColor : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Renderer r;
-		Component[] zs = this.GetComponentsInChildren(typeof(Renderer));
+		Component[] renderers = this.GetComponentsInChildren(typeof(Renderer));
 		{
-			for (int i=0;i<zs.Length;i++) {
-				r = (Renderer)zs[i];
+			for (int i=0;i<renderers.Length;i++) {
+				r = (Renderer)renderers[i];
 				foreach(var mat in r.materials) {
 					materialStartColor[mat] = mat.color;
 					materialTargetColor[mat] = targetColor;
@@ -694,7 +694,7 @@ public class PreventFullscreen : MonoBehaviour
 /// <summary>
 /// This class abstracts way the saving/loading from local or cloud storage device.
 /// </summary>
-public abstract class BaseStorageApdater
+public abstract class BaseStorageAdapter
 {
     /// <summary>
     /// Saves the specified data into the specified file.
@@ -724,7 +724,7 @@ public abstract class BaseStorageApdater
 /// <summary>
 /// This class abstracts way the saving/loading from iPhone PlayerPrefs.
 /// </summary>
-public class IPhoneStorageAdapter : BaseStorageApdater
+public class IPhoneStorageAdapter : BaseStorageAdapter
 {
 
     public override void Save(string name, string data)
