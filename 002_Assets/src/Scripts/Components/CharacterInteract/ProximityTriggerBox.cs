@@ -23,9 +23,7 @@ public class ProximityTriggerBox : TriggerBox {
     /// <value><c>true</c> if in range; otherwise, <c>false</c>.</value>
     public bool inRange {
         get {
-            bool ret = false;
-            ret = (collider.ClosestPointOnBounds(Player.get.realPosition) - Player.get.realPosition).magnitude <= range;
-            return ret;
+            return (collider.ClosestPointOnBounds(Player.get.realPosition) - Player.get.realPosition).magnitude <= range;
         }
     }
 
