@@ -17,9 +17,7 @@ public class InventorySceneItem : SceneItem {
 	
 	public bool inRange {
 		get {
-			bool inRange = false;
-			inRange = (collider.ClosestPointOnBounds(Player.get.realPosition) - Player.get.realPosition).magnitude <= range;
-			return inRange;
+			return (collider.ClosestPointOnBounds(Player.get.realPosition) - Player.get.realPosition).magnitude <= range;
 		}
 	}
 	
