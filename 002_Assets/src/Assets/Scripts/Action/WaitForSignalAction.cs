@@ -21,11 +21,11 @@ public class WaitForSignalAction: AgentAction {
         if (MainController.get.SignalSentThisFrame(signal)) {
             isDone = true;
 		} else {
-			MainController.get.signalEvent += OnSignalRecieved;
+			MainController.get.signalEvent += OnSignalReceived;
 		}
 	}
 	
-	public void OnSignalRecieved(string signalName) {
+	public void OnSignalReceived(string signalName) {
         if (signal == signalName) {
             isDone = true;
 		}
@@ -33,7 +33,7 @@ public class WaitForSignalAction: AgentAction {
 	
 	public override void Done(Agent agent) {
 		base.Done(agent);
-		MainController.get.signalEvent -= OnSignalRecieved;
+		MainController.get.signalEvent -= OnSignalReceived;
 	}
 	
 	public override string ToString() {
@@ -55,7 +55,7 @@ public class WaitForSignalAction: AgentAction {
 				base.storageData = value;
 					
 				signal = (string)value["signal"];
-				if (started) { MainController.get.signalEvent += OnSignalRecieved; }
+				if (started) { MainController.get.signalEvent += OnSignalReceived; }
 			}
 		}
 
