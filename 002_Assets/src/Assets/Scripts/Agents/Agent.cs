@@ -205,7 +205,7 @@ public class Agent : Timeline, IStorable
     }
 	
 	public Vector3 realPosition {
-		get { Vector3 result = position; return result; }
+		get { return position; }
 		
 		protected set {
 			position = value;
