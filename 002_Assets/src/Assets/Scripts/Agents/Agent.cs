@@ -911,12 +911,12 @@ public class Agent : Timeline, IStorable
 		
 		if(navAgent == null)
 		{
-			GameObject task_t = new GameObject();
-			task_t.name = gameObject.name + "_nav";
+			GameObject navObject = new GameObject();
+			navObject.name = gameObject.name + "_nav";
 			
-			navAgent = task_t.AddComponent<NavMeshAgent>();
-			task_t.transform.position = position;
-			task_t.transform.parent = gameObject.transform;
+			navAgent = navObject.AddComponent<NavMeshAgent>();
+			navObject.transform.position = position;
+			navObject.transform.parent = gameObject.transform;
 			
 			navAgent.angularSpeed = 360.0f/1.5f;
             navAgent.acceleration = 20.0f;
