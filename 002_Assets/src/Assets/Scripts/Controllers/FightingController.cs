@@ -161,7 +161,7 @@ public class FightingController : MonoBehaviour
         opponentActions = opponent.getKnownActions ();
         gui = GetComponent<FightingGUI> ();
         playerActions = player.getKnownActions ();
-        setNumberOfAxesForPlayer ((int)Mathf.Round (InfoController.@get.GetVariable<float>("AxeCount")));
+        setNumberOfAxesForPlayer ((int)Mathf.Round (InfoController.get.GetVariable<float>("AxeCount")));
 
 
         moves = new Dictionary<string, Move> ();
@@ -172,30 +172,30 @@ public class FightingController : MonoBehaviour
         mainGui = (FightingGameGUIController)FindObjectOfType (typeof(FightingGameGUIController));
 
         int healthLevel = 1;
-        if (FightSkillsController.@get.HasFightSkill(FightSkill.Light2))
+        if (FightSkillsController.get.HasFightSkill(FightSkill.Light2))
             healthLevel = 2;
 
         int staminaLevel = 1;
-        if (FightSkillsController.@get.HasFightSkill(FightSkill.Block2))
+        if (FightSkillsController.get.HasFightSkill(FightSkill.Block2))
             staminaLevel = 2;
-        if (FightSkillsController.@get.HasFightSkill(FightSkill.Block3))
+        if (FightSkillsController.get.HasFightSkill(FightSkill.Block3))
             staminaLevel = 3;
 
         int throwLevel = 1;
-        if (FightSkillsController.@get.HasFightSkill(FightSkill.Throw2))
+        if (FightSkillsController.get.HasFightSkill(FightSkill.Throw2))
             throwLevel = 2;
 
         int chargeLevel = 1;
 
-        int heavyLevel = FightSkillsController.@get.HasFightSkill(FightSkill.Heavy) ? 1 : 0;
-        if (FightSkillsController.@get.HasFightSkill(FightSkill.Heavy2))
+        int heavyLevel = FightSkillsController.get.HasFightSkill(FightSkill.Heavy) ? 1 : 0;
+        if (FightSkillsController.get.HasFightSkill(FightSkill.Heavy2))
             heavyLevel = 2;
 
-        int verylightLevel = FightSkillsController.@get.HasFightSkill(FightSkill.Charge) ? 1 : 0;
-        if (FightSkillsController.@get.HasFightSkill(FightSkill.Charge2))
+        int verylightLevel = FightSkillsController.get.HasFightSkill(FightSkill.Charge) ? 1 : 0;
+        if (FightSkillsController.get.HasFightSkill(FightSkill.Charge2))
             verylightLevel = 2;
 
-        int moveLevel = FightSkillsController.@get.HasFightSkill(FightSkill.Taunt) ? 1 : 0;
+        int moveLevel = FightSkillsController.get.HasFightSkill(FightSkill.Taunt) ? 1 : 0;
 
         mainGui.Show(healthLevel,
                      heavyLevel,
@@ -299,7 +299,7 @@ public class FightingController : MonoBehaviour
                     mainGui.allowOnlyMovements();
                     firstRound = false;
                     hasIncreased = true;
-                    InfoController.@get.SetVariable("QuestState", 67);
+                    InfoController.get.SetVariable("QuestState", 67);
                 }
                 if (!mainGui.getMoveState().Equals(string.Empty))
                 {
@@ -427,13 +427,13 @@ public class FightingController : MonoBehaviour
                     if (player.dead() && !opponent.dead())
                         PlayErikDiesSound();
                     else if (player.dead() && opponent.dead())
-                        InfoController.@get.ModifyVariable("Stat_Score", 30.0f);
+                        InfoController.get.ModifyVariable("Stat_Score", 30.0f);
                     else
                     {
                         PlayVictorySound();
                         int score = 30;
                         int lifeScore = (int)Mathf.Round(player.getLife() * numTotalOpponents/ 10.0f);
-                        InfoController.@get.ModifyVariable("Stat_Score", score + lifeScore);
+                        InfoController.get.ModifyVariable("Stat_Score", score + lifeScore);
                     }
 
                     gui.HideMenu();
@@ -443,37 +443,37 @@ public class FightingController : MonoBehaviour
                     // Win handling contd.                    
                     if (Application.loadedLevelName == "Fighting_Mini_Game_Training_Tjorvi")
                     {
-                        MainController.@get.SendSignal("s_Load_VillageFromTraining");
+                        MainController.get.SendSignal("s_Load_VillageFromTraining");
                         if (won)
-                            InfoController.@get.SetVariable("Fighting_BeatTjorvi");
+                            InfoController.get.SetVariable("Fighting_BeatTjorvi");
                     }
                     if (Application.loadedLevelName == "Fighting_Mini_Game_Training_Olaf")
                     {
-                        MainController.@get.SendSignal("s_Load_EnglishBeachFromTraining");
+                        MainController.get.SendSignal("s_Load_EnglishBeachFromTraining");
                         if (won)
-                            InfoController.@get.SetVariable("Fighting_BeatOlaf");
+                            InfoController.get.SetVariable("Fighting_BeatOlaf");
                     }
                     if (Application.loadedLevelName == "Fighting_Mini_Game_Dannevirke")
                     {
-                        MainController.@get.SendSignal("s_Load_PrisonBreakFromFighting");
+                        MainController.get.SendSignal("s_Load_PrisonBreakFromFighting");
                         if (won)
-                            InfoController.@get.SetVariable("Fighting_BeatLothar");
+                            InfoController.get.SetVariable("Fighting_BeatLothar");
                     }
                     if (Application.loadedLevelName == "Fighting_Mini_Game_Village")
                     {
-                        MainController.@get.SendSignal("s_Load_VillageFromFighting");
+                        MainController.get.SendSignal("s_Load_VillageFromFighting");
                         if (won)
-                            InfoController.@get.SetVariable("Fighting_BeatBjorn1");
+                            InfoController.get.SetVariable("Fighting_BeatBjorn1");
                     }
                     if (Application.loadedLevelName == "Fighting_Mini_Game_Finale")
                     {
                         if (player.dead())
-                            MainController.@get.SendSignal("s_Load_Game_Fighting_Finale");
+                            MainController.get.SendSignal("s_Load_Game_Fighting_Finale");
                         else
                         {
-                            MainController.@get.SendSignal("s_Load_VillageWinterFromFighting");
+                            MainController.get.SendSignal("s_Load_VillageWinterFromFighting");
                             if (won)
-                                InfoController.@get.SetVariable("Fighting_BeatBjorn2");
+                                InfoController.get.SetVariable("Fighting_BeatBjorn2");
                         }
                     }
                     handledEnding = true;
@@ -638,62 +638,62 @@ public class FightingController : MonoBehaviour
 
     public void PlayHitSound()
     {
-        AudioController.@get.PlaySound(hitSound);
+        AudioController.get.PlaySound(hitSound);
     }
 
     public void PlayBlockedAttackSound()
     {
-        AudioController.@get.PlaySound(blockedAttackSound);
+        AudioController.get.PlaySound(blockedAttackSound);
     }
 
     public void PlayRestingSound()
     {
-        AudioController.@get.PlaySound(startRestingSound);
+        AudioController.get.PlaySound(startRestingSound);
     }
 
     public void PlayBlockingSound()
     {
-        AudioController.@get.PlaySound(startBlockingSound);
+        AudioController.get.PlaySound(startBlockingSound);
     }
 
     public void PlayTauntingSound()
     {
-        AudioController.@get.PlaySound(startTauntingSound);
+        AudioController.get.PlaySound(startTauntingSound);
     }
 
     public void PlayLightAttackSound()
     {
-        AudioController.@get.PlaySound(lightAttackSound);
+        AudioController.get.PlaySound(lightAttackSound);
     }
 
     public void PlayHeavyAttackSound()
     {
-        AudioController.@get.PlaySound(heavyAttackSound);
+        AudioController.get.PlaySound(heavyAttackSound);
     }
 
     public void PlayThrowAttackSound()
     {
-        AudioController.@get.PlaySound(throwAttackSound);
+        AudioController.get.PlaySound(throwAttackSound);
     }
 
     public void PlayChargeAttackSound()
     {
-        AudioController.@get.PlaySound(chargeAttackSound);
+        AudioController.get.PlaySound(chargeAttackSound);
     }
 
     public void PlayOpponentDiesSound()
     {
-        AudioController.@get.PlaySound(opponentDiesSound);
+        AudioController.get.PlaySound(opponentDiesSound);
     }
 
     public void PlayErikDiesSound()
     {
-        AudioController.@get.PlaySound(erikDiesSound);
+        AudioController.get.PlaySound(erikDiesSound);
     }
 
     public void PlayVictorySound()
     {
-        AudioController.@get.PlaySound(victorySound);
+        AudioController.get.PlaySound(victorySound);
     }
 
     #endregion
