@@ -171,39 +171,39 @@ public class FightingController : MonoBehaviour
 
         mainGui = (FightingGameGUIController)FindObjectOfType (typeof(FightingGameGUIController));
 
-        int healthLevel = 1;
+        int quickLevel = 1;
         if (FightSkillsController.get.HasFightSkill(FightSkill.Light2))
-            healthLevel = 2;
+            quickLevel = 2;
 
-        int staminaLevel = 1;
+        int blockLevel = 1;
         if (FightSkillsController.get.HasFightSkill(FightSkill.Block2))
-            staminaLevel = 2;
+            blockLevel = 2;
         if (FightSkillsController.get.HasFightSkill(FightSkill.Block3))
-            staminaLevel = 3;
+            blockLevel = 3;
 
         int throwLevel = 1;
         if (FightSkillsController.get.HasFightSkill(FightSkill.Throw2))
             throwLevel = 2;
 
-        int chargeLevel = 1;
+        int restLevel = 1;
 
         int heavyLevel = FightSkillsController.get.HasFightSkill(FightSkill.Heavy) ? 1 : 0;
         if (FightSkillsController.get.HasFightSkill(FightSkill.Heavy2))
             heavyLevel = 2;
 
-        int verylightLevel = FightSkillsController.get.HasFightSkill(FightSkill.Charge) ? 1 : 0;
+        int chargeLevel = FightSkillsController.get.HasFightSkill(FightSkill.Charge) ? 1 : 0;
         if (FightSkillsController.get.HasFightSkill(FightSkill.Charge2))
-            verylightLevel = 2;
+            chargeLevel = 2;
 
-        int moveLevel = FightSkillsController.get.HasFightSkill(FightSkill.Taunt) ? 1 : 0;
+        int tauntLevel = FightSkillsController.get.HasFightSkill(FightSkill.Taunt) ? 1 : 0;
 
-        mainGui.Show(healthLevel,
+        mainGui.Show(quickLevel,
                      heavyLevel,
                      throwLevel,
-                     verylightLevel,
-                     moveLevel,
-                     staminaLevel,
-                     chargeLevel);
+                     chargeLevel,
+                     tauntLevel,
+                     blockLevel,
+                     restLevel);
 
         numTotalOpponents = Opponents.Count + 1;
     }
