@@ -321,8 +321,8 @@ public class TradingGameGUIController : MonoBehaviour
 
 		//set city info text
 		int textIndex = Mathf.RoundToInt( InfoController.get.GetVariable< float >("TradingGameVar_TargetCityRand") );
-		string removeThisVariable = Local.STR["Trading_CityPopup_CityDescriptionText_V" + (textIndex)];
-		cityPopupCityInfoLabel.text = string.Format( removeThisVariable, cityNameNice, nice_demand1, nice_demand2 );
+		string cityDescriptionFormat = Local.STR["Trading_CityPopup_CityDescriptionText_V" + (textIndex)];
+		cityPopupCityInfoLabel.text = string.Format( cityDescriptionFormat, cityNameNice, nice_demand1, nice_demand2 );
 		buttonProcessing = false;
 
 
