@@ -25,7 +25,7 @@ public abstract class AbsCharacter : MonoBehaviour
 	private float animateAxeTime;
 	public bool isBlocking;
 	private bool moveForward;
-	private bool moveBakcwards;
+	private bool moveBackward;
 	private bool isCharging;
 	private float walkSpeed;
 	private float runSpeed;
@@ -79,7 +79,7 @@ public abstract class AbsCharacter : MonoBehaviour
 		runSpeed = 4f;
 		isCharging = false;
 		walkSpeed = 2f;
-		moveBakcwards = false;
+		moveBackward = false;
 		moveForward = false;
 		isBlocking = false;
 		animateAxe = false;
@@ -159,7 +159,7 @@ public abstract class AbsCharacter : MonoBehaviour
 					//OnCharge reset positions and stuff
 					desiredPosition = Constants.Positions.PlayerClose;
 					if ( transform.position.x > Constants.Positions.PlayerClose.x ) {
-						moveBakcwards = true;
+						moveBackward = true;
 					}
 					else {
 						moveForward = true;
@@ -181,7 +181,7 @@ public abstract class AbsCharacter : MonoBehaviour
 					//OnCharge reset positions and stuff
 					desiredPosition = Constants.Positions.OpponentClose;
 					if ( transform.position.x < Constants.Positions.OpponentClose.x ) {
-						moveBakcwards = true;
+						moveBackward = true;
 					}
 					else {
 						moveForward = true;
@@ -196,7 +196,7 @@ public abstract class AbsCharacter : MonoBehaviour
 				}
 			}
 		}
-		if ( moveBakcwards ) {
+		if ( moveBackward ) {
 			if ( animation.IsPlaying( Constants.Animations.Idle ) || animation.IsPlaying( Constants.Animations.WalkBackwards ) ) {
 				if ( opponent.animation.IsPlaying( Constants.Animations.Idle ) || opponent.animation.IsPlaying( Constants.Animations.WalkBackwards ) ) {
 					transform.Translate( Vector3.back * Time.deltaTime * walkSpeed );
@@ -205,14 +205,14 @@ public abstract class AbsCharacter : MonoBehaviour
 						if ( transform.position.x <= desiredPosition.x ) {
 							animation.Stop();
 							transform.position = desiredPosition;
-							moveBakcwards = false;
+							moveBackward = false;
 						}
 					}
 					if ( this.gameObject.tag.Equals( Constants.Tags.Opponent ) ) {
 						if ( transform.position.x >= desiredPosition.x ) {
 							animation.Stop();
 							transform.position = desiredPosition;
-							moveBakcwards = false;
+							moveBackward = false;
 						}
 					}
 					closeToOtherPlayer = ( desiredPosition.x == -1 || desiredPosition.x == 1 );
@@ -347,7 +347,7 @@ public abstract class AbsCharacter : MonoBehaviour
 			else {
 				desiredPosition = Constants.Positions.OpponentAway;
 			}
-			moveBakcwards = true;
+			moveBackward = true;
 		}
 	}
 
@@ -556,7 +556,7 @@ public abstract class AbsCharacter : MonoBehaviour
 
 	public void moveBackwards()
 	{
-		moveBakcwards = true;
+		moveBackward = true;
 	}
 
 	public void moveForwards()
