@@ -648,7 +648,7 @@ public abstract class AbsCharacter : MonoBehaviour
 		if ( tauntActive ) {
 			tauntRoundCounter++;
 		}
-		float blockHitHitChanceGamble = Random.value;
+		float blockHitChanceGamble = Random.value;
 		float damage = action.Damage;
 		float block = Constants.Actions.Block.BlockAmount;
 		//Skill buff
@@ -656,7 +656,7 @@ public abstract class AbsCharacter : MonoBehaviour
 		//God power buffs
 		AdjustForGodPowerBuffs( ref action, ref damage, ref block );
 		Debug.Log( this.gameObject.name + " " + action.Name + " " + damage );
-		if ( blockHitHitChanceGamble <= hitChanceForOtherPlayer ) {
+		if ( blockHitChanceGamble <= hitChanceForOtherPlayer ) {
 			//Blocked
 			if ( isBlocking ) {
 				gameObject.animation.Play( Constants.Animations.BlockImpact );
