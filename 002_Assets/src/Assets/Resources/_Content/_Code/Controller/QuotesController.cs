@@ -40,16 +40,16 @@ public class QuotesController : MonoBehaviour {
 		used[index] = true;
 		
 		//check if we have used them all
-		bool allUsed = false;
+		bool anyUnused = false;
 		for(int i = 0; i < used.Length; i++) {
 			if(used[i] == false) {
-				allUsed = true;
+				anyUnused = true;
 				break;
 			}
 		}
 		
 		//reset if needed
-		if(allUsed == false) {
+		if(anyUnused == false) {
 			init = false;
 		}
 		return Local.STR[quoteLookups[index]];
