@@ -121,23 +121,23 @@ public class Polygon: List<Vector2> {
 		float testx = point.x;
 		float testy = point.y;
 		int i, j, max = nvert + 1;
-		bool oneCheck;
+		bool iAbove;
 		bool result = false;
 		i = nvert - 1;
-		oneCheck = this[i].y >= testy;
+		iAbove = this[i].y >= testy;
 		j = 0;
 		for(; max > 1; --max) {
-			bool twoCheck = this[j].y >= testy;
-			if(oneCheck != twoCheck) {
-				bool three = this[i].x >= testx;
-				if(three == (this[j].x >= testx)) {
-					if(three)
+			bool jAbove = this[j].y >= testy;
+			if(iAbove != jAbove) {
+				bool iRight = this[i].x >= testx;
+				if(iRight == (this[j].x >= testx)) {
+					if(iRight)
 						result = !result;
 				}else if(this[j].x - ((this[j].y - testy) * (this[i].x - this[j].x) / (this[i].y - this[j].y)) >= testx) {
 					result = !result;
 				}
 			}
-			oneCheck = twoCheck;
+			iAbove = jAbove;
 			i = j;
 			j++;
 		}
