@@ -665,9 +665,7 @@ public class CharacterSheetModalController : MonoBehaviour, IUIModal
         int coinsInScene6 = Mathf.RoundToInt(InfoController.get.GetVariable<float>("Coins_VillageNight"));
         int coinsInScene7 = Mathf.RoundToInt(InfoController.get.GetVariable<float>("Coins_VillageWinter"));
 
-        int sum = coinsInScene1 + coinsInScene2 + coinsInScene3 + coinsInScene4 + coinsInScene5 + coinsInScene6 + coinsInScene7;
-
-        return sum;
+        return coinsInScene1 + coinsInScene2 + coinsInScene3 + coinsInScene4 + coinsInScene5 + coinsInScene6 + coinsInScene7;
     }
 
     GameObject IUIModal.gameObject

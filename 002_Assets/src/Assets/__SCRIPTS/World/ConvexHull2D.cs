@@ -25,8 +25,7 @@ public class ConvexHull2D {
         if (pnt == null)
             return null;
         if (pnt.Length <= 3) {
-            Polygon silhouette = new Polygon(pnt);
-            return silhouette;
+            return new Polygon(pnt);
         }
         
         int point_num;

@@ -104,8 +104,7 @@ public class Polygon: List<Vector2> {
 		nextSegment = new Vector2(-nextSegment.y, nextSegment.x);
 		prevSegment /= prevSegment.magnitude;
 		nextSegment /= nextSegment.magnitude;
-		Vector2 normal = prevSegment + nextSegment;
-		return normal;
+		return prevSegment + nextSegment;
 	}
 
 	/// <summary>
