@@ -411,7 +411,7 @@ public class CharacterSheetModalController : MonoBehaviour, IUIModal
                 if (gpIsSet)
                 {
                     gpButtons[i].enabled = true;
-                    int godPowerIndex = Mathf.RoundToInt(InfoController.get.GetVariable<float>("GodPower_" + i)); // index at GodName enum
+                    int godPowerIndex = Mathf.RoundToInt(InfoController.get.GetVariable<float>("GodPower_" + i)); // index at God enum
                     godPowerIndex = godPowerIndex - 3; // index at godPowerImages
                     gpImages[i].spriteName = godPowerImages[godPowerIndex].name;
                     gpImages[i].enabled = true;
@@ -448,7 +448,7 @@ public class CharacterSheetModalController : MonoBehaviour, IUIModal
                 if (fsIsSet)
                 {
                     fsButtons[i].enabled = true;
-                    int fightSkillIndex = Mathf.RoundToInt(InfoController.get.GetVariable<float>("FightSkill_" + i)); // index at FightSkillName enum
+                    int fightSkillIndex = Mathf.RoundToInt(InfoController.get.GetVariable<float>("FightSkill_" + i)); // index at FightSkill enum
                     fightSkillIndex = fightSkillIndex - 2; // index at fightSkillImages
                     fsImages[i].spriteName = fightSkillImages[fightSkillIndex].name;
                     fsImages[i].enabled = true;
