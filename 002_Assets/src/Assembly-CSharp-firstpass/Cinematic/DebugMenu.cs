@@ -230,7 +230,7 @@ public class DebugMenu : MonoBehaviour
 			if (!categories.Contains (category))
 			{
 				categories.Add (category);
-				PlayerPrefs.SetString ("DebugMenu_Categories", Utilities.ToCommaSeperatedList (categories));
+				PlayerPrefs.SetString ("DebugMenu_Categories", Utilities.ToCommaSeparatedList (categories));
 			}
 		}
 
@@ -269,7 +269,7 @@ public class DebugMenu : MonoBehaviour
 		if (remove != string.Empty)
 		{
 			categories.Remove (remove);
-			PlayerPrefs.SetString ("DebugMenu_Categories", Utilities.ToCommaSeperatedList (categories));
+			PlayerPrefs.SetString ("DebugMenu_Categories", Utilities.ToCommaSeparatedList (categories));
 			PlayerPrefs.SetString ("DebugMenu_States_" + remove, string.Empty);
 			remove = string.Empty;
 		}
@@ -315,7 +315,7 @@ public class DebugMenu : MonoBehaviour
 			if (!presets.Contains (state))
 			{
 				presets.Add (state);
-				PlayerPrefs.SetString ("DebugMenu_States_" + category, Utilities.ToCommaSeperatedList (presets));
+				PlayerPrefs.SetString ("DebugMenu_States_" + category, Utilities.ToCommaSeparatedList (presets));
 			}
 		}
 
@@ -358,7 +358,7 @@ public class DebugMenu : MonoBehaviour
 		if (remove != string.Empty)
 		{
 			presets.Remove (remove);
-			PlayerPrefs.SetString ("DebugMenu_States_" + category, Utilities.ToCommaSeperatedList (presets));
+			PlayerPrefs.SetString ("DebugMenu_States_" + category, Utilities.ToCommaSeparatedList (presets));
 			remove = string.Empty;
 		}
 		
@@ -547,7 +547,7 @@ public class DebugMenu : MonoBehaviour
 			if (!categories.Contains (scene))
 			{
 				categories.Add (scene);
-				PlayerPrefs.SetString ("DebugMenu_Scenes", Utilities.ToCommaSeperatedList (categories));
+				PlayerPrefs.SetString ("DebugMenu_Scenes", Utilities.ToCommaSeparatedList (categories));
 			}
 		}
 		
@@ -587,7 +587,7 @@ public class DebugMenu : MonoBehaviour
 		if (remove != string.Empty)
 		{
 			categories.Remove (remove);
-			PlayerPrefs.SetString ("DebugMenu_Scenes", Utilities.ToCommaSeperatedList (categories));
+			PlayerPrefs.SetString ("DebugMenu_Scenes", Utilities.ToCommaSeparatedList (categories));
 			remove = string.Empty;
 		}
 		
