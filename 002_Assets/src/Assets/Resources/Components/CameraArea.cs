@@ -125,8 +125,8 @@ public class CameraArea:MonoBehaviour{
 	 */
 	public class CameraAreaSizeComparer:IComparer<CameraArea> {
 	    public int Compare(CameraArea x, CameraArea y) {
-	        float volumeX=(bool)x.collider?Utilities.Volume(x.collider.bounds.size):0;
-	        float volumeY=(bool)y.collider?Utilities.Volume(y.collider.bounds.size):0;
+	        float volumeX=x.collider?Utilities.Volume(x.collider.bounds.size):0;
+	        float volumeY=y.collider?Utilities.Volume(y.collider.bounds.size):0;
 	        if(volumeX<volumeY)return -1;
 	        if(volumeX>volumeY)return 1;
 	        return 0;
