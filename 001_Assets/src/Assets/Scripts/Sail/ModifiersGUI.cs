@@ -16,10 +16,10 @@ public class ModifiersGUI {
     public void RefreshModifiers(GameState state, Modifier modifier) {
         modifierText = state.HasModifierOfType(Modifier.Type.Speed) ?   "SpeedModifier active !\n" : string.Empty;
         modifierText += state.HasModifierOfType(Modifier.Type.Time) ?    "TimeModifier active !\n"  : string.Empty;
-        SpeedModiferExperationChanged(state, modifier);
+        SpeedModifierExpirationChanged(state, modifier);
     }
 
-    public void SpeedModiferExperationChanged(GameState state, Modifier modifier) {
+    public void SpeedModifierExpirationChanged(GameState state, Modifier modifier) {
         float speedExpirationTime = 0;
         float timeExpirationTime = 0;
 
