@@ -136,7 +136,6 @@ public class P_CMP_base {
 	protected int compareType;
 	protected bool negate;
 	private string m_Oper;
-	private static Dictionary<string, int> eu=null;
 	
 	protected string oper {
 		get {

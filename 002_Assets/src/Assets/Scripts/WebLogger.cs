@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 public class WebLogger : MonoBehaviour
 {
-	static Dictionary<string,int> eq;
-	
     public string url = "http://www.gamelogs.example/utils/store.php";
 	
  	static WebLogger instance = null;
