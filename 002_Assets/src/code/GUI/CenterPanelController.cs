@@ -113,7 +113,7 @@ public class CenterPanelController: MonoBehaviour {
         SetQualityLabel(q);
 
         // check if we have enabled mute option
-        SetMuteSymbol(InfoController.@get.IsVariableSet("Mute") ? Settings.Audio.Muted : Settings.Audio.On);
+        SetMuteSymbol(InfoController.get.IsVariableSet("Mute") ? Settings.Audio.Muted : Settings.Audio.On);
     }
 
     /// <summary>
@@ -314,8 +314,8 @@ public class CenterPanelController: MonoBehaviour {
     /// Clicked on confirm when we're about to quite the game by going to main menu.
     /// </summary>
     private void OnConfirm() {
-        MainController.@get.ClearScene();
-        LevelLoader.@get.Load("Menu");
+        MainController.get.ClearScene();
+        LevelLoader.get.Load("Menu");
         if (GameObject.Find("Action").GetComponentInChildren<UILabel>().text.Substring(0,1) == "I") {
             GameObject.Find("Action").GetComponentInChildren<UILabel>().text = "Stop it, you're hurting me!";
         }
@@ -344,13 +344,13 @@ public class CenterPanelController: MonoBehaviour {
     /// Clicked on mute button.
     /// </summary>
     private void OnMute() {
-        var varMute = InfoController.@get.IsVariableSet("Mute");
+        var varMute = InfoController.get.IsVariableSet("Mute");
         if(varMute) {
-            InfoController.@get.ClearVariable("Mute");
+            InfoController.get.ClearVariable("Mute");
         } else {
-            InfoController.@get.SetVariable("Mute");
+            InfoController.get.SetVariable("Mute");
         }
-        AudioController.@get.masterVolume = InfoController.@get.IsVariableSet("Mute") ? 0.0f : 1.0f;
+        AudioController.get.masterVolume = InfoController.get.IsVariableSet("Mute") ? 0.0f : 1.0f;
         Settings.onAudioChanged(varMute ? Settings.Audio.On : Settings.Audio.Muted);
     }
 

@@ -50,10 +50,10 @@ public class HelpPanel : MonoBehaviour {
             cameraSpeakButton.onPress = delegate() {
               string[] audioIds = new string[]{"Help_Camera_Header", "Help_Camera_Text"};
               
-              if(VoiceController.@get.IsAlreadyPlayingOneOfAudioIds(true, audioIds)){
-                  VoiceController.@get.Stop();
+              if(VoiceController.get.IsAlreadyPlayingOneOfAudioIds(true, audioIds)){
+                  VoiceController.get.Stop();
               }else{
-                  VoiceController.@get.PlaySequence(true, audioIds);
+                  VoiceController.get.PlaySequence(true, audioIds);
               }
            };
         }
@@ -64,10 +64,10 @@ public class HelpPanel : MonoBehaviour {
             chronoSpeakButton.onPress = delegate() {
               string[] audioIds = new string[]{"Help_Chrono_Header", "Help_Chrono_Text"};
               
-              if(VoiceController.@get.IsAlreadyPlayingOneOfAudioIds(true, audioIds)){
-                  VoiceController.@get.Stop();
+              if(VoiceController.get.IsAlreadyPlayingOneOfAudioIds(true, audioIds)){
+                  VoiceController.get.Stop();
               }else{
-                  VoiceController.@get.PlaySequence(true, audioIds);
+                  VoiceController.get.PlaySequence(true, audioIds);
               }
            };
         }
@@ -78,10 +78,10 @@ public class HelpPanel : MonoBehaviour {
             weaponsSpeakButton.onPress = delegate() {
               string[] audioIds = new string[]{"Help_Weapons_Header", "Help_Weapons_Text"};
               
-              if(VoiceController.@get.IsAlreadyPlayingOneOfAudioIds(true, audioIds)){
-                  VoiceController.@get.Stop();
+              if(VoiceController.get.IsAlreadyPlayingOneOfAudioIds(true, audioIds)){
+                  VoiceController.get.Stop();
               }else{
-                  VoiceController.@get.PlaySequence(true, audioIds);
+                  VoiceController.get.PlaySequence(true, audioIds);
               }
            };
         }

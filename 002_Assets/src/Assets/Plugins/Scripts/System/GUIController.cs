@@ -31,7 +31,7 @@ public class GUIController : MonoBehaviour
 	// Instance implementation
 	private static GUIController instance = null;
 
-	public static GUIController @get
+	public static GUIController get
 	{	
 		get
 		{
@@ -111,7 +111,7 @@ public class GUIController : MonoBehaviour
 		}
 
 		// Draw GUI
-		if(!InfoController.@get.IsVariableSet("_HideGUI"))
+		if(!InfoController.get.IsVariableSet("_HideGUI"))
 		{				
 			foreach (GUIBlock block in blocks)
 			{
@@ -125,7 +125,7 @@ public class GUIController : MonoBehaviour
 				string oldTooltip = GUI.tooltip;
 
 				Color newColor = GUI.color;
-				newColor.a = block.alpha * (priorityStack.Count > 0 && priorityStack.Peek() == block ? 1f : (1f - CameraController.@get.fadeColor.a));
+				newColor.a = block.alpha * (priorityStack.Count > 0 && priorityStack.Peek() == block ? 1f : (1f - CameraController.get.fadeColor.a));
 				GUI.color = newColor;
 
 				// Determine if the block is prioritary
@@ -138,7 +138,7 @@ public class GUIController : MonoBehaviour
 						block.processInput = true;
 					}
 				}
-				else if(!CameraController.@get.cutscene || Agent.isAnyTalking)
+				else if(!CameraController.get.cutscene || Agent.isAnyTalking)
 				{
 					block.processInput = true;
 				}
@@ -170,7 +170,7 @@ public class GUIController : MonoBehaviour
 		}
 
 		// Tooltip
-		GUIUtilities.DrawTooltip(GUI.tooltip, Styles.@get.postIt);
+		GUIUtilities.DrawTooltip(GUI.tooltip, Styles.get.postIt);
 
 		if(Event.current.type == EventType.Used)
 		{
@@ -185,10 +185,10 @@ public class GUIController : MonoBehaviour
 		}
 		
 		// Fading
-		if(CameraController.@get.fadeColor.a > 0f)
+		if(CameraController.get.fadeColor.a > 0f)
 		{
 			Color oldColor = GUI.color;
-			GUI.color = new Color(oldColor.r, oldColor.g, oldColor.b, CameraController.@get.fadeColor.a);
+			GUI.color = new Color(oldColor.r, oldColor.g, oldColor.b, CameraController.get.fadeColor.a);
 			GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), black, ScaleMode.StretchToFill);
 			GUI.color = oldColor;
 		}
@@ -547,7 +547,7 @@ public class GUIController : MonoBehaviour
 				// Center the window the first time it is drawn
 				if(firstDraw)
 				{
-					Rect screenRect = CameraController.@get.screenRect;
+					Rect screenRect = CameraController.get.screenRect;
 					rect.x = screenRect.x + (screenRect.width - rect.width) / 2f;
 					rect.y = screenRect.y + (screenRect.height - rect.height) / 2f;
 					if(processInput)
@@ -570,7 +570,7 @@ public class GUIController : MonoBehaviour
 			DoWindow(windowID);
 			if(Event.current.type == EventType.Used)
 			{
-				GUIController.@get.lastFrameInputWasProcessed = Time.frameCount;
+				GUIController.get.lastFrameInputWasProcessed = Time.frameCount;
 			}
 			RestoreEvent();
 		}

@@ -15,7 +15,7 @@ public class Styles : MonoBehaviour
 
 	private static Styles instance = null;
 
-	public static Styles @get
+	public static Styles get
 	{
 		get
 		{

@@ -8,7 +8,7 @@ public class TooltipOnMouseOver : MonoBehaviour
 
 	void OnMouseEnter()
 	{
-		drawTooltip = !GUIController.@get.waitingForUser && tooltipString != string.Empty;
+		drawTooltip = !GUIController.get.waitingForUser && tooltipString != string.Empty;
 	}
 
 	void OnMouseExit()
@@ -20,7 +20,7 @@ public class TooltipOnMouseOver : MonoBehaviour
 	{
 		if(drawTooltip)
 		{
-			GUIUtilities.DrawTooltip(Local.STR[tooltipString], Styles.@get.tooltip);
+			GUIUtilities.DrawTooltip(Local.STR[tooltipString], Styles.get.tooltip);
 		}
 	}
 }

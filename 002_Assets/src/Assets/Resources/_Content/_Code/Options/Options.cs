@@ -64,7 +64,7 @@ public class Options : MonoBehaviour, IStorable {
 	}	
 
 	private static Options instance = null;
-    public static Options @get
+    public static Options get
     {
         get
         {
