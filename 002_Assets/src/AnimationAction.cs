@@ -48,7 +48,7 @@ public class AnimationAction: AgentAction {
 	    return string.Format("AnimationAction: animation {0}, loop {1}, wait {2}, blend {3}, blendTime {4}", animation, loop, wait, blend, blendTime);
 	}
 		
-	#region IDataStorable implementation
+	#region IStorable implementation
 	public override System.Collections.Hashtable storageData {
 			get {
 				Hashtable data = base.storageData;

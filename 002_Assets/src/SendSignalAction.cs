@@ -26,7 +26,7 @@ public class SendSignalAction: AgentAction {
 	    return string.Format("SendSignalAction: signal {0}, activateState {1}", signal, activateState);
 	}
 		
-	#region IDataStorable implementation
+	#region IStorable implementation
 	public override System.Collections.Hashtable storageData {
 			get {
 				Hashtable data = base.storageData;

@@ -53,7 +53,7 @@ public class StartConversationAction: AgentAction {
 	    return string.Format("StartConversationAction: agentName {0}, run {1}", agentName, run);
 	}
 		
-	#region IDataStorable implementation
+	#region IStorable implementation
 	public override System.Collections.Hashtable storageData {
 			get {
 				Hashtable data = base.storageData;

@@ -26,7 +26,7 @@ public class TimeScaleAction: AgentAction {
 	    return string.Format("TimeScaleAction: timeScale: {0}",timeScale);
 	}
 		
-	#region IDataStorable implementation
+	#region IStorable implementation
 	public override string storageID { get { return this.GetType().ToString(); }}
 
 	public override System.Collections.Hashtable storageData {

@@ -30,7 +30,7 @@ public class VisibilityAction: AgentAction {
 	    return string.Format("VisibilityType: type {0}, propName {1}",type,propName);
 	}
 		
-	#region IDataStorable implementation
+	#region IStorable implementation
 	public override string storageID { get { return this.GetType().ToString(); }}
 
 	public override System.Collections.Hashtable storageData {

@@ -36,7 +36,7 @@ public class WaitAction: AgentAction {
 	    return string.Format("WaitAction: Time: {0}, Time To Pop: {1}",time,timeToPop.ToString());
 	}
 		
-	#region IDataStorable implementation
+	#region IStorable implementation
 	public override string storageID { get { return this.GetType().ToString(); }}
 
 	public override System.Collections.Hashtable storageData {

@@ -40,7 +40,7 @@ public class WaitForSignalAction: AgentAction {
 	    return string.Format("WaitForSignalAction: signal {0}",signal);
 	}
 		
-	#region IDataStorable implementation
+	#region IStorable implementation
 	public override string storageID { get { return this.GetType().ToString(); }}
 
 	public override System.Collections.Hashtable storageData {
