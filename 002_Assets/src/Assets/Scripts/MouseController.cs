@@ -464,10 +464,10 @@ public class MouseController : MonoBehaviour
 					rect.width = cursorInfo.overlay.width;
 					rect.height = cursorInfo.overlay.height;
 					
-					Color overlayColor = GUI.color;
+					Color previousColor = GUI.color;
 					GUI.color = InfoController.get.IsVariableSet("_cursorOverlayColor") ? InfoController.get.GetVariable<Color>("_cursorOverlayColor") : GUI.color;
 					GUI.DrawTexture(rect,cursorInfo.overlay);
-					GUI.color = overlayColor;
+					GUI.color = previousColor;
 				}
             }
 		}
