@@ -6,8 +6,8 @@ public class TradingGameGUIController : MonoBehaviour
 	
 	//cargo
 	private UILabel scoreLabel;
-    private UISprite primaryGoodLabel;
-    private UISprite secondaryGoodLabel;
+    private UISprite primaryGoodIcon;
+    private UISprite secondaryGoodIcon;
 
     public UILabel timerLabel;
 	
@@ -138,13 +138,13 @@ public class TradingGameGUIController : MonoBehaviour
 	
 	public void SetGoods( string primaryImageName, string secondaryImageName )
 	{
-        if (primaryGoodLabel == null)
+        if (primaryGoodIcon == null)
         {
-		    primaryGoodLabel	= cargoPanel.transform.FindChild("Goods1").GetComponent < UISprite >();
+		    primaryGoodIcon	= cargoPanel.transform.FindChild("Goods1").GetComponent < UISprite >();
         }
-        if (secondaryGoodLabel == null)
+        if (secondaryGoodIcon == null)
         {
-		    secondaryGoodLabel	= cargoPanel.transform.FindChild("Goods2").GetComponent < UISprite >();
+		    secondaryGoodIcon	= cargoPanel.transform.FindChild("Goods2").GetComponent < UISprite >();
         }
 
         if (primaryImageName == "Trading_Item_Weapons")
@@ -164,10 +164,10 @@ public class TradingGameGUIController : MonoBehaviour
             secondaryImageName = "Trading_Item_SilverOre";
         }
 
-		primaryGoodLabel.spriteName = primaryImageName;
-		secondaryGoodLabel.spriteName = secondaryImageName;
-		primaryGoodLabel.enabled = true;
-		secondaryGoodLabel.enabled = true;
+		primaryGoodIcon.spriteName = primaryImageName;
+		secondaryGoodIcon.spriteName = secondaryImageName;
+		primaryGoodIcon.enabled = true;
+		secondaryGoodIcon.enabled = true;
 	}
 	
 	 public void EnableCargoButton (bool enable) {
@@ -250,8 +250,8 @@ public class TradingGameGUIController : MonoBehaviour
 		}
 		cityPopupPanel.enabled = true;
 		
-		string cityName = InfoController.get.GetVariable<string>("TradingGameVar_TargetCityId");
-		string cityNameNice = Local.STR["Trading_CityName_" + cityName];
+		string cityId = InfoController.get.GetVariable<string>("TradingGameVar_TargetCityId");
+		string cityNameNice = Local.STR["Trading_CityName_" + cityId];
 		cityPopupHeader.text = cityNameNice;
 
 		string travelTime = InfoController.get.GetVariable<string>("TradingGameVar_TargetCityTravelTimeInDays");
