@@ -53,10 +53,10 @@ public class LoadLevelAction : AgentAction
 		}
 		
 		string randomized = backgroundTextures.Length > 0 ? backgroundTextures[Random.Range(0,backgroundTextures.Length)] : string.Empty;
-		Texture2D bgText = AssetController.get.HasTexture2D(randomized) ? AssetController.get.GetTexture2DByName(randomized) : null;
-		if (bgText)
+		Texture2D background = AssetController.get.HasTexture2D(randomized) ? AssetController.get.GetTexture2DByName(randomized) : null;
+		if (background)
 		{
-			LevelLoader.get.Load(levelName,bgText);
+			LevelLoader.get.Load(levelName,background);
 		}
 		else {
 			LevelLoader.get.Load(levelName);
