@@ -525,12 +525,12 @@ public class DebugMenu : MonoBehaviour
 	
 	void DrawSceneMenu ()
 	{
-		List <string> categories = new List <string> ();
+		List <string> scenes = new List <string> ();
 		string[] array = PlayerPrefs.GetString ("DebugMenu_Scenes", string.Empty).Split (new char [] {','}, StringSplitOptions.RemoveEmptyEntries);
 		
 		foreach (string str in array)
 		{
-			categories.Add (str);
+			scenes.Add (str);
 		}
 		
 		GUILayout.BeginVertical (GUI.skin.box);
@@ -544,10 +544,10 @@ public class DebugMenu : MonoBehaviour
 		
 		if (GUILayout.Button ("+", GUI.skin.button, GUILayout.Width (25)))
 		{
-			if (!categories.Contains (scene))
+			if (!scenes.Contains (scene))
 			{
-				categories.Add (scene);
-				PlayerPrefs.SetString ("DebugMenu_Scenes", Utilities.ToCommaSeparatedList (categories));
+				scenes.Add (scene);
+				PlayerPrefs.SetString ("DebugMenu_Scenes", Utilities.ToCommaSeparatedList (scenes));
 			}
 		}
 		
@@ -561,11 +561,11 @@ public class DebugMenu : MonoBehaviour
 		GUILayout.Label ("Scenes:", GUI.skin.label);
 		GUILayout.Space(5);
 
-		categories.Sort();
+		scenes.Sort();
 		
 		string remove = string.Empty;
 		
-		foreach (string str in categories)
+		foreach (string str in scenes)
 		{
 			GUILayout.BeginHorizontal (GUILayout.Width (200));
 			
@@ -586,8 +586,8 @@ public class DebugMenu : MonoBehaviour
 		
 		if (remove != string.Empty)
 		{
-			categories.Remove (remove);
-			PlayerPrefs.SetString ("DebugMenu_Scenes", Utilities.ToCommaSeparatedList (categories));
+			scenes.Remove (remove);
+			PlayerPrefs.SetString ("DebugMenu_Scenes", Utilities.ToCommaSeparatedList (scenes));
 			remove = string.Empty;
 		}
 		
