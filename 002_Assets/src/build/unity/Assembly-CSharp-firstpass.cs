@@ -249,30 +249,30 @@ public class ScreenshotUtility : MonoBehaviour
         float halfImgSizeScreenSizeRelative = (imageSize / 2);
 
         // Screen point of the minimum corner of the bounds
-        Vector2 screenpointMax = ScreenshotCamera.WorldToScreenPoint(ObjectInFocusBounds.min);
+        Vector2 screenpointMin = ScreenshotCamera.WorldToScreenPoint(ObjectInFocusBounds.min);
         // Screen point of the maximum corner of the bounds
-        Vector2 screenpointMin = ScreenshotCamera.WorldToScreenPoint(ObjectInFocusBounds.max);
+        Vector2 screenpointMax = ScreenshotCamera.WorldToScreenPoint(ObjectInFocusBounds.max);
 
         for (int i = 0; i < int.MaxValue; i++)
         {
             // Move the camera away from the object.
             ScreenshotCamera.transform.position += ScreenshotCamera.transform.forward * -0.01f;
             // If the bounds fit in the image area and the camera is far enough from the object, stop the zooming.
-            if (screenpointMax.x > halfWidthScreenValue - halfImgSizeScreenSizeRelative &&
-                screenpointMax.x < halfWidthScreenValue + halfImgSizeScreenSizeRelative &&
+            if (screenpointMin.x > halfWidthScreenValue - halfImgSizeScreenSizeRelative &&
                 screenpointMin.x < halfWidthScreenValue + halfImgSizeScreenSizeRelative &&
-                screenpointMin.x > halfWidthScreenValue - halfImgSizeScreenSizeRelative &&
-                screenpointMax.y < halfHeightScreenValue + halfImgSizeScreenSizeRelative &&
-                screenpointMax.y > halfHeightScreenValue - halfImgSizeScreenSizeRelative &&
+                screenpointMax.x < halfWidthScreenValue + halfImgSizeScreenSizeRelative &&
+                screenpointMax.x > halfWidthScreenValue - halfImgSizeScreenSizeRelative &&
                 screenpointMin.y < halfHeightScreenValue + halfImgSizeScreenSizeRelative &&
                 screenpointMin.y > halfHeightScreenValue - halfImgSizeScreenSizeRelative &&
+                screenpointMax.y < halfHeightScreenValue + halfImgSizeScreenSizeRelative &&
+                screenpointMax.y > halfHeightScreenValue - halfImgSizeScreenSizeRelative &&
                 Vector3.Distance(ScreenshotCamera.transform.position, ObjectInFocusBounds.center) > ScreenshotCamera.nearClipPlane + depth)
             {
                 break;
             }
 
-            screenpointMax = ScreenshotCamera.WorldToScreenPoint(ObjectInFocusBounds.min);
-            screenpointMin = ScreenshotCamera.WorldToScreenPoint(ObjectInFocusBounds.max);
+            screenpointMin = ScreenshotCamera.WorldToScreenPoint(ObjectInFocusBounds.min);
+            screenpointMax = ScreenshotCamera.WorldToScreenPoint(ObjectInFocusBounds.max);
         }
     }
 
