@@ -8,18 +8,18 @@ public class DrawPerspectiveInFront : CameraEffect {
 
 		// Draw all perspective cameras in front of the orthographic cameras, in preserved draw order
 		if (cameraController.perspectiveCameras.Length > 0 && cameraController.orthographicCameras.Length > 0) {
-			float maxPerspectiveDepth = float.PositiveInfinity;
-			float minOrthographicDepth = float.NegativeInfinity;
+			float minPerspectiveDepth = float.PositiveInfinity;
+			float maxOrthographicDepth = float.NegativeInfinity;
 			
 			foreach (Camera perspectiveCamera in cameraController.perspectiveCameras) {
-				maxPerspectiveDepth = Mathf.Min(maxPerspectiveDepth, perspectiveCamera.depth);
+				minPerspectiveDepth = Mathf.Min(minPerspectiveDepth, perspectiveCamera.depth);
 			}
 			
 			foreach (Camera orthographicCamera in cameraController.orthographicCameras) {
-				minOrthographicDepth = Mathf.Max(minOrthographicDepth, orthographicCamera.depth);
+				maxOrthographicDepth = Mathf.Max(maxOrthographicDepth, orthographicCamera.depth);
 			}
 			
-			depthOffset = minOrthographicDepth - maxPerspectiveDepth + 1;
+			depthOffset = maxOrthographicDepth - minPerspectiveDepth + 1;
 			
 			foreach (Camera camera in cameraController.perspectiveCameras) {
 				camera.depth += depthOffset;
