@@ -61,8 +61,7 @@ public class Ship {
 
     Vector3 DirectionFromRotation(float rotation) {
         // PI is needed as a phase shift, since the degrees start from the pole instead of the equator
-        Vector3 dir = new Vector3(Mathf.Cos(rotation), 0, Mathf.Sin(rotation + Mathf.PI));
-        return dir;
+        return new Vector3(Mathf.Cos(rotation), 0, Mathf.Sin(rotation + Mathf.PI));
     }
 
     public float relativeVelocity {
@@ -175,8 +174,8 @@ public class Ship {
         float acceleration = VelocityAcceleration();
         velocity += acceleration * Time.smoothDeltaTime;
 
-        Vector3 nextPosition = direction * velocity * Time.smoothDeltaTime;
-        position += nextPosition;
+        Vector3 displacement = direction * velocity * Time.smoothDeltaTime;
+        position += displacement;
     }
 
     public void Update() {
