@@ -25,8 +25,7 @@ public class WaterShaderController : MonoBehaviour {
     }
 
     float DisplacementAtWorldPosition(Vector3 worldPos) {
-        float height = globalWaveHeight * Mathf.Cos(globalWaveFrequency * (worldPos.x + worldPos.z) + GetTime());
-        return height;
+        return globalWaveHeight * Mathf.Cos(globalWaveFrequency * (worldPos.x + worldPos.z) + GetTime());
     }
 
     void SyncToWater(GameObject go) {

@@ -47,8 +47,6 @@ public class EndingSetLabels : MonoBehaviour
         int villageNight = Mathf.RoundToInt(InfoController.get.GetVariable<float>("Coins_VillageNight"));
         int villageWinter = Mathf.RoundToInt(InfoController.get.GetVariable<float>("Coins_VillageWinter"));
 
-        int total = dannevirke + englishBeach + lindisfarne + prisonBreak + village + villageNight + villageWinter;
-		
-        return total;
+        return dannevirke + englishBeach + lindisfarne + prisonBreak + village + villageNight + villageWinter;
     }
 }
