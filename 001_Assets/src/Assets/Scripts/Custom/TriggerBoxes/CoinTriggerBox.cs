@@ -137,78 +137,78 @@ public class CoinTriggerBox : TriggerBox
     // Increment scene coin counter from fresh new pickup
     void IncrementSceneSpecificCoins(string scene)
     {
-        string test = "";
+        string coinVariable = "";
 
         switch (scene)
         {
 
             case "Dannevirke":
-                test = "Coins_Dannevirke";
+                coinVariable = "Coins_Dannevirke";
                 break;
             case "English_Beach":
-                test = "Coins_EnglishBeach";
+                coinVariable = "Coins_EnglishBeach";
                 break;
             case "Lindisfarne":
-                test = "Coins_Lindisfarne";
+                coinVariable = "Coins_Lindisfarne";
                 break;
             case "Lindisfarne_Church":
-                test = "Coins_Lindisfarne";
+                coinVariable = "Coins_Lindisfarne";
                 break;
             case "Prison_Break":
-                test = "Coins_PrisonBreak";
+                coinVariable = "Coins_PrisonBreak";
                 break;
             case "Village":
-                test = "Coins_Village";
+                coinVariable = "Coins_Village";
                 break;
             case "Village_ChiefsHut":
-                test = "Coins_Village";
+                coinVariable = "Coins_Village";
                 break;
             case "VillageNight":
-                test = "Coins_VillageNight";
+                coinVariable = "Coins_VillageNight";
                 break;
             case "VillageWinter":
-                test = "Coins_VillageWinter";
+                coinVariable = "Coins_VillageWinter";
                 break;
             default:
                 break;
         }
-        if (test != string.Empty)
+        if (coinVariable != string.Empty)
         {
-            InfoController.get.ModifyVariable(test, 1f);
+            InfoController.get.ModifyVariable(coinVariable, 1f);
         }
     }
 
     // Increment chapter coin counter from fresh new pickup
     void IncrementChapterSpecificCoins(int chapter)
     {
-        string test = "";
+        string coinVariable = "";
 
         switch (chapter)
         {
 
             case 1:
-                test = "Coins_Ch1";
+                coinVariable = "Coins_Ch1";
                 break;
             case 2:
-                test = "Coins_Ch2";
+                coinVariable = "Coins_Ch2";
                 break;
             case 3:
-                test = "Coins_Ch3";
+                coinVariable = "Coins_Ch3";
                 break;
             case 4:
-                test = "Coins_Ch4";
+                coinVariable = "Coins_Ch4";
                 break;
             case 5:
-                test = "Coins_Ch5";
+                coinVariable = "Coins_Ch5";
                 break;
             default:
                 Debug.LogWarning("unhandled chapter for coins " + chapter);
                 break;
         }
 
-        if (test != string.Empty)
+        if (coinVariable != string.Empty)
         {
-            InfoController.get.ModifyVariable(test, 1f);
+            InfoController.get.ModifyVariable(coinVariable, 1f);
         }
     }
 
