@@ -295,7 +295,7 @@ public class TradingGameController : MonoBehaviour {
 		//Secondary secondary good
 		if(secondaryGood == sourceCity.secondaryDemand){
 			tradeResult ++;
-			gainedPoints += 4 + (sourceCity.GetStatusModifier()*0.5f);;
+			gainedPoints += 4 + (sourceCity.GetStatusModifier()*0.5f);
 		}
 		
 		currentScore += gainedPoints;
@@ -458,8 +458,8 @@ public class TradingGameController : MonoBehaviour {
 	}
 
 	int ConvertSecondsToSeasonalDays(float seconds){
-		float secondsPerDuration = seasonTime/visualTotalNumberOfDays;
+		float secondsPerDay = seasonTime/visualTotalNumberOfDays;
 		
-		return Mathf.RoundToInt(seconds/secondsPerDuration);
+		return Mathf.RoundToInt(seconds/secondsPerDay);
 	}
 }
