@@ -293,8 +293,8 @@ public class GameGUI : IngameGUI
             InfoController.get.SetVariable("FSCount", count);
 
 
-            FightSkill gp = (FightSkill)newVal;
-            FightSkillsController.get.SetFightSkill(gp);
+            FightSkill skill = (FightSkill)newVal;
+            FightSkillsController.get.SetFightSkill(skill);
             
             // now add a dynamic fightSkill
             int fsCount = 0;
