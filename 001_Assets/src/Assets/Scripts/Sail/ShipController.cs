@@ -24,8 +24,8 @@ public class ShipController : MonoBehaviour {
     // map
     private float modelRotationToView {
         get {
-            float offsetDistance = 90;
-            return (model.rotation * Mathf.Rad2Deg) + offsetDistance;
+            float rotationOffset = 90;
+            return (model.rotation * Mathf.Rad2Deg) + rotationOffset;
         }
     }
 
