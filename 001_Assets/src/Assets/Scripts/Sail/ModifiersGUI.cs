@@ -16,10 +16,10 @@ public class ModifiersGUI {
     public void RefreshModifiers(GameState state, Modifier modifier) {
         modifierText = state.HasModifierOfType(Modifier.Type.Speed) ?   "SpeedModifier active !\n" : string.Empty;
         modifierText += state.HasModifierOfType(Modifier.Type.Time) ?    "TimeModifier active !\n"  : string.Empty;
-        SpeedModifierExpirationChanged(state, modifier);
+        ModifierExpirationChanged(state, modifier);
     }
 
-    public void SpeedModifierExpirationChanged(GameState state, Modifier modifier) {
+    public void ModifierExpirationChanged(GameState state, Modifier modifier) {
         float speedExpirationTime = 0;
         float timeExpirationTime = 0;
 

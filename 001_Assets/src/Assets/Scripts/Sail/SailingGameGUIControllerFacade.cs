@@ -45,7 +45,7 @@ public class SailingGameGUIControllerFacade : MonoBehaviour {
         modifiersGUI = new ModifiersGUI(gui.transform.FindChild("TimerAnchor/Panel/Modifiers").GetComponent<UILabel>(), gui.transform.FindChild("TimerAnchor/Panel/ModifiersExpiration").GetComponent<UILabel>());
         GameEvents.modifierPickedUp += modifiersGUI.RefreshModifiers;
         GameEvents.modifierExpired += modifiersGUI.RefreshModifiers;
-        GameEvents.modifierExpirationChanged += modifiersGUI.SpeedModifierExpirationChanged;
+        GameEvents.modifierExpirationChanged += modifiersGUI.ModifierExpirationChanged;
 
         ShowIntroModal();
 
