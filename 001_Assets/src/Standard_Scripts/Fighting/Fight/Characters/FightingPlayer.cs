@@ -43,14 +43,14 @@ public class FightingPlayer : AbsCharacter
         }
 
         if (FightSkillsController.get.HasFightSkill(FightSkill.Charge)) {
-            this.knownActions.Add(global::Constants.Actions.Charge.Name, global::Constants.Actions.Charge);
+            this.knownActions.Add(Constants.Actions.Charge.Name, Constants.Actions.Charge);
         }
 
         if (FightSkillsController.get.HasFightSkill(FightSkill.Quick)) {
         }
 
         if (FightSkillsController.get.HasFightSkill(FightSkill.Heavy)) {
-            this.knownActions.Add(global::Constants.Actions.Heavy.Name, global::Constants.Actions.Heavy);
+            this.knownActions.Add(Constants.Actions.Heavy.Name, Constants.Actions.Heavy);
         }
 
         if (FightSkillsController.get.HasFightSkill(FightSkill.Throw)) {
@@ -60,7 +60,7 @@ public class FightingPlayer : AbsCharacter
         }
 
         if (FightSkillsController.get.HasFightSkill(FightSkill.Taunt)) {
-            this.knownActions.Add(global::Constants.Actions.Taunt.Name, global::Constants.Actions.Taunt);
+            this.knownActions.Add(Constants.Actions.Taunt.Name, Constants.Actions.Taunt);
         }
 
         if (FightSkillsController.get.HasFightSkill(FightSkill.Spin)) {

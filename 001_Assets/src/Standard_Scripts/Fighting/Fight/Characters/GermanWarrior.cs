@@ -58,7 +58,7 @@ public class GermanWarrior : AbsCharacter
 
     public override string getName()
     {
-        return global::Constants.PlayerNames.GermanWarrior;
+        return Constants.PlayerNames.GermanWarrior;
     }
 
     public override string getMove()
@@ -69,27 +69,27 @@ public class GermanWarrior : AbsCharacter
 
             if (this.getEnergy() < 50)
             {
-                return global::Constants.Movements.Pass.Name;
+                return Constants.Movements.Pass.Name;
             }
             else if (r > 0.8)
             {
-                return global::Constants.Movements.MoveClose.Name;
+                return Constants.Movements.MoveClose.Name;
             }
-            return global::Constants.Movements.Pass.Name;
+            return Constants.Movements.Pass.Name;
         }
 
         // Move close when you are not close
         if (this.getEnergy() <= 40)
         {
-            return global::Constants.Movements.Pass.Name;
+            return Constants.Movements.Pass.Name;
         }
         float n = UnityEngine.Random.value;
         if (n > 0.6)
         {
-            return global::Constants.Movements.Pass.Name;
+            return Constants.Movements.Pass.Name;
         }
 
-        return global::Constants.Movements.MoveClose.Name;
+        return Constants.Movements.MoveClose.Name;
     }
 
     public override string getCurrentAction()
@@ -98,22 +98,22 @@ public class GermanWarrior : AbsCharacter
         {
             if (this.getEnergy() <= 15)
             {
-                return global::Constants.Actions.Rest.Name;
+                return Constants.Actions.Rest.Name;
             }
             else if (this.getEnergy() < 25)
             {
                 float r = UnityEngine.Random.value;
                 if (r > 0.9)
                 {
-                    return global::Constants.Actions.Quick.Name;
+                    return Constants.Actions.Quick.Name;
                 }
                 if (r > 0.7)
                 {
-                    return global::Constants.Actions.Rest.Name;
+                    return Constants.Actions.Rest.Name;
                 }
                 else
                 {
-                    return global::Constants.Actions.Block.Name;
+                    return Constants.Actions.Block.Name;
                 }
 
             }
@@ -122,16 +122,16 @@ public class GermanWarrior : AbsCharacter
                 float r = UnityEngine.Random.value;
                 if (r > 0.3)
                 {
-                    return global::Constants.Actions.Block.Name;
+                    return Constants.Actions.Block.Name;
                 }
                 r = UnityEngine.Random.value;
                 if (r > 0.5)
                 {
-                    return global::Constants.Actions.Quick.Name;
+                    return Constants.Actions.Quick.Name;
                 }
                 else
                 {
-                    return global::Constants.Actions.Rest.Name;
+                    return Constants.Actions.Rest.Name;
                 }
             }
             else
@@ -139,13 +139,13 @@ public class GermanWarrior : AbsCharacter
                 float r = UnityEngine.Random.value;
                 if (r > 0.95)
                 {
-                    return global::Constants.Actions.Quick.Name;
+                    return Constants.Actions.Quick.Name;
                 }
                 if (r > 0.7)
                 {
-                    return global::Constants.Actions.Block.Name;
+                    return Constants.Actions.Block.Name;
                 }
-                return global::Constants.Actions.Heavy.Name;
+                return Constants.Actions.Heavy.Name;
             }
         }
         else
@@ -153,18 +153,18 @@ public class GermanWarrior : AbsCharacter
             // Not close
             if (this.getEnergy() < 15)
             {
-                return global::Constants.Actions.Rest.Name;
+                return Constants.Actions.Rest.Name;
             }
             else if (this.getEnergy() < 55)
             {
                 float r = UnityEngine.Random.value;
                 if (r > 0.65)
                 {
-                    return global::Constants.Actions.Rest.Name;
+                    return Constants.Actions.Rest.Name;
                 }
                 else
                 {
-                    return global::Constants.Actions.Block.Name;
+                    return Constants.Actions.Block.Name;
                 }
             }
             else
@@ -172,11 +172,11 @@ public class GermanWarrior : AbsCharacter
                 float r = UnityEngine.Random.value;
                 if (r > 0.6)
                 {
-                    return global::Constants.Actions.Block.Name;
+                    return Constants.Actions.Block.Name;
                 }
                 else
                 {
-                    return global::Constants.Actions.Charge.Name;
+                    return Constants.Actions.Charge.Name;
                 }
             }
 

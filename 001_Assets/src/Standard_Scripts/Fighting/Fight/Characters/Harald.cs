@@ -58,7 +58,7 @@ public class Harald : AbsCharacter
 
     public override string getName()
     {
-        return global::Constants.PlayerNames.OlafTheSly;
+        return Constants.PlayerNames.OlafTheSly;
     }
 
     public override string getMove()
@@ -69,21 +69,21 @@ public class Harald : AbsCharacter
             float r = UnityEngine.Random.value;
             if (this.getEnergy() < 50 || r > .5)
             {
-                return global::Constants.Movements.Pass.Name;
+                return Constants.Movements.Pass.Name;
             }
             else
             {
                 //WARNING: moving away can cause LIMBO STATE
                 //where none of the characters are CLOSE
                 //Possible solution: just Pass or Move back to this range
-                return global::Constants.Movements.MoveAway.Name;
+                return Constants.Movements.MoveAway.Name;
             }
         }
         else
         {
             if (this.getEnergy() < 50)
             {
-                return global::Constants.Movements.Pass.Name;
+                return Constants.Movements.Pass.Name;
             }
             else
             {
@@ -91,10 +91,10 @@ public class Harald : AbsCharacter
                 if (r > .6)
                 {
                     r = UnityEngine.Random.value;
-                    if (r > .5) return global::Constants.Movements.MoveClose.Name;
-                    else return global::Constants.Movements.MoveAway.Name;
+                    if (r > .5) return Constants.Movements.MoveClose.Name;
+                    else return Constants.Movements.MoveAway.Name;
                 }
-                else return global::Constants.Movements.Pass.Name;
+                else return Constants.Movements.Pass.Name;
             }
         }
 
@@ -106,18 +106,18 @@ public class Harald : AbsCharacter
         {
             if (this.getEnergy() < 15)
             {
-                return global::Constants.Actions.Rest.Name;
+                return Constants.Actions.Rest.Name;
             }
             else if (this.getEnergy() < 25)
             {
                 float r = UnityEngine.Random.value;
                 if (r < .5)
                 {
-                    return global::Constants.Actions.Block.Name;
+                    return Constants.Actions.Block.Name;
                 }
                 else
                 {
-                    return global::Constants.Actions.Rest.Name;
+                    return Constants.Actions.Rest.Name;
                 }
 
 
@@ -127,11 +127,11 @@ public class Harald : AbsCharacter
                 float r = UnityEngine.Random.value;
                 if (r < .5)
                 {
-                    return global::Constants.Actions.Block.Name;
+                    return Constants.Actions.Block.Name;
                 }
                 else
                 {
-                    return global::Constants.Actions.Quick.Name;
+                    return Constants.Actions.Quick.Name;
                 }
             }
         }
@@ -139,22 +139,22 @@ public class Harald : AbsCharacter
         {
             if (this.getEnergy() < 15)
             {
-                return global::Constants.Actions.Rest.Name;
+                return Constants.Actions.Rest.Name;
             }
             else
             {
-                return global::Constants.Actions.Taunt.Name;
+                return Constants.Actions.Taunt.Name;
             }
         }
         else
         {
             if (this.getEnergy() < 15)
             {
-                return global::Constants.Actions.Rest.Name;
+                return Constants.Actions.Rest.Name;
             }
             else if (this.getEnergy() < 40)
             {
-                return global::Constants.Actions.Block.Name;
+                return Constants.Actions.Block.Name;
             }
 
             else
@@ -162,11 +162,11 @@ public class Harald : AbsCharacter
                 float r = UnityEngine.Random.value;
                 if (r > .7)
                 {
-                    return global::Constants.Actions.Throw.Name;
+                    return Constants.Actions.Throw.Name;
                 }
                 else
                 {
-                    return global::Constants.Actions.Block.Name;
+                    return Constants.Actions.Block.Name;
                 }
             }
         }

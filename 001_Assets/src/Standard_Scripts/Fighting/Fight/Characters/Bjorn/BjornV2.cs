@@ -58,7 +58,7 @@ public class BjornV2 : AbsCharacter
 
     public override string getName()
     {
-        return global::Constants.PlayerNames.OlafTheSlyV2;
+        return Constants.PlayerNames.OlafTheSlyV2;
     }
 
     public override string getMove()
@@ -68,45 +68,45 @@ public class BjornV2 : AbsCharacter
         {
             if (this.getEnergy() < 40)
             {
-                return global::Constants.Movements.Pass.Name;
+                return Constants.Movements.Pass.Name;
             }
             else if (this.getEnergy() < 75)
             {
                 float r = UnityEngine.Random.value;
-                if (r > .9) return global::Constants.Movements.MoveClose.Name;
+                if (r > .9) return Constants.Movements.MoveClose.Name;
                 r = UnityEngine.Random.value;
-                if (r > .5) return global::Constants.Movements.Pass.Name;
-                else return global::Constants.Movements.MoveAway.Name;
+                if (r > .5) return Constants.Movements.Pass.Name;
+                else return Constants.Movements.MoveAway.Name;
             }
             else
             {
                 float r = UnityEngine.Random.value;
-                if (r > .9) return global::Constants.Movements.MoveClose.Name;
-                if (r > .7) return global::Constants.Movements.Pass.Name;
-                else return global::Constants.Movements.MoveAway.Name;
+                if (r > .9) return Constants.Movements.MoveClose.Name;
+                if (r > .7) return Constants.Movements.Pass.Name;
+                else return Constants.Movements.MoveAway.Name;
             }
 
         }
 
         if (this.getEnergy() < 40)
         {
-            return global::Constants.Movements.Pass.Name;
+            return Constants.Movements.Pass.Name;
         }
         else if (this.getEnergy() < 70)
         {
             float r = UnityEngine.Random.value;
-            if (r > .5) return global::Constants.Movements.Pass.Name;
+            if (r > .5) return Constants.Movements.Pass.Name;
             r = UnityEngine.Random.value;
-            if (r > .5) return global::Constants.Movements.MoveClose.Name;
-            else return global::Constants.Movements.MoveAway.Name;
+            if (r > .5) return Constants.Movements.MoveClose.Name;
+            else return Constants.Movements.MoveAway.Name;
         }
         else
         {
             float r = UnityEngine.Random.value;
-            if (r > .3f) return global::Constants.Movements.Pass.Name;
+            if (r > .3f) return Constants.Movements.Pass.Name;
             r = UnityEngine.Random.value;
-            if (r > .5) return global::Constants.Movements.MoveClose.Name;
-            else return global::Constants.Movements.MoveAway.Name;
+            if (r > .5) return Constants.Movements.MoveClose.Name;
+            else return Constants.Movements.MoveAway.Name;
         }
     }
 
@@ -116,7 +116,7 @@ public class BjornV2 : AbsCharacter
         {
             if (this.getEnergy() < 15)
             {
-                return global::Constants.Actions.Rest.Name;
+                return Constants.Actions.Rest.Name;
             }
             else if (this.getEnergy() < 30)
             {
@@ -125,11 +125,11 @@ public class BjornV2 : AbsCharacter
                 if (r > .9)
                 {
                     r = UnityEngine.Random.value;
-                    if (r > .5) return global::Constants.Actions.Taunt.Name;
-                    return global::Constants.Actions.Rest.Name;
+                    if (r > .5) return Constants.Actions.Taunt.Name;
+                    return Constants.Actions.Rest.Name;
                 }
-                if (r > .7) return global::Constants.Actions.Block.Name;
-                else return global::Constants.Actions.Quick.Name;
+                if (r > .7) return Constants.Actions.Block.Name;
+                else return Constants.Actions.Quick.Name;
 
 
             }
@@ -138,22 +138,22 @@ public class BjornV2 : AbsCharacter
                 float r = UnityEngine.Random.value;
                 if (r > .95)
                 {
-                    return global::Constants.Actions.Taunt.Name;
+                    return Constants.Actions.Taunt.Name;
                 }
-                if (r > .65) return global::Constants.Actions.Block.Name;
-                else return global::Constants.Actions.Quick.Name;
+                if (r > .65) return Constants.Actions.Block.Name;
+                else return Constants.Actions.Quick.Name;
 
             }
             else
             {
                 float r = UnityEngine.Random.value;
-                if (r > 0.95) return global::Constants.Actions.Taunt.Name;
-                if (r > .7) return global::Constants.Actions.Heavy.Name;
+                if (r > 0.95) return Constants.Actions.Taunt.Name;
+                if (r > .7) return Constants.Actions.Heavy.Name;
                 else
                 {
                     r = UnityEngine.Random.value;
-                    if (r > .5) return global::Constants.Actions.Quick.Name;
-                    return global::Constants.Actions.Block.Name;
+                    if (r > .5) return Constants.Actions.Quick.Name;
+                    return Constants.Actions.Block.Name;
                 }
 
             }
@@ -162,7 +162,7 @@ public class BjornV2 : AbsCharacter
         {
             if (this.getEnergy() < 15)
             {
-                return global::Constants.Actions.Rest.Name;
+                return Constants.Actions.Rest.Name;
             }
             else if (this.getEnergy() < 40)
             {
@@ -170,38 +170,38 @@ public class BjornV2 : AbsCharacter
                 float r = UnityEngine.Random.value;
                 if (r > .6)
                 {
-                    return global::Constants.Actions.Taunt.Name;
+                    return Constants.Actions.Taunt.Name;
                 }
                 r = UnityEngine.Random.value;
-                if (r > .5) return global::Constants.Actions.Block.Name;
-                else return global::Constants.Actions.Rest.Name;
+                if (r > .5) return Constants.Actions.Block.Name;
+                else return Constants.Actions.Rest.Name;
 
             }
             else
             {
                 float r = UnityEngine.Random.value;
-                if (r > 0.98f) return global::Constants.Actions.Rest.Name;
-                if (r > .6f) return global::Constants.Actions.Block.Name;
-                else return global::Constants.Actions.Taunt.Name;
+                if (r > 0.98f) return Constants.Actions.Rest.Name;
+                if (r > .6f) return Constants.Actions.Block.Name;
+                else return Constants.Actions.Taunt.Name;
             }
         }
         else if (this.isCloseToOtherPlayer() && this.isTauntActive())
         {
             if (this.getEnergy() < 15)
             {
-                return global::Constants.Actions.Rest.Name;
+                return Constants.Actions.Rest.Name;
             }
-            return global::Constants.Actions.Taunt.Name;
+            return Constants.Actions.Taunt.Name;
         }
         else
         {
             if (this.getEnergy() < 15)
             {
-                return global::Constants.Actions.Rest.Name;
+                return Constants.Actions.Rest.Name;
             }
             else if (this.getEnergy() < 40)
             {
-                return global::Constants.Actions.Block.Name;
+                return Constants.Actions.Block.Name;
             }
 
             else
@@ -209,11 +209,11 @@ public class BjornV2 : AbsCharacter
                 float r = UnityEngine.Random.value;
                 if (r > .7)
                 {
-                    return global::Constants.Actions.Throw.Name;
+                    return Constants.Actions.Throw.Name;
                 }
                 else
                 {
-                    return global::Constants.Actions.Block.Name;
+                    return Constants.Actions.Block.Name;
                 }
             }
         }
