@@ -205,7 +205,7 @@ public class InfoController: MonoBehaviour, IStorable
 	/// </summary>
 	/// <param name="var"></param>
 	/// <param name="value"></param>
-	public void SetVariable(string @var, object value) {
+	public void SetVariable(string var, object value) {
 		if(value is int) {
 			int iValue = (int)value;
 			value = (float)iValue;
@@ -214,21 +214,21 @@ public class InfoController: MonoBehaviour, IStorable
 		variables[var] = value;
 	}
 	
-	public T GetVariable<T>(string @var) {
-		if(variables.ContainsKey(@var) && variables[@var] is T) {
-			return (T)variables[@var];
+	public T GetVariable<T>(string var) {
+		if(variables.ContainsKey(var) && variables[var] is T) {
+			return (T)variables[var];
 		}
 		return default(T);
 	}
-	public T GetVariable<T>(string @var, T defaultValue) {
-		if(variables.ContainsKey(@var) && variables[@var] is T) {
-			return (T)variables[@var];
+	public T GetVariable<T>(string var, T defaultValue) {
+		if(variables.ContainsKey(var) && variables[var] is T) {
+			return (T)variables[var];
 		}
 		return defaultValue;
 	}
-	public object GetVariable(string @var) {
-		if(variables.ContainsKey(@var)) {
-			return (variables[@var]);
+	public object GetVariable(string var) {
+		if(variables.ContainsKey(var)) {
+			return (variables[var]);
 		}
 		return 0f;
 	}
@@ -257,17 +257,17 @@ public class InfoController: MonoBehaviour, IStorable
 	/// <param name="var"></param>
 	/// <param name="value"></param>
 	public void ModifyVariable(string var, float value, float min, float max) {
-		if(variables.Contains(@var)) {
-			object variable = variables[@var];
+		if(variables.Contains(var)) {
+			object variable = variables[var];
 			if(variable is float) {
 				float newValue = Mathf.Clamp((float)variable + value, min, max);
 				NotifySubscribers(var, (float)variable, newValue);
-				variables[@var] = Mathf.Clamp((float)variable + value, min, max);
+				variables[var] = Mathf.Clamp((float)variable + value, min, max);
 			}
 			else if(variable is int) {
 				int newValue = Mathf.Clamp((int)variable + (int)value, Mathf.RoundToInt(min), Mathf.RoundToInt(max));
 				NotifySubscribers(var, (int)variable, newValue);
-				variables[@var] = Mathf.Clamp((int)variable + (int)value, Mathf.RoundToInt(min), Mathf.RoundToInt(max));
+				variables[var] = Mathf.Clamp((int)variable + (int)value, Mathf.RoundToInt(min), Mathf.RoundToInt(max));
 			}
 		}
 		else {
@@ -276,12 +276,12 @@ public class InfoController: MonoBehaviour, IStorable
 	}
 	
 	public void ModifyVariable(string var, string value) {
-		if(variables.Contains(@var)) {
-			object variable = variables[@var];
+		if(variables.Contains(var)) {
+			object variable = variables[var];
 			if(variable is string) {
 				string newValue = (string)variable + value;
 				NotifySubscribers(var, value, newValue);
-				variables[@var] = newValue;
+				variables[var] = newValue;
 			}
 		}
 		else {
