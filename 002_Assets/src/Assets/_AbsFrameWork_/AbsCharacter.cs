@@ -715,11 +715,11 @@ public abstract class AbsCharacter : MonoBehaviour
 		yield return new WaitForSeconds( .5f );
 		Vector3 closeTarget = Constants.Positions.PlayerClose;
 		Vector3 farTarget = Constants.Positions.PlayerAway;
-		bool isClose = base.gameObject.transform.position == closeTarget;
-		bool isFar = base.gameObject.transform.position == farTarget;
+		bool isClose = gameObject.transform.position == closeTarget;
+		bool isFar = gameObject.transform.position == farTarget;
 		while ( !isClose && !isFar ) {
-			isClose = base.gameObject.transform.position == closeTarget;
-			isFar = base.gameObject.transform.position == farTarget;
+			isClose = gameObject.transform.position == closeTarget;
+			isFar = gameObject.transform.position == farTarget;
 			yield return 0;
 		}
 		if ( isClose ) {
