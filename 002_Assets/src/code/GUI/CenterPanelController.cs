@@ -242,9 +242,9 @@ public class CenterPanelController: MonoBehaviour {
         if(Application.platform == RuntimePlatform.IPhonePlayer) {
             var button = transform.FindChild("BtnQuality").gameObject;
             if(button != null) {
-                var go = button.GetComponentsInChildren<UIButton>();
-                for(var i = 0; i < go.Length; i++){
-                    go[i].isEnabled = false;
+                var qualityButtons = button.GetComponentsInChildren<UIButton>();
+                for(var i = 0; i < qualityButtons.Length; i++){
+                    qualityButtons[i].isEnabled = false;
                 }
             }
         }

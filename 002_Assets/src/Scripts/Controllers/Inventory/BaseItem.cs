@@ -27,19 +27,19 @@ public abstract class BaseItem : IItem  {
 		}
 		
 		public void DeleteEffect(string effect) {
-			string[] tempItems = new string[effects.Length];
+			string[] tempEffects = new string[effects.Length];
 			EffectType[] tempTypes = new EffectType[effectsType.Length];
 			int count = 0;
 			for(int i=0; i<effects.Length; i++) {
 				if(effects[i] != effect) {
-					tempItems[count] = effects[i];
+					tempEffects[count] = effects[i];
 					tempTypes[count] = effectsType[i];
 					count ++;
 				}
 			}
-			System.Array.Resize<string>(ref tempItems, count);
+			System.Array.Resize<string>(ref tempEffects, count);
 			System.Array.Resize<EffectType>(ref tempTypes, count);
-			effects = tempItems;
+			effects = tempEffects;
 			effectsType = tempTypes;
 			if(effects.Length == 0) {
 				CreateNewEffect();

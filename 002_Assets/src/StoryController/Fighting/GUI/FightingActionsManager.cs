@@ -151,12 +151,12 @@ public class FightingActionsManager : MonoBehaviour {
 		obj.transform.parent = transform;
 		obj.transform.localPosition = new Vector3(x, 0, 0);
 		obj.transform.localScale = Vector3.one;
-		ActionPanel activeIcon = obj.GetComponent<ActionPanel>();
-		activeIcon.Init(
+		ActionPanel actionPanel = obj.GetComponent<ActionPanel>();
+		actionPanel.Init(
 			ButtonFromAction(a),
 			() => { actionClicked(a); },
 			a);
-		actionPanels[a] = activeIcon;
+		actionPanels[a] = actionPanel;
 	}
 
 	private GameObject ButtonFromMove(Move m) {
